@@ -1,0 +1,46 @@
+using System;
+using System.Threading;
+
+namespace Ixmelor.DoucheSysteem.Domain.Simulation
+{
+    public class Simulator
+    {
+        private Thread thread;
+
+        public Simulator()
+        {
+            // Simulation starts as soon as the object is constructed.
+            thread = new Thread(SimulationThread);
+            thread.Start();
+        }
+
+        private void SimulationThread()
+        {
+            try
+            { 
+                // Runs one action per unit roughly once a second, until Stop aborts the thread.
+                // The empty catch then absorbs the abort.
+                while (true)
+                {
+                    foreach (UnitSimulator item in UnitSimulator.lsAllUnits)
+                    {
+                        item.DoOneSimulationAction();
+                    }
+                    Thread.Sleep(1000);
+                }
+            }
+            catch (Exception)
+            {
+            }
+            thread = null;
+        }
+
+        public void Stop()
+        {
+            if (thread != null)
+            {
+                thread.Abort();
+            }
+        }
+    }
+}

@@ -1,6 +1,6 @@
 using System;
 using Ixmelor.DoucheSysteem.Common;
-using Ixmelor.DoucheSysteem.Domain.UnitCommunicationModule;
+using static Ixmelor.DoucheSysteem.Domain.UnitCommunicationModule;
 
 namespace Ixmelor.DoucheSysteem.Management
 {
@@ -17,7 +17,7 @@ namespace Ixmelor.DoucheSysteem.Management
             // match here and falls through to the generic message with its raw text.
             if (ep.GetType() == typeof(CannotSetUnitValveException))
             {
-                System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.CannotSetUnitValvenException));
+                System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.CannotSetUnitValveException));
             }
             else if (ep.GetType() == typeof(CannotStartUnitException))
             {
@@ -31,27 +31,27 @@ namespace Ixmelor.DoucheSysteem.Management
 
             else if (ep.GetType() == typeof(SetConfigPropertyFailsException))
             {
-                System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.CannotSetSHowerConfigPropertyFails));
+                System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.SetConfigPropertyFailsException));
             }
 
             else if (ep.GetType() == typeof(CommunicationWithUnitFailsException))
             {
-                System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.CannotCommuniceWithUnit));
+                System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.NoCommunicationWithUnit));
             }
             else if (ep.GetType() == typeof(Domain.Units.Unit.ShowerMayNotInRunningModeIfThreeWayValveIsOpenException))
             {
-                System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.ShowerMayNotInRunningModeIfThreeWayValvIsSetToDrain));
+                System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.ShowerMayNotInRunningModeIfThreeWayValveIsOpen));
             }
             else if (ep.GetType() == typeof(Domain.CCU.GroupStillInUseException))
             {
-                System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.CannotEditCCUbecauseIAmBusy));
+                System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.GroupStillInUse));
             }
             else if (ep.GetType() == typeof(CannotSetTempOffsetException))
             {
                 System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.CannotSetTempOffset));
             }
             else
-                System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.Exception) + ": " + ep.Message);
+                System.Windows.Forms.MessageBox.Show(LH.GetPhrases(eLogMessageTypes.General) + ": " + ep.Message);
         }
     }
 }

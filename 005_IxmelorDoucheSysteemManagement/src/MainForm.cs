@@ -12,9 +12,7 @@ using Ixmelor.DoucheSysteem.DataCom;
 using Ixmelor.DoucheSysteem.Domain;
 using Ixmelor.DoucheSysteem.Storage;
 using Ixmelor.DoucheSysteem.Communication;
-using Ixmelor.DoucheSysteem.Communication.Commands;
 using Ixmelor.DoucheSysteem.Management.Gui.Service;
-using Ixmelor.DoucheSysteem.Common.Enums;
 
 namespace Ixmelor.DoucheSysteem.Management
 {
@@ -89,7 +87,7 @@ namespace Ixmelor.DoucheSysteem.Management
             this.usercredentials = usercredentials;
 
 
-            if (usercredentials.UserLevel == eUserLevels.user)
+            if (usercredentials.UserLevel == eUserLevels.User)
             {
                 btnInit.Visible = false;
                 btnUpdateFirmwareUcu.Visible = false;
@@ -102,16 +100,16 @@ namespace Ixmelor.DoucheSysteem.Management
 
             switch (LH.CurrentLanguage)
             {
-                case LH.eLanguages.dutch:
+                case LH.eLanguages.Dutch:
                     tsmiDutchsds.Checked = true;
                     break;
-                case LH.eLanguages.english:
+                case LH.eLanguages.English:
                     tsmiEnglish.Checked = true;
                     break;
-                case LH.eLanguages.franch:
+                case LH.eLanguages.Francais:
                     tsmiFrancais.Checked = true;
                     break;
-                case LH.eLanguages.german:
+                case LH.eLanguages.German:
                     tsmiGerman.Checked = true;
                     break;
             }
@@ -240,7 +238,7 @@ namespace Ixmelor.DoucheSysteem.Management
 
                     // cpu is assigned on the worker thread. This tick, every 300 ms, is what
                     // replaces "connecting" with "connected".
-                    tsConnectionState.Text = LH.Get(ePhs.sdsconnected);
+                    tsConnectionState.Text = LH.Get(ePhs.Connected);
                 }
 
                 if (communicationManager != null)
@@ -348,7 +346,7 @@ namespace Ixmelor.DoucheSysteem.Management
 
         void nederlandsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            LH.CurrentLanguage = LH.eLanguages.dutch;
+            LH.CurrentLanguage = LH.eLanguages.Dutch;
             tsmiDutch.Checked = true;
             tsmiEnglish.Checked = false;
             tsmiFrancais.Checked = false;
@@ -358,7 +356,7 @@ namespace Ixmelor.DoucheSysteem.Management
 
         void tsmiEnglish_Click(object sender, EventArgs e)
         {
-            LH.CurrentLanguage = LH.eLanguages.english;
+            LH.CurrentLanguage = LH.eLanguages.English;
             tsmiDutch.Checked = false;
             tsmiEnglish.Checked = true;
             tsmiFrancais.Checked = false;
@@ -368,7 +366,7 @@ namespace Ixmelor.DoucheSysteem.Management
 
         void tsmiGerman_Click(object sender, EventArgs e)
         {
-            LH.CurrentLanguage = LH.eLanguages.german;
+            LH.CurrentLanguage = LH.eLanguages.German;
             tsmiDutch.Checked = false;
             tsmiEnglish.Checked = false;
             tsmiFrancais.Checked = false;
@@ -378,7 +376,7 @@ namespace Ixmelor.DoucheSysteem.Management
 
         void tsmiFrancais_Click(object sender, EventArgs e)
         {
-            LH.CurrentLanguage = LH.eLanguages.franch;
+            LH.CurrentLanguage = LH.eLanguages.Francais;
             tsmiDutch.Checked = false;
             tsmiEnglish.Checked = false;
             tsmiFrancais.Checked = true;
@@ -391,7 +389,7 @@ namespace Ixmelor.DoucheSysteem.Management
 
             // The menu item is hidden only for the user level. Any other non-admin level still
             // sees it, and this check throws for them.
-            if (MainForm.Instance.UserCredentials.UserLevel != eUserLevels.admin)
+            if (MainForm.Instance.UserCredentials.UserLevel != eUserLevels.Admin)
             {
                 throw new Exception("Security exception.");
             }
@@ -704,7 +702,7 @@ namespace Ixmelor.DoucheSysteem.Management
             bck.DoWork += new System.ComponentModel.DoWorkEventHandler(bck_DoWork);
             bck.RunWorkerAsync();
 
-            tsConnectionState.Text = LH.Get(ePhs.sdsconnecting) + "...";
+            tsConnectionState.Text = LH.Get(ePhs.Connecting) + "...";
         }
 
         /// <summary>
@@ -739,14 +737,14 @@ namespace Ixmelor.DoucheSysteem.Management
         
         public void SetLanguage()
         {
-            btnConfig.Text = LH.Get(ePhs.init3); //settings
-            btnInit.Text = LH.Get(ePhs.init2);   //setup
-            btnService.Text = LH.Get(ePhs.init1); //service
+            btnConfig.Text = LH.Get(ePhs.Settings); //settings
+            btnInit.Text = LH.Get(ePhs.Init);   //setup
+            btnService.Text = LH.Get(ePhs.Overview); //service
 
-            tsConnectionState.Text = LH.Get(ePhs.sdsnotconnected);
+            tsConnectionState.Text = LH.Get(ePhs.Disconnected);
             
-            tsmiConnectTo.Text = LH.Get(ePhs.menu36); //con
-            tsmiFile.Text = LH.Get(ePhs.file);
+            tsmiConnectTo.Text = LH.Get(ePhs.Connection); //con
+            tsmiFile.Text = LH.Get(ePhs.File);
 
             // Only child controls are visited, so this form's own SetLanguage is not re-entered.
             foreach (Control c in Controls)

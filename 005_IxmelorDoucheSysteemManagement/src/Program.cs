@@ -18,7 +18,7 @@ namespace Ixmelor.DoucheSysteem.Management
             // This must run before any window is created, so it comes first.
             Application.SetCompatibleTextRenderingDefault(false);
             // The language is set before any form shows text.
-            LH.CurrentLanguage = LH.eLanguages.En;
+            LH.CurrentLanguage = LH.eLanguages.English;
             try
             {
                 UserCredentials uc = null;

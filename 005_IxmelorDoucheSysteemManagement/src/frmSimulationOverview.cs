@@ -45,7 +45,7 @@ namespace Ixmelor.DoucheSysteem.Management
             // lists its BCU first. The 57 entries run men 1 to 20, women 21 to 43 and teachers 44
             // to 57. With maxUnits = 30, all men's entries, the women's BCU and G1.01 to G1.09 are
             // created, and no teacher units.
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Bcu )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.BCU )
             {
                 SerialNumber = new byte[]{12, 34, 65, 100},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -57,7 +57,7 @@ namespace Ixmelor.DoucheSysteem.Management
 
             // McsBom units, like McsArm units, fall into the default branch below and are linked
             // to their group's BCU just like Mcs units.
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.McsBom )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[] {12, 34, 65, 35},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -66,7 +66,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 36},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -75,7 +75,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 38},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -84,7 +84,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 39},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -93,7 +93,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 40},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -102,7 +102,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 41},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -111,7 +111,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 42},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -120,7 +120,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 98},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -129,7 +129,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 99},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -138,7 +138,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{13, 34, 65, 35},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -147,7 +147,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{13, 34, 65, 36},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -156,7 +156,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{13, 34, 65, 37},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -165,7 +165,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{13, 34, 65, 38},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -174,7 +174,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{13, 34, 65, 39},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -183,7 +183,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{13, 34, 65, 40},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -192,7 +192,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{13, 34, 65, 41},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -201,7 +201,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{13, 34, 65, 42},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -210,7 +210,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{13, 34, 65, 98},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -219,7 +219,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Herendouches"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{13, 34, 65, 99},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -229,7 +229,7 @@ namespace Ixmelor.DoucheSysteem.Management
             } );
 
             // Create women units
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Bcu )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.BCU )
             {
                 SerialNumber = new byte[]{12, 33, 65, 220},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -239,7 +239,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 ConsumptionPulsesPerLitre = 100
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 33, 65, 20},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -248,7 +248,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 32, 65, 21},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -257,7 +257,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 31, 65, 22},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -266,7 +266,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 23},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -275,7 +275,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 24},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -284,7 +284,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 24, 65, 25},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -293,7 +293,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 38, 65, 26},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -302,7 +302,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 35, 65, 27},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -311,7 +311,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 44, 65, 34},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -320,7 +320,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 34},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -329,7 +329,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 14, 65, 34},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -338,7 +338,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{13, 40, 65, 34},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -347,7 +347,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{15, 31, 65, 22},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -356,7 +356,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{15, 34, 65, 23},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -365,7 +365,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{15, 34, 65, 24},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -374,7 +374,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{15, 24, 65, 25},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -383,7 +383,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{15, 38, 65, 26},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -392,7 +392,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{15, 35, 65, 27},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -401,7 +401,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{15, 44, 65, 34},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -410,7 +410,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{15, 34, 65, 34},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -419,7 +419,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{15, 14, 65, 34},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -428,7 +428,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Damesdouches",
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{15, 40, 65, 34},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -438,7 +438,7 @@ namespace Ixmelor.DoucheSysteem.Management
             } );
 
             // Create teacher units
-            config.Units.Add( new UnitCfg(UnitCfg.eUnitTypes.Bcu )
+            config.Units.Add( new UnitCfg(UnitCfg.eUnitTypes.BCU )
             {
                 SerialNumber = new byte[]{12, 33, 65, 120},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -448,7 +448,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 ConsumptionPulsesPerLitre = 100
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 37},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -457,7 +457,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Docenten"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 34},
                 SplashTime = new TimeSpan( 0, 0, 10 ),
@@ -466,7 +466,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Docenten"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 32, 65, 121},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -475,7 +475,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Docenten"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 31, 65, 122},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -484,7 +484,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Docenten"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 123},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -493,7 +493,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Docenten"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 124},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -502,7 +502,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Docenten"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 24, 65, 125},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -511,7 +511,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Docenten"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 38, 65, 126},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -520,7 +520,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Docenten"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 35, 65, 127},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -529,7 +529,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Docenten"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 44, 65, 137},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -538,7 +538,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Docenten"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Mcs )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 34, 65, 136},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -549,7 +549,7 @@ namespace Ixmelor.DoucheSysteem.Management
 
             // McsArm is not a BCU type, so this unit is linked to the teachers' BCU like the Mcs
             // units above.
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.McsArm )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{12, 14, 65, 134},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -558,7 +558,7 @@ namespace Ixmelor.DoucheSysteem.Management
                 Group = "Docenten"
             } );
 
-            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.McsArm )
+            config.Units.Add( new UnitCfg( UnitCfg.eUnitTypes.Shower )
             {
                 SerialNumber = new byte[]{13, 40, 65, 135},
                 SplashTime = new TimeSpan( 0, 0, 30 ),
@@ -586,7 +586,7 @@ namespace Ixmelor.DoucheSysteem.Management
                     // to.
                     switch ( cfgUnit.UnitType )
                     {
-                        case UnitCfg.eUnitTypes.Bcu:
+                        case UnitCfg.eUnitTypes.BCU:
                             {
                                 UnitSimulator simulator = UnitSimulator.CreateUnitSimulatorFromConfig( cfgUnit, serialDevice, maxBcuTemperature );
                                 // One control per simulator, so the panel shows the units in

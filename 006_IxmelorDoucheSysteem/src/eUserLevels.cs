@@ -6,6 +6,8 @@ namespace Ixmelor.DoucheSysteem
     public enum eUserLevels
     {
         MaintenanceEngineer =4,
-        User =3
+        User =3,
+        Admin = 5,
+        Developer = 6
     }
 }

@@ -38,11 +38,11 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Init
             InitializeComponent();
 
             // These translations replace the designer's fixed texts.
-            Text = LH.Get(ePhs.lbHerstelMaxAantalDoucheBeurten);
-            tsbNew.Text = LH.Get(ePhs.lbNieuweGroepToevoegen);
-            tsbChange.Text = LH.Get(ePhs.lbWijzigen);
-            tsbDelete.Text = LH.Get(ePhs.lbVerwijderen);
-            btnClose.Text = LH.Get(ePhs.lbAfsluiten);
+            Text = LH.Get(ePhs.GroupManager);
+            tsbNew.Text = LH.Get(ePhs.GroupAddNew);
+            tsbChange.Text = LH.Get(ePhs.GroupChangeGroup);
+            tsbDelete.Text = LH.Get(ePhs.Delete);
+            btnClose.Text = LH.Get(ePhs.Close);
 
             LoadData();
         }

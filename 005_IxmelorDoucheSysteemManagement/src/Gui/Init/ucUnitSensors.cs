@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using LANRIVEX;
 using Ixmelor.DoucheSysteem;
 using Ixmelor.DoucheSysteem.Common;
-using Ixmelor.DoucheSysteem.Common.Enums;
 using Ixmelor.DoucheSysteem.Common.Config;
 using Ixmelor.DoucheSysteem.Communication;
 using Ixmelor.DoucheSysteem.Domain;
@@ -166,17 +165,17 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Init
             {
                 eSensors s = unit.GetEnabledSensors(this.unit);
                 // eSensors is treated as bit flags; each test masks one bit of the byte.
-                if (((byte)s & (byte)eSensors.Contact1) > 0)
+                if (((byte)s & (byte)eSensors.Input1) > 0)
                 {
                     chkContact1.Checked = true;
                     chkContact1.Tag = true;
                 }
-                if (((byte)s & (byte)eSensors.Contact2) > 0)
+                if (((byte)s & (byte)eSensors.Input2) > 0)
                 {
                     chkContact2.Checked = true;
                     chkContact2.Tag = true;
                 }
-                if (((byte)s & (byte)eSensors.IR) > 0)
+                if (((byte)s & (byte)eSensors.IrSensor) > 0)
                 {
                     chkIrSensor.Checked = true;
                     chkIrSensor.Tag = true;
@@ -224,10 +223,10 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Init
                     // Probe: write Contact1 alone and read it back. If the unit does not report
                     // exactly Contact1, it is treated as needing a firmware update and the real
                     // mask is never written; until then the unit keeps Contact1 only.
-                    sensors = eSensors.Contact1;
+                    sensors = eSensors.Input1;
                     this.unit.SetEnabledSensors(unit, sensors);
 
-                    if (this.unit.GetEnabledSensors(unit) != eSensors.Contact1)
+                    if (this.unit.GetEnabledSensors(unit) != eSensors.Input1)
                     {
                         throw new Exception("UCU moet eerst geüpdate worden.");
                     }
@@ -237,11 +236,11 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Init
                     // Adding each distinct flag at most once equals OR-ing them; with pressure
                     // sensor 1 and IR checked, the mask holds both bits and Contact2 stays clear.
                     if (this.chkContact1.Checked)
-                        sensors += (byte)eSensors.Contact1;
+                        sensors += (byte)eSensors.Input1;
                     if (this.chkContact2.Checked)
-                        sensors += (byte)eSensors.Contact2;
+                        sensors += (byte)eSensors.Input2;
                     if (this.chkIrSensor.Checked)
-                        sensors += (byte)eSensors.IR;
+                        sensors += (byte)eSensors.IrSensor;
                     
                     this.unit.SetEnabledSensors(unit, sensors);
 

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using LANRIVEX;
 using Ixmelor.DoucheSysteem;
 using Ixmelor.DoucheSysteem.Common;
-using Ixmelor.DoucheSysteem.Common.Enums;
 using Ixmelor.DoucheSysteem.Common.Config;
 using Ixmelor.DoucheSysteem.Communication;
 using Ixmelor.DoucheSysteem.Domain;
@@ -63,7 +62,7 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Management
 
                 UnitCfg.eUnitTypes utype = this.unit.UnitType;
                 // None, Display and Sensor units get only the run-mode button.
-                if (utype != UnitCfg.eUnitTypes.None
+                if (utype != UnitCfg.eUnitTypes.NotSet
                     && utype != UnitCfg.eUnitTypes.Display
                     && utype != UnitCfg.eUnitTypes.Sensor)
                 {

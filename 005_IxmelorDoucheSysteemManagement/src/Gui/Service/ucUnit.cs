@@ -60,19 +60,19 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Service
                 // RefreshUnitToGui then sets only the title.
                 switch (unit.UnitType)
                 {
-                    case UnitCfg.eUnitTypes.None:
+                    case UnitCfg.eUnitTypes.NotSet:
                         return null;
 
                     case UnitCfg.eUnitTypes.Toilet:
                         return MainForm.Instance.ilToilet;
 
-                    case UnitCfg.eUnitTypes.Handsbak:
+                    case UnitCfg.eUnitTypes.Handbasin:
                         return MainForm.Instance.ilHandbasin;
 
-                    case UnitCfg.eUnitTypes.Sluis:
+                    case UnitCfg.eUnitTypes.Sluice:
                         return MainForm.Instance.ilSluice;
 
-                    case UnitCfg.eUnitTypes.Douche:
+                    case UnitCfg.eUnitTypes.Shower:
                         return MainForm.Instance.ilShower;
 
                     case UnitCfg.eUnitTypes.Urinoir:
@@ -128,7 +128,7 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Service
 
             // Calibration, input enabling and their separator are shown only to installers. The
             // check runs once, so a later change of user level does not update an open tile.
-            tsmiSeperator.Visible = tsmiSetTempOffset.Visible = tsmiEnableInput.Visible = MainForm.Instance.UserCredentials.UserLevel == eUserLevels.Installer;
+            tsmiSeperator.Visible = tsmiSetTempOffset.Visible = tsmiEnableInput.Visible = MainForm.Instance.UserCredentials.UserLevel == eUserLevels.MaintenanceEngineer;
         }
 
         #endregion
@@ -162,11 +162,11 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Service
             // Only these types show a temperature. Toilets, urinals and FCUs show an image only.
             // N1 uses the current culture, so 37.46 shows as "37.5°", or "37,5°" under Dutch
             // settings.
-            if (unit.UnitType == UnitCfg.eUnitTypes.Douche ||
+            if (unit.UnitType == UnitCfg.eUnitTypes.Shower ||
                 unit.UnitType == UnitCfg.eUnitTypes.BCU ||
                 unit.UnitType == UnitCfg.eUnitTypes.TCU || 
-                unit.UnitType == UnitCfg.eUnitTypes.Handsbak ||
-                unit.UnitType == UnitCfg.eUnitTypes.Sluis)
+                unit.UnitType == UnitCfg.eUnitTypes.Handbasin ||
+                unit.UnitType == UnitCfg.eUnitTypes.Sluice)
             {
                 tbTemp.Text = aState.Temperature.ToString("N1") + "°";
             }
@@ -445,11 +445,11 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Service
         {
             // The installer-only items keep their designer text. A new menu item needs a line here
             // to follow a language switch.
-            tsmiStartRunningUnit.Text = LH.Get(ePhs.lbStartRunningMode);
-            tsmiStartSplash.Text = LH.Get(ePhs.lbStartSplashing);
-            tsmiStopRunningUnit.Text = LH.Get(ePhs.lbStopRunningMode);
-            tsmiStopSplash.Text = LH.Get(ePhs.lbStopSplashing);
-            tsmiStartSplashWithPulse.Text = LH.Get(ePhs.lbStartSplashingWithPulse);
+            tsmiStartRunningUnit.Text = LH.Get(ePhs.StartRunningModeUnit);
+            tsmiStartSplash.Text = LH.Get(ePhs.StartSplashing);
+            tsmiStopRunningUnit.Text = LH.Get(ePhs.StopRunningModeUnit);
+            tsmiStopSplash.Text = LH.Get(ePhs.StopSplashing);
+            tsmiStartSplashWithPulse.Text = LH.Get(ePhs.StartSplashingWithPulse);
         }
 
         #endregion

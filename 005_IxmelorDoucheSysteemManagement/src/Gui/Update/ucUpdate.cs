@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using LANRIVEX;
 using Ixmelor.DoucheSysteem;
 using Ixmelor.DoucheSysteem.Common;
-using Ixmelor.DoucheSysteem.Common.Enums;
 using Ixmelor.DoucheSysteem.Domain;
 using Ixmelor.DoucheSysteem.Domain.Units;
 using Ixmelor.DoucheSysteem.Communication;

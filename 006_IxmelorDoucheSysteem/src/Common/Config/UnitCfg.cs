@@ -49,6 +49,9 @@ namespace Ixmelor.DoucheSysteem.Common.Config
             MaxSplashTimes = 18,
             NoThermalDisinfection = 272,
             IsDeleted = 273,
+            AutoSpashMax = 274,
+            SplashCounterAutoMax = 275,
+            Weg = 276,
         };
 
         /// <summary>
@@ -65,7 +68,9 @@ namespace Ixmelor.DoucheSysteem.Common.Config
             Urinoir = 5,
             BCU = 6, 
             TCU = 7,
-            FCU = 8
+            FCU = 8,
+            Display = 9,
+            Sensor = 10
         }
 
         private string strName;

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Ixmelor.DoucheSysteem.Domain.Units;
 using LANRIVEX;
 using Ixmelor.DoucheSysteem.Common;
-using Ixmelor.DoucheSysteem.Common.General;
+using static Ixmelor.DoucheSysteem.Common.General;
 using Ixmelor.DoucheSysteem.Common.Config;
 
 
@@ -47,37 +47,37 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Init.Management
                     this.tbInput.Text = this.unit.BlockadeTime.TotalSeconds.ToString();
                     this.lbUnit.Text = mCheck.SecondShort;
                     break;
-                case UnitCfg.eProperties.CanNotSplash:
+                case UnitCfg.eProperties.SplashTimeAfterMaxIdleTimeNoUse:
                     this.tbInput.Text = this.unit.SplashTimeAfterMaxIdleTimeNoUse.TotalSeconds.ToString();
                     this.lbUnit.Text = mCheck.SecondShort;
                     break;
-                case UnitCfg.eProperties.CanNotSplashMax:
+                case UnitCfg.eProperties.MaxIdleTimeNoUse:
                     // The cast drops part-hours, so 90 minutes shows as "1".
                     this.tbInput.Text = ((int)this.unit.MaxIdleTimeNoUse.TotalHours).ToString();
                     this.lbUnit.Text = mCheck.Hour;
                     break;
-                case UnitCfg.eProperties.CleanMax:
+                case UnitCfg.eProperties.MaxSplashTimeTotal:
                     this.tbInput.Text = this.unit.MaxSplashTimeTotal.TotalMinutes.ToString();
                     this.lbUnit.Text = mCheck.MinuteShort;
                     break;
-                case UnitCfg.eProperties.CounterAutoMax:
+                case UnitCfg.eProperties.MaxSplashTimes:
                     this.tbInput.Text = this.unit.MaxSplashTimes.ToString();
                     break;
-                case UnitCfg.eProperties.CyleckTimeMax:
+                case UnitCfg.eProperties.PreSplashingTime:
                     this.tbInput.Text = this.unit.PreSplashingTime.TotalSeconds.ToString();
                     this.lbUnit.Text = mCheck.SecondShort;
                     break;
                 case UnitCfg.eProperties.Weg:
                     break;
-                case UnitCfg.eProperties.SetPoint:
+                case UnitCfg.eProperties.SetPointTemperature:
                     this.tbInput.Text = this.unit.SetPointTemperature.ToString();
                     this.lbUnit.Text = "C°";
                     break;
-                case UnitCfg.eProperties.Spash:
+                case UnitCfg.eProperties.SplashTime:
                     this.tbInput.Text = this.unit.SplashTime.TotalSeconds.ToString();
                     this.lbUnit.Text = mCheck.SecondShort;
                     break;
-                case UnitCfg.eProperties.SwellSamenstelling:
+                case UnitCfg.eProperties.TimeFactorAverageTemperature:
                     this.tbInput.Text = this.unit.TimeFactorAverageTemperature.TotalMinutes.ToString();
                     this.lbUnit.Text = mCheck.MinuteShort;
                     break;
@@ -162,18 +162,18 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Init.Management
                         // The input is in seconds: 90 gives 00:01:30.
                         unit.BlockadeTime = new TimeSpan(0, 0, temp);
                         break;
-                    case UnitCfg.eProperties.CanNotSplash:
+                    case UnitCfg.eProperties.SplashTimeAfterMaxIdleTimeNoUse:
                         unit.SplashTimeAfterMaxIdleTimeNoUse = new TimeSpan(0, 0, temp);
                         break;
-                    case UnitCfg.eProperties.CanNotSplashMax:
+                    case UnitCfg.eProperties.MaxIdleTimeNoUse:
                         // The input is in whole hours.
                         unit.MaxIdleTimeNoUse = new TimeSpan(temp, 0, 0);
                         break;
-                    case UnitCfg.eProperties.CleanMax:
+                    case UnitCfg.eProperties.MaxSplashTimeTotal:
                         // The input is in minutes.
                         unit.MaxSplashTimeTotal = new TimeSpan(0, temp, 0);
                         break;
-                    case UnitCfg.eProperties.CounterAutoMax:
+                    case UnitCfg.eProperties.MaxSplashTimes:
                         // Capped at 250 before the byte cast; without the cap, (byte)300 would
                         // wrap to 44.
                         if (temp > 250)
@@ -181,18 +181,18 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Init.Management
 
                         unit.MaxSplashTimes = (byte)temp;
                         break;
-                    case UnitCfg.eProperties.CyleckTimeMax:
+                    case UnitCfg.eProperties.PreSplashingTime:
                         unit.PreSplashingTime = new TimeSpan(0, 0, temp);
                         break;
                     case UnitCfg.eProperties.Weg:
                         break;
-                    case UnitCfg.eProperties.Spash:
+                    case UnitCfg.eProperties.SplashTime:
                         unit.SplashTime = new TimeSpan(0, 0, temp);
                         break;
-                    case UnitCfg.eProperties.SwellSamenstelling:
+                    case UnitCfg.eProperties.TimeFactorAverageTemperature:
                         unit.TimeFactorAverageTemperature = new TimeSpan(0, temp, 0);
                         break;
-                    case UnitCfg.eProperties.SetPoint:
+                    case UnitCfg.eProperties.SetPointTemperature:
                         if (temp > 250)
                             temp = 250;
 

@@ -1,9 +1,12 @@
 #!/usr/bin/env bash
-# Builds everything; starts the management program (005) once it builds.
+# Builds everything; starts MariaDB and the activation stand-in if they are not running, then the
+# management program (005).
 set -euo pipefail
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
 bash scripts/db.sh
+# the activation (licence) server answers from its stand-in, which refuses every request
+python3 stubs/activation-server.py
 # the controller's operating-system commands answer from stand-ins (stubs/bin) here
 export PATH="$PWD/stubs/bin:$PATH"
 dotnet build Ixmelor.sln -c Debug -nologo -v q

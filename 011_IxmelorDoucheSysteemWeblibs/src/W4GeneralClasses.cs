@@ -207,7 +207,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 			StorageManager storageManager = new StorageManager(WContext.Context.ConnectionString);
 			Task t = Task.CreateNewGetTemperatureOffsetTask(LanAddress);
 			t.Execute(storageManager);
-			if(t.Result == Task.eResults.Ok)
+			if(t.Result == Task.eResults.Success)
 				if(!string.IsNullOrEmpty(t.ResultString))
 					return decimal.Parse(t.ResultString.Replace(".",Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator));
 			// A null result means the task failed or returned empty text.
@@ -228,9 +228,9 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 		/// </summary>
 		public Task.eResults SetTemperatureOffset(decimal? newTemperatureOffset)
 		{
-			// A missing offset is rejected with Error, and no task is run.
+			// A missing offset is rejected with Fails, and no task is run.
 			if(!newTemperatureOffset.HasValue)
-				return Task.eResults.Error;
+				return Task.eResults.Fails;
 			StorageManager storageManager = new StorageManager(WContext.Context.ConnectionString);
 			return Task.CreateNewSetTemperatureOffsetTask(LanAddress,newTemperatureOffset.Value).Execute(storageManager);
 		}
@@ -281,7 +281,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
         	StorageManager storageManager = new StorageManager(WContext.Context.ConnectionString);
         	Task taskGetFirmwareVersion = Task.CreateNewGetFirmwareVersionTask(lanAddress);
 			taskGetFirmwareVersion.Execute(storageManager);
-			if(taskGetFirmwareVersion.Result  == Task.eResults.Ok)
+			if(taskGetFirmwareVersion.Result  == Task.eResults.Success)
         		return taskGetFirmwareVersion.ResultString;
         	// An empty string is returned when the task result is not Ok.
         	return "";
@@ -388,7 +388,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 			Task t = Task.CreateNewDoUcuCustomCommandTask(customCommand);
 			// Any result other than Ok returns the literal "Error". Unlike the other methods, this
 			// one uses the passed connection string.
-			if(t.Execute(storageManager) == Task.eResults.Ok)
+			if(t.Execute(storageManager) == Task.eResults.Success)
 				return t.ResultString;
 			else
 				return "Error";

@@ -89,7 +89,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
         {
             StorageManager storageManager = new StorageManager(WContext.Context.ConnectionString);
             Task getUCUFirmwareInfoCollectionTask = Task.CreateNewGetUCUFirmwareInfoCollectionTask();
-            if (getUCUFirmwareInfoCollectionTask.Execute(storageManager) == Task.eResults.Succeeded)
+            if (getUCUFirmwareInfoCollectionTask.Execute(storageManager) == Task.eResults.Success)
             {
                 return UCUFirmwareInfoCollection.GetUCUFirmwareInfoCollectionFromXml(
                     getUCUFirmwareInfoCollectionTask.ResultString);
@@ -136,7 +136,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
             try
             {
                 var getCCUStateTask = Task.CreateNewGetCCUStateTask();
-                if (getCCUStateTask.Execute(storageManager) == Task.eResults.Succeeded)
+                if (getCCUStateTask.Execute(storageManager) == Task.eResults.Success)
                 {
                     debugInfo.CCUState = CCUState.GetCCUStateFromXml(getCCUStateTask.ResultString);
                 }
@@ -149,7 +149,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
             try
             {
                 var getHardwareIdTask = Task.CreateNewGetHardwareIdTask();
-                if (getHardwareIdTask.Execute(storageManager) == Task.eResults.Succeeded)
+                if (getHardwareIdTask.Execute(storageManager) == Task.eResults.Success)
                 {
                     debugInfo.HardwareId = getHardwareIdTask.ResultString;
                 }
@@ -170,7 +170,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
         {
             StorageManager storageManager = new StorageManager(WContext.Context.ConnectionString);
             Task getCCUStateTask = Task.CreateNewGetCCUStateTask();
-            if (getCCUStateTask.Execute(storageManager) == Task.eResults.Succeeded)
+            if (getCCUStateTask.Execute(storageManager) == Task.eResults.Success)
             {
                 return CCUState.GetCCUStateFromXml(getCCUStateTask.ResultString);
             }
@@ -234,9 +234,9 @@ namespace Ixmelor.DoucheSysteem.Weblibs
             switch (result)
             {
 
-                case Task.eResults.Succeeded:
+                case Task.eResults.Success:
                     return true;
-                case Task.eResults.Failed:
+                case Task.eResults.Fails:
                     return false;
                 default:
                     return null;
@@ -267,7 +267,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
             StorageManager storageManager = new StorageManager(connectionString);
 
             Task getHardwareIdTask = Task.CreateNewGetHardwareIdTask();
-            if (getHardwareIdTask.Execute(storageManager) == Task.eResults.Succeeded)
+            if (getHardwareIdTask.Execute(storageManager) == Task.eResults.Success)
             {
                 return getHardwareIdTask.ResultString;
             }
@@ -309,7 +309,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
             }
 
             Task startDatabaseBackupTask = Task.CreateNewStartDatabaseBackupTask(connectionString);
-            if (startDatabaseBackupTask.Execute(storageManager) == Task.eResults.Succeeded)
+            if (startDatabaseBackupTask.Execute(storageManager) == Task.eResults.Success)
             {
                 return startDatabaseBackupTask.ResultString;
             }
@@ -352,7 +352,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
             }
             config.Network = network;
             Task.eResults result = storageManager.SaveNewConfigToCpu(config, true);
-            return result == Task.eResults.Succeeded;
+            return result == Task.eResults.Success;
         }
 
         public static DateTime? GetStartTimeNextDisinfection()

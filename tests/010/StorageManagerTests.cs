@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Threading;
 using Ixmelor.DoucheSysteem;
+using Ixmelor.DoucheSysteem.Common;
 using Ixmelor.DoucheSysteem.Common.Config;
 using Ixmelor.DoucheSysteem.Common.Disinfection;
 using Ixmelor.DoucheSysteem.Storage;
@@ -153,6 +154,51 @@ namespace Tests.Storage
             Assert.Equal(report.Id, sm.GetIdPreviousDisinfection(second.Id));
             Assert.Equal(2, sm.GetTotalCountDisinfectionReports());
             Assert.Equal(report.Id, sm.GetDisinfectionReports(1, 5)[0].Id);
+        }
+        [Fact]
+        public void SettingsAndNotificationAddressesKeepTheirOwnIds()
+        {
+            Assert.Null(sm.CcuIsStarted());
+            sm.SetSetting(eGeneralSettings.CCU_Is_Started, "0");
+            Assert.False(sm.CcuIsStarted());
+
+            var settings = new NotificationSettings { SmtpHost = "localhost", SmtpPortNumber = 2525, SmtpUseSSL = true };
+            settings.NotificationMessageSettings.Add(new NotificationMessageSetting { NotificationType = eNotificationTypes.DisinfectionSuccessFull, Addresses = "a@b.nl" });
+            sm.SaveNotificationSettings(settings);
+            Assert.Equal("a@b.nl", sm.GetSetting(eGeneralSettings.Notification_Message_DisinfectionSuccessFull));
+            Assert.Equal("", sm.GetSetting(eGeneralSettings.Notification_Message_TcuCriticalTemperature));
+
+            var read = sm.GetNotificationSettings();
+            Assert.Equal(eNotificationTypes.DisinfectionSuccessFull, Assert.Single(read.NotificationMessageSettings).NotificationType);
+            Assert.Equal(2525, read.SmtpPortNumber);
+            Assert.True(read.SmtpUseSSL);
+            Assert.True(read.Check());
+        }
+
+        [Fact]
+        public void UnitStatesAndSplashReportsAreReadBack()
+        {
+            var time = new DateTime(2026, 3, 1, 12, 0, 0);
+            sm.SaveActualState(new UnitState(9, true, false, false, true, false, true, false, 61.7m, null, null, time));
+            sm.SaveActualState(new UnitState(9, false, false, false, false, true, false, false, 20.3m, null, null, time.AddSeconds(3)));
+            var state = Assert.Single(sm.GetAllActualStates());
+            Assert.Equal(20.3m, state.Temperature);
+            Assert.True(state.ThreeWayValveOpen);
+            Assert.False(state.IrSensorActive);
+            Assert.Equal(time.AddSeconds(3), state.StartTime);
+
+            sm.SaveStateHistory(state, 12);
+            sm.SaveStateHistory(state, 30);
+            Assert.Equal(42m, sm.GetConsumptionSince(9, time));
+            Assert.Equal(0m, sm.GetConsumptionSince(9, time.AddDays(1)));
+
+            sm.SaveSplashReport(new SplashReport { LanAddress = 9, Date = time, IsManuelStarted = true });
+            sm.SaveSplashReport(new SplashReport { LanAddress = 9, Date = time.AddDays(1) });
+            sm.SaveSplashReport(new SplashReport { LanAddress = 9, Date = time.AddDays(1) });
+            var last = Assert.Single(sm.GetLastSplashreportPerUnit());
+            Assert.False(last.IsManuelStarted);
+            Assert.Equal(time.AddDays(1), last.Date);
+            Assert.True(Assert.Single(sm.GetSplashReports(9, time, time.AddHours(1))).IsManuelStarted);
         }
     }
 }

@@ -288,7 +288,7 @@ namespace Ixmelor.DoucheSysteem.Common
             retVal.Add(new Item<UnitCfg.eProperties>(LH.Get(ePhs.SplashTimeAfterMaxIdleTimeNoUse), UnitCfg.eProperties.SplashTimeAfterMaxIdleTimeNoUse));
             retVal.Add(new Item<UnitCfg.eProperties>(LH.Get(ePhs.TemperatureProtection), UnitCfg.eProperties.TemperatureProtectionLowestLimit));
             retVal.Add(new Item<UnitCfg.eProperties>(LH.Get(ePhs.SetPointTemperature), UnitCfg.eProperties.SetPointTemperature));
-            retVal.Add(new Item<UnitCfg.eProperties>(LH.Get(ePhs.MaxSplashTimeTotal), UnitCfg.eProperties.MaxIdleTimeNoUse));
+            retVal.Add(new Item<UnitCfg.eProperties>(LH.Get(ePhs.MaxSplashTimeTotal), UnitCfg.eProperties.MaxSplashTimeTotal));
             retVal.Add(new Item<UnitCfg.eProperties>(LH.Get(ePhs.TimeFactorAverageTemperature), UnitCfg.eProperties.TimeFactorAverageTemperature));
             // Handbasin
             retVal.Add(new Item<UnitCfg.eProperties>(LH.Get(ePhs.SplashTime), UnitCfg.eProperties.SplashTime));
@@ -412,8 +412,8 @@ namespace Ixmelor.DoucheSysteem.Common
                     retVal.Add(new Item<UnitCfg.eProperties>(LH.Get(ePhs.RelaisFunction), UnitCfg.eProperties.RelaisFunction));
                     break;
                 case UnitCfg.eUnitTypes.TCU:
-                    retVal.Add(new Item<UnitCfg.eProperties>(LH.Get(ePhs.TemperatureProtectionLowestLimit), UnitCfg.eProperties.TemperatureProtectionHighestLimit));
-                    retVal.Add(new Item<UnitCfg.eProperties>(LH.Get(ePhs.TemperatureProtectionHighestLimit), UnitCfg.eProperties.TemperatureProtectionLowestLimit));
+                    retVal.Add(new Item<UnitCfg.eProperties>(LH.Get(ePhs.TemperatureProtectionHighestLimit), UnitCfg.eProperties.TemperatureProtectionHighestLimit));
+                    retVal.Add(new Item<UnitCfg.eProperties>(LH.Get(ePhs.TemperatureProtectionLowestLimit), UnitCfg.eProperties.TemperatureProtectionLowestLimit));
                     break;
                 case UnitCfg.eUnitTypes.NotSet:
                     //Do nothing

@@ -17,8 +17,7 @@ namespace Ixmelor.DoucheSysteem.Common
 		private static eLanguages currentLanguage = eLanguages.Dutch;
 
 		/// <summary>
-		/// Holds the selected interface language. The phrase lookups in this class do not consult
-		/// it; they go by the thread's UI culture or an explicit language argument.
+		/// Holds the selected interface language: Get and GetPhrases(ePhs) look phrases up in it.
 		/// </summary>
 		public static eLanguages CurrentLanguage
 		{
@@ -27,12 +26,11 @@ namespace Ixmelor.DoucheSysteem.Common
 		}
 
 		/// <summary>
-		/// Same as Get: looks up the phrase in the thread's current UI culture without switching
-		/// it.
+		/// Same as Get: looks up the phrase in the current language.
 		/// </summary>
 		public static string GetPhrases(ePhs phrase)
 		{
-			return LH.GetPhrases(phrase, null);
+			return LH.GetPhrases(phrase, LH.CurrentLanguage);
 		}
 
 		/// <summary>
@@ -207,7 +205,7 @@ namespace Ixmelor.DoucheSysteem.Common
 
 		/// <summary>
 		/// Turns a unit configuration property into its display label by going through ePhs, so
-		/// these labels follow the current UI culture. Group and Name map to GroupName and UnitName
+		/// these labels follow the current language. Group and Name map to GroupName and UnitName
 		/// rather than same-named phrases.
 		/// </summary>
 		public static string GetPhrases(UnitCfg.eProperties property)
@@ -877,9 +875,7 @@ namespace Ixmelor.DoucheSysteem.Common
         /// </summary>
         public static string Get(ePhs phrase)
         {
-			// Passing null leaves the thread culture untouched, so no switch and restore of the
-			// culture takes place.
-			return LH.GetPhrases(phrase, null);
+			return LH.GetPhrases(phrase, LH.CurrentLanguage);
         }
 
 		/// <summary>

@@ -88,7 +88,7 @@ namespace Ixmelor.DoucheSysteem.Common.Config {
         if (net.ObtainAnIpAddressAutomatically && this.ObtainAnIpAddressAutomatically) { return true; }
         if (!net.ObtainAnIpAddressAutomatically && this.ObtainAnIpAddressAutomatically) { return false; }
         if (net.ObtainAnIpAddressAutomatically && !this.ObtainAnIpAddressAutomatically) { return false; }
-        if (net.Gateway == this.Gateway && net.IpAddress.Equals(this.IpAddress) && net.DnsServer1.Equals(this.DnsServer1) && net.Gateway.Equals(this.Gateway)) { return true; }
+        if (net.Netmask == this.Netmask && net.IpAddress.Equals(this.IpAddress) && net.DnsServer1.Equals(this.DnsServer1) && net.Gateway.Equals(this.Gateway) && net.HostName == this.HostName) { return true; }
         return false;
       }
       // Non-Network arguments fall back to reference equality.

@@ -2,7 +2,6 @@ namespace LANRIVEX
 {
     using System;
     using System.IO;
-    using Janus.Data;
     using Janus.Windows.GridEX;
 
     public class CSVPlusExport

@@ -427,7 +427,7 @@ namespace LANRIVEX
 					printPreview.StartPage = printPreview.StartPage + 1;
 					break;
 				case "selectfield":
-					frmSelectPrintFields frmSelectPrintFields =new frmSelectPrintFields(grid);
+					LANRIVEX.Components.frmGridFieldSelector frmSelectPrintFields = new LANRIVEX.Components.frmGridFieldSelector(grid, "PrinterSettings\\" + key);
 					frmSelectPrintFields.ShowDialog();
 					// Re-runs Init so columns chosen in the dialog are stored and previewed.
 					Init();

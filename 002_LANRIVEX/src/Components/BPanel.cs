@@ -55,7 +55,7 @@ namespace LANRIVEX.Components
             InitializeComponent();
             // The style is read once at construction; later changes to GeneralSettings.Style do
             // not restyle an existing panel.
-            switch (Components.GeneralSettings.Style)
+            switch (GeneralSettings.Style)
             {
                 case eStyles.Office2007Blue:
                     {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Janus.Windows.UI.Dock;
-using Janus.Windows.UI.CommandBars;
 using Janus.Windows.Ribbon;
 using Janus.Windows.EditControls;
 using Janus.Windows.GridEX;

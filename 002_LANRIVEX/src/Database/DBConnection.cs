@@ -80,13 +80,13 @@ namespace LANRIVEX.Database
 
 		public string SafeSQL(System.Windows.Forms.TextBox tb)
 		{
-			return LANRIVEX.Database.OdbcDB.SafeSQL(tb.Text);
+			return OdbcDB.SafeSQL(tb.Text);
 		}
 
 	
 		public string SafeSQL(LANRIVEX.Components.BTextBox tb)
 		{
-			return LANRIVEX.Database.OdbcDB.SafeSQL(tb.Text);
+			return OdbcDB.SafeSQL(tb.Text);
 		}
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using LANRIVEX;
-using LANRIVEX.Forms;
 using LANRIVEX.LANRIVEXException;
 using System.Windows.Forms;
 using System.Data.Odbc;

@@ -138,7 +138,7 @@ namespace LANRIVEX.Database
 				// A failed decrypt is ignored here, which leaves the password or connection string
 				// field null.
 				strPassWord = encrypter.Decrypt(WindowsRegister.GetRegistryValue( enHKeys.HKEY_LOCAL_MACHINE, 
-					@"database\" + connectionName + "", "passWord", ""));
+					@"database\" + connectionName + "", "password", ""));
 
 				strConnectionString = encrypter.Decrypt(WindowsRegister.GetRegistryValue( enHKeys.HKEY_LOCAL_MACHINE, 
 					@"database\" + connectionName + "", "connectionString", ""));
@@ -155,7 +155,7 @@ namespace LANRIVEX.Database
 				// encrypted and the flag is set to "1". Later reads then take the decrypt branch.
 				// The fields themselves keep the plain text.
 				strPassWord = WindowsRegister.GetRegistryValue( enHKeys.HKEY_LOCAL_MACHINE, 
-					@"database\" + connectionName + "", "passWord", "");
+					@"database\" + connectionName + "", "password", "");
 
 				strConnectionString = WindowsRegister.GetRegistryValue( enHKeys.HKEY_LOCAL_MACHINE, 
 					@"database\" + connectionName + "", "connectionString", "");

@@ -135,11 +135,11 @@ namespace LANRIVEX.Database
                     this.tbPassword.Text = WindowsRegister.GetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE, @"database\" + connectionName, "password", "");
                 }
 
-                this.tbUsername.Text        = WindowsRegister.GetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE, @"database\" + connectionName, "username", ""); ;
+                this.tbUsername.Text        = WindowsRegister.GetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE, @"database\" + connectionName, "userName", ""); ;
                 this.cmbServer.Text         = WindowsRegister.GetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE, @"database\" + connectionName, "server", "");
                 // A missing value defaults to "1" (Windows authentication). Setting Checked raises
                 // CheckedChanged, which enables the credential boxes when the stored value is "0".
-                this.cbUseNTVerification.Checked = WindowsRegister.GetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE, @"database\" + connectionName, "UseNTVerification", "1") == "1" ? true : false;
+                this.cbUseNTVerification.Checked = WindowsRegister.GetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE, @"database\" + connectionName, "useNTVerification", "1") == "1" ? true : false;
                 cmbDatabase.Text = WindowsRegister.GetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE, @"database\" + connectionName, "database", "");
             }
 

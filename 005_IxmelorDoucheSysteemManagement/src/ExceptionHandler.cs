@@ -1,6 +1,6 @@
 using System;
 using Ixmelor.DoucheSysteem.Common;
-using Ixmelor.DoucheSysteem.Domain.UnitCommunicationModule;
+using static Ixmelor.DoucheSysteem.Domain.UnitCommunicationModule;
 
 namespace Ixmelor.DoucheSysteem.Management
 {

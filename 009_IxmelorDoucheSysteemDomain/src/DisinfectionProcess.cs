@@ -4,7 +4,6 @@ using System.Diagnostics;
 using Ixmelor.DoucheSysteem.Domain;
 using Ixmelor.DoucheSysteem.Domain.Units;
 using Ixmelor.DoucheSysteem.Common.Disinfection;
-using Ixmelor.DoucheSysteem.Communication.Shower;
 using Ixmelor.DoucheSysteem.Common.Config;
 using Ixmelor.DoucheSysteem.Common;
 using Ixmelor.DoucheSysteem.Storage;
@@ -66,7 +65,7 @@ namespace Ixmelor.DoucheSysteem.Domain
             {
                 System.Diagnostics.Trace.WriteLine(
                 bcu.ToString(),
-                ((int)eLogMessageTypes.UnitsMinIrDetectionTimePassed).ToString());
+                ((int)eLogMessageTypes.PersonDetectedDuringDisinfection).ToString());
             }
         }
 
@@ -76,7 +75,7 @@ namespace Ixmelor.DoucheSysteem.Domain
             {
                 System.Diagnostics.Trace.WriteLine(
                 "",
-                ((int)eLogMessageTypes.ConfigDisinfectionProcessCreateFailedNoValidBcus).ToString());
+                ((int)eLogMessageTypes.NoBcuFoundException).ToString());
             }
         }
 
@@ -101,7 +100,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                 }
                 System.Diagnostics.Trace.WriteLine(
                 strBcus,
-                ((int)eLogMessageTypes.NotAllBcusCouldOpenThreewayValve).ToString());
+                ((int)eLogMessageTypes.CannotOpenThreeWayValve).ToString());
             }
         }
 
@@ -127,14 +126,14 @@ namespace Ixmelor.DoucheSysteem.Domain
                 }
                 System.Diagnostics.Trace.WriteLine(
                 strBcus,
-                ((int)eLogMessageTypes.NotAllBcusCouldCloseThreewayValve).ToString());
+                ((int)eLogMessageTypes.CannotCloseThreeWayValve).ToString());
             }
         }
 
         #endregion
 
         #region Fields
-        private eDisinfectionProcessModes _currentMode = eDisinfectionProcessModes.Start;
+        private eDisinfectionProcessModes _currentMode = eDisinfectionProcessModes.Init;
         private CCU cpu;
         private DisinfectionReport report;
         private DateTime dtStartTimeCurrentMode;
@@ -269,7 +268,7 @@ namespace Ixmelor.DoucheSysteem.Domain
             this.storageManager = storageManager;
             report = new DisinfectionReport();
             report.StartTime = DateTime.Now;
-            report.Result = eDisinfectionResult.Unknown;
+            report.Result = eDisinfectionResult.NotSet;
             if (storageManager != null)
             {
                 storageManager.SaveDisinfection(report);
@@ -300,25 +299,25 @@ namespace Ixmelor.DoucheSysteem.Domain
         {
             switch (this.CurrentMode)
             {
-                case eDisinfectionProcessModes.Start:
-                case eDisinfectionProcessModes.CheckIfNeedToBeHeatedUp:
-                case eDisinfectionProcessModes.HeatingUpUnits:
-                case eDisinfectionProcessModes.Disinfection: 
-                case eDisinfectionProcessModes.WaitingForOpenedThreeWayValve:
-                case eDisinfectionProcessModes.OpenThreeWayValves:
-                case eDisinfectionProcessModes.RetryFailedDisinfection:
-                case eDisinfectionProcessModes.WaitingBeforeRetryFailedDisinfection:
-                    CurrentMode = eDisinfectionProcessModes.EmergencyStop;
+                case eDisinfectionProcessModes.Init:
+                case eDisinfectionProcessModes.InitPreHeatingUp:
+                case eDisinfectionProcessModes.PreHeatingUp:
+                case eDisinfectionProcessModes.Disinfecting: 
+                case eDisinfectionProcessModes.OpeningThreeWayValve:
+                case eDisinfectionProcessModes.StartOpenThreeWayValve:
+                case eDisinfectionProcessModes.RetryDisinfectingFailures:
+                case eDisinfectionProcessModes.RetryDisinfectingFailuresPreWaiting:
+                    CurrentMode = eDisinfectionProcessModes.Abort;
                     break;
-                case eDisinfectionProcessModes.WorkCompleted:
+                case eDisinfectionProcessModes.Finishing:
                     break;
-                case eDisinfectionProcessModes.ResetAfterFailure:
+                case eDisinfectionProcessModes.Finished:
                     break;
-                case eDisinfectionProcessModes.EmergencyStop:
+                case eDisinfectionProcessModes.Abort:
                     break;
-                case eDisinfectionProcessModes.WaitingForClosedThreeWayValve:
+                case eDisinfectionProcessModes.ClosingThreeWayValve:
                     break;
-                case eDisinfectionProcessModes.CheckValveClosed:
+                case eDisinfectionProcessModes.StartCloseThreeWayValve:
                     break;
             }
         }
@@ -343,9 +342,9 @@ namespace Ixmelor.DoucheSysteem.Domain
                     }
                     switch (CurrentMode)
                     {
-                        case eDisinfectionProcessModes.Disinfection:
-                        case eDisinfectionProcessModes.RetryFailedDisinfection:
-                        case eDisinfectionProcessModes.FinishDisinfectionWithSuccess:
+                        case eDisinfectionProcessModes.Disinfecting:
+                        case eDisinfectionProcessModes.RetryDisinfectingFailures:
+                        case eDisinfectionProcessModes.CoolingDown:
                             //Stop disinfection in case one of the bcus detects a person
                             foreach (Unit bcu in cpu.GetAllBCUs())
                             {
@@ -378,20 +377,20 @@ namespace Ixmelor.DoucheSysteem.Domain
                     // only applies while showers may still be heating or splashing. The closing
                     // and cooling modes are left to finish.
                     if ((DateTime.Now > this.StartTimeDisinfection.Add(this.disinfectionConfig.MaxDuration))
-                        && (this.CurrentMode == eDisinfectionProcessModes.Start
-                        || this.CurrentMode == eDisinfectionProcessModes.CheckIfNeedToBeHeatedUp
-                        || this.CurrentMode == eDisinfectionProcessModes.HeatingUpUnits
-                        || this.CurrentMode == eDisinfectionProcessModes.Disinfection
-                        || this.CurrentMode == eDisinfectionProcessModes.WaitingForOpenedThreeWayValve
-                        || this.CurrentMode == eDisinfectionProcessModes.RetryFailedDisinfection
-                        || this.CurrentMode == eDisinfectionProcessModes.StopRunModeShowers))
+                        && (this.CurrentMode == eDisinfectionProcessModes.Init
+                        || this.CurrentMode == eDisinfectionProcessModes.InitPreHeatingUp
+                        || this.CurrentMode == eDisinfectionProcessModes.PreHeatingUp
+                        || this.CurrentMode == eDisinfectionProcessModes.Disinfecting
+                        || this.CurrentMode == eDisinfectionProcessModes.OpeningThreeWayValve
+                        || this.CurrentMode == eDisinfectionProcessModes.RetryDisinfectingFailures
+                        || this.CurrentMode == eDisinfectionProcessModes.StoppingRunningModeUnits))
                     {
-                        CurrentMode = eDisinfectionProcessModes.EmergencyStop;
+                        CurrentMode = eDisinfectionProcessModes.Abort;
                     }
                 
                     switch (CurrentMode)
                     {
-                        case eDisinfectionProcessModes.Start:
+                        case eDisinfectionProcessModes.Init:
                             // Showers in run mode are remembered so that only these get run mode
                             // back at the end.
                             foreach(DisinfectionProcessUnit u in lsUnits)
@@ -402,23 +401,23 @@ namespace Ixmelor.DoucheSysteem.Domain
                                     lsUnitsInRunModeBeforeDisinfecting.Add(u);
                                 }
                             }
-                            CurrentMode = eDisinfectionProcessModes.StopRunModeShowers;
+                            CurrentMode = eDisinfectionProcessModes.StoppingRunningModeUnits;
                             break;
-                        case eDisinfectionProcessModes.StopRunModeShowers:
+                        case eDisinfectionProcessModes.StoppingRunningModeUnits:
                             foreach (DisinfectionProcessUnit u in lsUnits)
                             {
                                 u.Unit.StopRunningMode(false);
                             }
-                            CurrentMode = eDisinfectionProcessModes.OpenThreeWayValves;
+                            CurrentMode = eDisinfectionProcessModes.StartOpenThreeWayValve;
                             break;
-                        case eDisinfectionProcessModes.OpenThreeWayValves:
+                        case eDisinfectionProcessModes.StartOpenThreeWayValve:
                             foreach (Unit bcu in cpu.GetAllBCUs())
                             {
                                 bcu.OpenThreeWayValve();
                             }
-                            CurrentMode = eDisinfectionProcessModes.WaitingForOpenedThreeWayValve;
+                            CurrentMode = eDisinfectionProcessModes.OpeningThreeWayValve;
                             break;
-                        case eDisinfectionProcessModes.WaitingForOpenedThreeWayValve:
+                        case eDisinfectionProcessModes.OpeningThreeWayValve:
                             // Valve state is checked only after at least 60 seconds. Between 60
                             // and 120 seconds the check repeats on every call. Past 120 seconds,
                             // any BCU without a reported open valve fails the whole process.
@@ -434,7 +433,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                                 }
                                 if (bAllBusOpened)
                                 {
-                                    CurrentMode = eDisinfectionProcessModes.CheckIfNeedToBeHeatedUp;
+                                    CurrentMode = eDisinfectionProcessModes.InitPreHeatingUp;
                                 }
                             }
                             if (DateTime.Now > this.dtStartTimeCurrentMode.AddSeconds(BCU_MAX_CLOSE_AND_OPEN_SECONDS))
@@ -450,33 +449,33 @@ namespace Ixmelor.DoucheSysteem.Domain
                                 throw new CannotOpenThreeWayValveException(bcusWithoutOpenedVavle);
                             }
                             break;
-                        case eDisinfectionProcessModes.CheckIfNeedToBeHeatedUp:
+                        case eDisinfectionProcessModes.InitPreHeatingUp:
                             if (disinfectionConfig.HeatingUpTimeInMinutes > 0)
                             {
-                                CurrentMode = eDisinfectionProcessModes.HeatingUpUnits;
+                                CurrentMode = eDisinfectionProcessModes.PreHeatingUp;
                             }
                             else
                             {
-                                CurrentMode = eDisinfectionProcessModes.Disinfection;
+                                CurrentMode = eDisinfectionProcessModes.Disinfecting;
                             }
                             break;
-                        case eDisinfectionProcessModes.HeatingUpUnits:
+                        case eDisinfectionProcessModes.PreHeatingUp:
                             if (DateTime.Now > dtStartTimeCurrentMode.AddMinutes(disinfectionConfig.HeatingUpTimeInMinutes))
                             {
-                                CurrentMode = eDisinfectionProcessModes.Disinfection;
+                                CurrentMode = eDisinfectionProcessModes.Disinfecting;
                             }
                             break;
-                        case eDisinfectionProcessModes.WaitingBeforeRetryFailedDisinfection:
+                        case eDisinfectionProcessModes.RetryDisinfectingFailuresPreWaiting:
                             if (dtStartTimeCurrentMode.AddMinutes(disinfectionConfig.DelayBeforeStartRetryDisinfectionInMinutes) < DateTime.Now)
                             {
-                                CurrentMode = eDisinfectionProcessModes.RetryFailedDisinfection;
+                                CurrentMode = eDisinfectionProcessModes.RetryDisinfectingFailures;
                             }
                             break;
-                        case eDisinfectionProcessModes.Disinfection:
-                        case eDisinfectionProcessModes.RetryFailedDisinfection:
+                        case eDisinfectionProcessModes.Disinfecting:
+                        case eDisinfectionProcessModes.RetryDisinfectingFailures:
                             switch (this.disinfectionConfig.UnitsOrder)
                             {
-                                case DisinfectionCfg.eDisinfectionUnitOrders.IsolatedSequence:
+                                case DisinfectionCfg.eDisinfectionUnitOrders.Economic:
                                     if (lsUnitsCurrentlyDisinfecting.Count == 0 && this.NextShowerToBeDisinfected != null)
                                     {
                                         lsUnitsCurrentlyDisinfecting.Add(this.NextShowerToBeDisinfected);
@@ -502,7 +501,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                                         }
                                     }
                                     break;
-                                case DisinfectionCfg.eDisinfectionUnitOrders.SimultaneousSingleBatch:
+                                case DisinfectionCfg.eDisinfectionUnitOrders.Simultaneously:
                                     // All showers are added only once, when nothing is running and
                                     // nothing is ready yet.
                                     if (lsUnitsCurrentlyDisinfecting.Count == 0 && lsUnitsReady.Count == 0)
@@ -513,7 +512,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                                         }
                                     }
                                     break;
-                                case DisinfectionCfg.eDisinfectionUnitOrders.SimultaneousTimedBatch:
+                                case DisinfectionCfg.eDisinfectionUnitOrders.SimultaneouslyPerAmountOfUnits:
                                     // In timed batches the first pass only starts the timer and
                                     // adds no showers. The next pass fills up to
                                     // SimultaneousUnitCount once the timer has run out. If nothing
@@ -548,7 +547,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                                         }
                                     }
                                     break;
-                                case DisinfectionCfg.eDisinfectionUnitOrders.RandomSequence:
+                                case DisinfectionCfg.eDisinfectionUnitOrders.Succession:
                                     //pas eerst op als de vorige klaar is
                                     if (this.NextShowerToBeDisinfected != null 
                                         && lsUnitsCurrentlyDisinfecting.Count == 0)
@@ -580,7 +579,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                             }
                             foreach (DisinfectionProcessUnit u in lsUnitsCurrentlyDisinfecting)
                             {
-                                if (u.CurrentMode == eShowerDisinfectionModes.Failure)
+                                if (u.CurrentMode == eShowerDisinfectionModes.Failed)
                                 {
                                     u.EndTime = DateTime.Now;
                                     lsUnitsFailed.Add(u);
@@ -602,9 +601,9 @@ namespace Ixmelor.DoucheSysteem.Domain
                             // EmergencyStop.
                             if (lsUnitsFailed.Count >= 1)
                             {
-                                if (CurrentMode != eDisinfectionProcessModes.RetryFailedDisinfection)
+                                if (CurrentMode != eDisinfectionProcessModes.RetryDisinfectingFailures)
                                 {
-                                    CurrentMode = eDisinfectionProcessModes.WaitingBeforeRetryFailedDisinfection;
+                                    CurrentMode = eDisinfectionProcessModes.RetryDisinfectingFailuresPreWaiting;
                                     foreach (DisinfectionProcessUnit u in lsUnitsFailed)
                                     {
                                         u.Reset();
@@ -614,19 +613,19 @@ namespace Ixmelor.DoucheSysteem.Domain
                                 else
                                 {
                                     //tweede keer in retry mode klaar, dus retry failed is ook mislukt.
-                                    CurrentMode = eDisinfectionProcessModes.EmergencyStop;
+                                    CurrentMode = eDisinfectionProcessModes.Abort;
                                 }
                             }
                             else if (lsUnitsCurrentlyDisinfecting.Count == 0 && this.NextShowerToBeDisinfected == null)
                             {
-                                if (lsUnitsFailed.Count == 0 || CurrentMode == eDisinfectionProcessModes.RetryFailedDisinfection)
+                                if (lsUnitsFailed.Count == 0 || CurrentMode == eDisinfectionProcessModes.RetryDisinfectingFailures)
                                 {
-                                    CurrentMode = eDisinfectionProcessModes.CheckValveClosed;
+                                    CurrentMode = eDisinfectionProcessModes.StartCloseThreeWayValve;
                                 }
                             }
                             break;
-                        case eDisinfectionProcessModes.CheckValveClosed:
-                        case eDisinfectionProcessModes.EmergencyStop:
+                        case eDisinfectionProcessModes.StartCloseThreeWayValve:
+                        case eDisinfectionProcessModes.Abort:
                             foreach (Unit bcu in cpu.GetAllBCUs())
                             {
                                 try
@@ -641,9 +640,9 @@ namespace Ixmelor.DoucheSysteem.Domain
                                     bcu.CloseThreeWayValve();
                                 }
                             }
-                            CurrentMode = eDisinfectionProcessModes.WaitingForClosedThreeWayValve;
+                            CurrentMode = eDisinfectionProcessModes.ClosingThreeWayValve;
                             break;
-                        case eDisinfectionProcessModes.WaitingForClosedThreeWayValve:
+                        case eDisinfectionProcessModes.ClosingThreeWayValve:
                             // Same window as when opening: check after 60 seconds, and give up
                             // after 120 seconds if any BCU still reports an open valve or no state
                             // at all.
@@ -659,7 +658,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                                 }
                                 if (bAllClosed)
                                 {
-                                    CurrentMode = eDisinfectionProcessModes.FinishDisinfectionWithSuccess;
+                                    CurrentMode = eDisinfectionProcessModes.CoolingDown;
                                 }
                             }
                             if (DateTime.Now > this.dtStartTimeCurrentMode.AddSeconds(BCU_MAX_CLOSE_AND_OPEN_SECONDS))
@@ -675,20 +674,20 @@ namespace Ixmelor.DoucheSysteem.Domain
                                 throw new CannotCloseThreeWayValveException(bcusWithoutClosedVavle);
                             }
                             break;
-                        case eDisinfectionProcessModes.FinishDisinfectionWithSuccess:
+                        case eDisinfectionProcessModes.CoolingDown:
                             // If a person was detected earlier, cooling down is skipped, because
                             // cooling means splashing water again. The process goes straight to
                             // restoring run mode.
-                            if (this.report.MainErrorMessage == eLogMessageTypes.UnitsMinIrDetectionTimePassed)
+                            if (this.report.MainErrorMessage == eLogMessageTypes.PersonDetectedDuringDisinfection)
                             {
-                                CurrentMode = eDisinfectionProcessModes.StartRunningMode;
+                                CurrentMode = eDisinfectionProcessModes.StartingRunningModeUnits;
                                 break;
                             }
                             // A cooling time below one second skips cooling and releases splashing
                             // at once.
                             if (disinfectionConfig.CoolingDownTimeInSeconds < 1 || DateTime.Now >= this.dtStartTimeCurrentMode.AddSeconds(disinfectionConfig.CoolingDownTimeInSeconds))
                             {
-                                CurrentMode = eDisinfectionProcessModes.StartRunningMode;
+                                CurrentMode = eDisinfectionProcessModes.StartingRunningModeUnits;
                                 foreach (DisinfectionProcessUnit u in lsUnits)
                                 {
                                     u.Unit.StopSplashing(false);
@@ -720,34 +719,34 @@ namespace Ixmelor.DoucheSysteem.Domain
                                 }
                             }
                             break;
-                        case eDisinfectionProcessModes.StartRunningMode:
+                        case eDisinfectionProcessModes.StartingRunningModeUnits:
                             foreach (DisinfectionProcessUnit u in lsUnitsInRunModeBeforeDisinfecting)
                             {
                                 u.Unit.StartRunningMode();
                             }
-                            CurrentMode = eDisinfectionProcessModes.WorkCompleted;
+                            CurrentMode = eDisinfectionProcessModes.Finishing;
                             break;
-                        case eDisinfectionProcessModes.WorkCompleted:
-                            CurrentMode = eDisinfectionProcessModes.ResetAfterFailure;
+                        case eDisinfectionProcessModes.Finishing:
+                            CurrentMode = eDisinfectionProcessModes.Finished;
                             break;
                     }
                 }
                 catch(CannotOpenThreeWayValveException ex)
                 {
-                    CurrentMode = eDisinfectionProcessModes.ResetAfterFailure;
-                    report.MainErrorMessage = eLogMessageTypes.NotAllBcusCouldOpenThreewayValve;
+                    CurrentMode = eDisinfectionProcessModes.Finished;
+                    report.MainErrorMessage = eLogMessageTypes.CannotOpenThreeWayValve;
                     report.MainErrorMessageString = ex.Bcus;
                     throw;
                 }
                 catch(CannotCloseThreeWayValveException ex)
                 {
-                    CurrentMode = eDisinfectionProcessModes.ResetAfterFailure;
+                    CurrentMode = eDisinfectionProcessModes.Finished;
                     // An error already stored, such as a person detection or an open-valve
                     // failure, is kept as the main error. The close failure is recorded only when
                     // nothing else was.
-                    if(report.MainErrorMessage == eLogMessageTypes.Unknown)
+                    if(report.MainErrorMessage == eLogMessageTypes.NotSet)
                     {
-                        report.MainErrorMessage = eLogMessageTypes.NotAllBcusCouldCloseThreewayValve;
+                        report.MainErrorMessage = eLogMessageTypes.CannotCloseThreeWayValve;
                         report.MainErrorMessageString = ex.Bcus;
                     }
                     throw;
@@ -756,15 +755,15 @@ namespace Ixmelor.DoucheSysteem.Domain
                 {
                     // A person seen during cooling down skips straight to restoring run mode.
                     // Anywhere else it triggers EmergencyStop, which closes the valves first.
-                    if (CurrentMode == eDisinfectionProcessModes.FinishDisinfectionWithSuccess)
+                    if (CurrentMode == eDisinfectionProcessModes.CoolingDown)
                     {
-                        CurrentMode = eDisinfectionProcessModes.StartRunningMode;
+                        CurrentMode = eDisinfectionProcessModes.StartingRunningModeUnits;
                     }
                     else
                     {
-                        CurrentMode = eDisinfectionProcessModes.EmergencyStop;
+                        CurrentMode = eDisinfectionProcessModes.Abort;
                     }
-                    report.MainErrorMessage = eLogMessageTypes.UnitsMinIrDetectionTimePassed;
+                    report.MainErrorMessage = eLogMessageTypes.PersonDetectedDuringDisinfection;
                 }   
                 catch(Exception ex)
                 {
@@ -776,10 +775,10 @@ namespace Ixmelor.DoucheSysteem.Domain
                     // step is simply tried again on the next call.
                     if (iErrorsInCurrentMode > 3)
                     {
-                        if (CurrentMode == eDisinfectionProcessModes.FinishDisinfectionWithSuccess
-                            || CurrentMode == eDisinfectionProcessModes.WorkCompleted
-                            || CurrentMode == eDisinfectionProcessModes.EmergencyStop
-                            || CurrentMode == eDisinfectionProcessModes.CheckValveClosed)
+                        if (CurrentMode == eDisinfectionProcessModes.CoolingDown
+                            || CurrentMode == eDisinfectionProcessModes.Finishing
+                            || CurrentMode == eDisinfectionProcessModes.Abort
+                            || CurrentMode == eDisinfectionProcessModes.StartCloseThreeWayValve)
                         {
                             // In these modes there is no safer mode to fall back to, so the error
                             // is passed to the outer catch, which finishes the process.
@@ -789,30 +788,30 @@ namespace Ixmelor.DoucheSysteem.Domain
                         {
                             switch (CurrentMode)
                             {
-                                case eDisinfectionProcessModes.WaitingForOpenedThreeWayValve:
-                                case eDisinfectionProcessModes.OpenThreeWayValves:
+                                case eDisinfectionProcessModes.OpeningThreeWayValve:
+                                case eDisinfectionProcessModes.StartOpenThreeWayValve:
                                     UnitCommunicationModule.CommunicationWithUnitFailsException cEx =
                                         ex as UnitCommunicationModule.CommunicationWithUnitFailsException;
                                     if (cEx != null)
                                     {
-                                        report.MainErrorMessage = eLogMessageTypes.UnitCommunicationError;
+                                        report.MainErrorMessage = eLogMessageTypes.NoCommunicationWithUnit;
                                         report.MainErrorMessageString = cEx.Unit.ToString();
                                     }
                                     
                                     break;
-                                case eDisinfectionProcessModes.StopRunModeShowers:
-                                case eDisinfectionProcessModes.StartRunningMode:
+                                case eDisinfectionProcessModes.StoppingRunningModeUnits:
+                                case eDisinfectionProcessModes.StartingRunningModeUnits:
                                     UnitCommunicationModule.CannotStopUnitException cEx2 =
                                         ex as UnitCommunicationModule.CannotStopUnitException;
                                     if (cEx2 != null)
                                     {
-                                        if (CurrentMode == eDisinfectionProcessModes.StartRunningMode)
+                                        if (CurrentMode == eDisinfectionProcessModes.StartingRunningModeUnits)
                                         {
-                                            report.MainErrorMessage = eLogMessageTypes.DisinfectionStartRunningModeUnitCommunicationError;
+                                            report.MainErrorMessage = eLogMessageTypes.CannotStartUnitException;
                                         }
                                         else
                                         {
-                                            report.MainErrorMessage = eLogMessageTypes.DisinfectionStopRunningModeUnitCommunicationError;
+                                            report.MainErrorMessage = eLogMessageTypes.CannotStopUnitException;
                                         }
                                         report.MainErrorMessageString = cEx2.Unit.ToString();
                                     }
@@ -820,45 +819,45 @@ namespace Ixmelor.DoucheSysteem.Domain
                                          ex as UnitCommunicationModule.CommunicationWithUnitFailsException;
                                     if (cEx3 != null)
                                     {
-                                        report.MainErrorMessage = eLogMessageTypes.UnitCommunicationError;
+                                        report.MainErrorMessage = eLogMessageTypes.NoCommunicationWithUnit;
                                         report.MainErrorMessageString = cEx3.Unit.ToString();
                                     }
-                                    if(CurrentMode == eDisinfectionProcessModes.StartRunningMode)
+                                    if(CurrentMode == eDisinfectionProcessModes.StartingRunningModeUnits)
                                     {
                                         throw;
                                     }
                                     break;
-                                case eDisinfectionProcessModes.RetryFailedDisinfection:
-                                case eDisinfectionProcessModes.FinishDisinfectionWithSuccess:
+                                case eDisinfectionProcessModes.RetryDisinfectingFailures:
+                                case eDisinfectionProcessModes.CoolingDown:
                                     break;
                             }
                             // After the failure cause is recorded in the report, every remaining
                             // mode goes to EmergencyStop. StartRunningMode has already rethrown
                             // before reaching this point.
-                            CurrentMode = eDisinfectionProcessModes.EmergencyStop;
+                            CurrentMode = eDisinfectionProcessModes.Abort;
                         }
                     }
                 }
             }
             catch(Exception)
             {
-                CurrentMode = eDisinfectionProcessModes.ResetAfterFailure;
+                CurrentMode = eDisinfectionProcessModes.Finished;
             }
             // ResetAfterFailure is the final mode for both success and failure. A normal run only
             // gets here one call after WorkCompleted. The report and per-shower details are
             // written once here, then the CCU is told the disinfection is done.
-            if (CurrentMode == eDisinfectionProcessModes.ResetAfterFailure)
+            if (CurrentMode == eDisinfectionProcessModes.Finished)
             { // NO NEED TO CHANGE THIS MODE ANY FURTHER. READY!
                if(storageManager != null)
                {
                    report.EndTime = DateTime.Now;
                    report.CurrentDisinfectionMode = CurrentMode;
-                   report.Result = eDisinfectionResult.Ready;
+                   report.Result = eDisinfectionResult.Success;
                    foreach (DisinfectionProcessUnit u in lsUnits)
                    {
-                       if (u.Result != eDisinfectionResult.Ready)
+                       if (u.Result != eDisinfectionResult.Success)
                        {
-                           report.Result = eDisinfectionResult.Failed;
+                           report.Result = eDisinfectionResult.Fails;
                        }
                    }
                    storageManager.SaveDisinfection(report);
@@ -900,7 +899,7 @@ namespace Ixmelor.DoucheSysteem.Domain
             private DateTime? dtEndTime;
             private DateTime dtStartTimeCurrentMode;
             private int iCommuncationErrors = 0;
-            private eLogMessageTypes errorMessage = eLogMessageTypes.Unknown;
+            private eLogMessageTypes errorMessage = eLogMessageTypes.NotSet;
             private TimeSpan tsTotalSluiceTime = new TimeSpan(0);
             #endregion
 
@@ -913,13 +912,13 @@ namespace Ixmelor.DoucheSysteem.Domain
             {
                 get
                 {
-                    if (this.CurrentMode == eShowerDisinfectionModes.Finished)
+                    if (this.CurrentMode == eShowerDisinfectionModes.CompletedSuccessFull)
                     {
-                        return eDisinfectionResult.Ready;
+                        return eDisinfectionResult.Success;
                     }
                     else
                     {
-                        return eDisinfectionResult.Failed;
+                        return eDisinfectionResult.Fails;
                     }
                 }
             }
@@ -948,7 +947,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                     {
                         switch (this._currentMode)
                         {
-                            case eShowerDisinfectionModes.MaxCooling:
+                            case eShowerDisinfectionModes.HeatingUpFirstTime:
                             case eShowerDisinfectionModes.Disinfection:
                                 this.tsTotalSluiceTime = this.tsTotalSluiceTime.Add(
                                     DateTime.Now.Subtract(dtStartTimeCurrentMode));
@@ -1004,7 +1003,7 @@ namespace Ixmelor.DoucheSysteem.Domain
             #endregion
 
             #region constructors
-            private eShowerDisinfectionModes _currentMode = eShowerDisinfectionModes.Passed;
+            private eShowerDisinfectionModes _currentMode = eShowerDisinfectionModes.Init;
             internal DisinfectionProcessUnit(Unit unit)
             {
                 this.unit = unit;
@@ -1021,8 +1020,8 @@ namespace Ixmelor.DoucheSysteem.Domain
             {
                 dtEndTime = null;
                 dtStartTime = null;
-                errorMessage = eLogMessageTypes.Unknown;
-                this.CurrentMode = eShowerDisinfectionModes.Passed;
+                errorMessage = eLogMessageTypes.NotSet;
+                this.CurrentMode = eShowerDisinfectionModes.Init;
                 this.iCommuncationErrors = 0;
             }
 
@@ -1056,7 +1055,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                 if (unit.StateHistory.IsDisinfectionReady(this.StartTime.Value, DateTime.Now))
                 {
                     EndTime = DateTime.Now;
-                    CurrentMode = eShowerDisinfectionModes.Finished;
+                    CurrentMode = eShowerDisinfectionModes.CompletedSuccessFull;
                     return true;
                 }
                 return false;
@@ -1080,8 +1079,8 @@ namespace Ixmelor.DoucheSysteem.Domain
                     // reading, only by Reset.
                     if (iCommuncationErrors > MAX_COMMUNICATION_ERRORS)
                     {
-                        CurrentMode = eShowerDisinfectionModes.Failure;
-                        errorMessage = eLogMessageTypes.UnitCommunicationError;
+                        CurrentMode = eShowerDisinfectionModes.Failed;
+                        errorMessage = eLogMessageTypes.NoCommunicationWithUnit;
                     }
                     return;
                 }
@@ -1089,8 +1088,8 @@ namespace Ixmelor.DoucheSysteem.Domain
                 // mode it is in.
                 if (this.StartTime.Value.AddMinutes(DisinfectionProcess.MAX_DURATION_DISINFECTION_OF_ONE_UNIT_IN_MINUTES) < DateTime.Now)
                 {
-                    CurrentMode = eShowerDisinfectionModes.Failure;
-                    errorMessage = eLogMessageTypes.UnitInDisinfectionModeTooLong;
+                    CurrentMode = eShowerDisinfectionModes.Failed;
+                    errorMessage = eLogMessageTypes.MaxDurationDisinfectionOfOneShowerExpired;
                     return;
                 }
                 // The reference is 1.5 degrees below the BCU temperature, for example 64 gives
@@ -1103,16 +1102,16 @@ namespace Ixmelor.DoucheSysteem.Domain
                 }
                 switch (this.CurrentMode)
                 {
-                    case eShowerDisinfectionModes.StartDisinfection:
-                    case eShowerDisinfectionModes.Passed:
+                    case eShowerDisinfectionModes.WaitingForStart:
+                    case eShowerDisinfectionModes.Init:
                         // The start time is set again here, so the 25-minute limit counts from
                         // when splashing actually begins.
                         this.dtStartTime = DateTime.Now;
-                        this.CurrentMode = eShowerDisinfectionModes.MaxCooling;
+                        this.CurrentMode = eShowerDisinfectionModes.HeatingUpFirstTime;
                         this.unit.StartSplashing(3, 0, true);
                         break;
 
-                    case eShowerDisinfectionModes.MaxCooling:
+                    case eShowerDisinfectionModes.HeatingUpFirstTime:
                         if (us.Temperature > DisinfectionProcess.IDEAL_TEMPERATURE_LOWER_LIMIT)
                         {
                             this.unit.StartSplashing(1, 0, true);
@@ -1125,11 +1124,11 @@ namespace Ixmelor.DoucheSysteem.Domain
                         // Heating to above 61 degrees may take at most 5 minutes in MaxCooling.
                         if (this.dtStartTimeCurrentMode.AddSeconds(DisinfectionProcess.MAX_DURATION_HEATING_UP_IN_SECONDS) < DateTime.Now)
                         {
-                            this.CurrentMode = eShowerDisinfectionModes.Failure;
-                            errorMessage = eLogMessageTypes.UnitHeatingUpTooLong;
+                            this.CurrentMode = eShowerDisinfectionModes.Failed;
+                            errorMessage = eLogMessageTypes.ProblemsHeatingUp;
                         }
                         break;
-                    case eShowerDisinfectionModes.WaitcyclesBetweenHeat:
+                    case eShowerDisinfectionModes.HeatingUp:
                         if (us.Temperature < DisinfectionProcess.IDEAL_TEMPERATURE_LOWER_LIMIT)
                         {
                             this.CurrentMode = eShowerDisinfectionModes.Disinfection;
@@ -1143,7 +1142,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                         // required disinfection is done.
                         if (unit.StateHistory.GetDisinfectionProgress(this.StartTime.Value, DateTime.Now) > DisinfectionProcess.MAX_PROGRESS_DISINFECTION_HEATINGUP_ABOVE_HIGHER_LIMIT)
                         {
-                            CurrentMode = eShowerDisinfectionModes.WaitcyclesBetweenHeat;
+                            CurrentMode = eShowerDisinfectionModes.HeatingUp;
                         }
                     }
                     // Pause also when the shower is above both limits and the BCU rose less than
@@ -1153,7 +1152,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                         && us.Temperature > dBcusTemp
                         && this.unit.Group.BCU.StateHistory.GetLastTemperatureIncrease(DisinfectionProcess.MAX_DURATION_HEATING_UP_BCU_OF_ONE_DEGREE_IN_IDEAL_RANGE_IN_SECONDS) < 1)
                     {
-                        CurrentMode = eShowerDisinfectionModes.WaitcyclesBetweenHeat;
+                        CurrentMode = eShowerDisinfectionModes.HeatingUp;
                     }
                     else if (!us.ValveOpen)
                     {
@@ -1163,8 +1162,8 @@ namespace Ixmelor.DoucheSysteem.Domain
                     // ends the shower first.
                     if (this.dtStartTimeCurrentMode.AddMinutes(300) < DateTime.Now)
                     {
-                        CurrentMode = eShowerDisinfectionModes.Failure;
-                        errorMessage = eLogMessageTypes.UnitHeatingUpTooLong;
+                        CurrentMode = eShowerDisinfectionModes.Failed;
+                        errorMessage = eLogMessageTypes.ProblemsHeatingUp;
                     }
                     break;
                 }

@@ -22,7 +22,12 @@ namespace Ixmelor.DoucheSysteem.Domain.Simulation
                 // The empty catch then absorbs the abort.
                 while (true)
                 {
-                    foreach (UnitSimulator item in UnitSimulator.lsAllUnits)
+                    UnitSimulator[] units;
+                    lock (UnitSimulator.lsAllUnits)
+                    {
+                        units = UnitSimulator.lsAllUnits.ToArray();
+                    }
+                    foreach (UnitSimulator item in units)
                     {
                         item.DoOneSimulationAction();
                     }

@@ -18,16 +18,19 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 		{
 			decimal fResult = 0;
 
-			for (int i = lsHistory.Count - 1; i >= 0; i--)
+			lock (objLockStateHistory)
 			{
-				if (lsHistory[i].StartTime < DateTime.Now.AddMinutes(-5))
+				for (int i = lsHistory.Count - 1; i >= 0; i--)
 				{
-					return fResult;
-				}
-				else
-				{
-					fResult += lsHistory[i].ConsumptionInLitres ?? 0;
-					lsHistory[i].ResetConsumption();
+					if (lsHistory[i].StartTime < DateTime.Now.AddMinutes(-5))
+					{
+						return fResult;
+					}
+					else
+					{
+						fResult += lsHistory[i].ConsumptionInLitres ?? 0;
+						lsHistory[i].ResetConsumption();
+					}
 				}
 			}
 			return fResult;
@@ -43,7 +46,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 
 			lock (objLockStateHistory)
 			{
-				for (int i = lsHistory.Count - 2; i > 0; i--)
+				for (int i = lsHistory.Count - 2; i >= 0; i--)
 				{
 					if (lsHistory[i].StartTime < dtmStart)
 					{
@@ -71,8 +74,8 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 				decimal t06900 = 0;
 				decimal t07000 = 0;
 
-				// the '- 1' here is required otherwise we get a 'index out of range' below.
-				for (int idx = lsHistory.Count - 1; idx > 1 ; idx--)
+				// idx stops at 1, because each step also reads the reading before it (idx - 1).
+				for (int idx = lsHistory.Count - 1; idx > 0 ; idx--)
 				{
 					if (lsHistory[idx - 1].StartTime < startTime)
 					{
@@ -160,10 +163,13 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 		{
 			List<UnitState> lsResult = new List<UnitState>();
 			
-			foreach (UnitState item in lsHistory)
+			lock (objLockStateHistory)
 			{
-				if (item.StartTime >= periodStartTime)
-					lsResult.Add(item);
+				foreach (UnitState item in lsHistory)
+				{
+					if (item.StartTime >= periodStartTime)
+						lsResult.Add(item);
+				}
 			}
 			return lsResult;
 		}

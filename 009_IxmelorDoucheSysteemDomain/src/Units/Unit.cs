@@ -142,7 +142,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
                     // The check uses the currently stored limit, not the new value. When the
                     // stored limit is above 50 on an EU17, any new value is replaced by 50 before
                     // it is sent.
-                    if (bTemperatureProtectionHighestLimit > 50 && this.UnitType == UnitCfg.eUnitTypes.EU17)
+                    if (bTemperatureProtectionHighestLimit > 50 && this.UnitType == UnitCfg.eUnitTypes.Shower)
                     {
                         // Indien instelling HREU hoger is dan 50 graden is instelling van EU17 timeFactor niet beschikbaar vor boiler firmware.
 
@@ -221,13 +221,13 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
         [Obsolete]
 		public bool UnitWasOutsideCriticalBounds(DateTime periodStartTime)
 		{
-            if (this.StateHistory != null && this.UnitType == UnitCfg.eUnitTypes.HeatExchangerEU17)
+            if (this.StateHistory != null && this.UnitType == UnitCfg.eUnitTypes.TCU)
             {
                 List<UnitState> historyOfUnit = this.StateHistory.GetStates(periodStartTime);
 
                 foreach (UnitState unitState in historyOfUnit)
                 {
-                    if (unitState.Temperature > this.TemperatureProtectionLowestLimit)
+                    if (unitState.Temperature < this.TemperatureProtectionLowestLimit)
                     {
                         return true;
                     }
@@ -235,7 +235,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 
                 foreach (UnitState unitState in historyOfUnit)
                 {                        
-                    if (unitState.Temperature < this.TemperatureProtectionHighestLimit)
+                    if (unitState.Temperature > this.TemperatureProtectionHighestLimit)
                         {
                             return true;
                         }                        
@@ -247,7 +247,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 
         public bool UnitWasOutsideCriticalBounds(DateTime periodStartTime, StorageManager storeMgr)
         {
-            if (this.StateHistory != null && this.UnitType == UnitCfg.eUnitTypes.HeatExchangerEU17)
+            if (this.StateHistory != null && this.UnitType == UnitCfg.eUnitTypes.TCU)
             {
                 // Rows are fetched for this unit's LAN address from the given start time on. Each
                 // Temperature value is parsed from its string form.
@@ -257,7 +257,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
                     decimal temp = Decimal.Parse(dr["Temperature"].ToString());
 
                     // Test laagste ondergrens
-                     if (temp > this.TemperatureProtectionLowestLimit)
+                     if (temp < this.TemperatureProtectionLowestLimit)
                         {
                             return true;
                         }
@@ -266,8 +266,8 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
                 foreach (DataRow dr in dt.Rows)
                 {
                     decimal temp = Decimal.Parse(dr["Temperature"].ToString());
-                    //Test naar bovenste ondergrens
-                    if (temp < this.TemperatureProtectionHighestLimit)
+                    //Test bovengrens
+                    if (temp > this.TemperatureProtectionHighestLimit)
                     {
                         return true;
                     }                        
@@ -904,7 +904,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 				
                 // A HeatExchanger with an idle time under one minute reports every 5 minutes, so a
                 // zero idle time never gives a zero interval.
-                if (this.MaxIdleTimeNoUse.TotalMinutes < 1 && this.UnitType == UnitCfg.eUnitTypes.HeatExchanger)
+                if (this.MaxIdleTimeNoUse.TotalMinutes < 1 && this.UnitType == UnitCfg.eUnitTypes.Sluice)
                 {
                     return new TimeSpan(0, 5, 0);
                 }
@@ -966,7 +966,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
                     switch (value)
                     {
 
-                        case Ixmelor.DoucheSysteem.Common.Config.UnitCfg.eUnitTypes.HeatExchanger:
+                        case Ixmelor.DoucheSysteem.Common.Config.UnitCfg.eUnitTypes.Sluice:
                             this.SplashTime = new TimeSpan(0, 1, 0);
                             this.SetPointTemperature = (byte)(18);
                             this.TimeFactorAverageTemperature = new TimeSpan(72, 0, 0);
@@ -977,7 +977,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
                             this.MaxIdleTimeNoUse = new TimeSpan(0, 0, 0);
                             this.SplashTimeAfterMaxIdleTimeNoUse = new TimeSpan(0, 0, 0);
                             break;
-                        case Ixmelor.DoucheSysteem.Common.Config.UnitCfg.eUnitTypes.UCU:
+                        case Ixmelor.DoucheSysteem.Common.Config.UnitCfg.eUnitTypes.Toilet:
 
                             this.SplashTime = new TimeSpan(0, 0, 6);  // this is a standard-shower
                             this.BlockadeTime = new TimeSpan(0, 0, 0); // No blockade between splashes.
@@ -992,7 +992,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
                             this.MaxSplashTimeTotal = new TimeSpan(0, 0, 0); // No running length of splashs per day, this parameter is not important then 0
                             break;
 
-                        case Ixmelor.DoucheSysteem.Common.Config.UnitCfg.eUnitTypes.EU17:
+                        case Ixmelor.DoucheSysteem.Common.Config.UnitCfg.eUnitTypes.Shower:
                         
                             this.SplashTime = new TimeSpan(0, 0, 30);
                             this.BlockadeTime = new TimeSpan(0, 0, 0); // No blockade between splashes.
@@ -1010,7 +1010,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
                             this.MaxSplashTimeTotal = new TimeSpan(0, 0, 0); // No running length of splashs per day, this parameter is not important then 0
                             break;
 
-                        case Ixmelor.DoucheSysteem.Common.Config.UnitCfg.eUnitTypes.UCUwithRelay:  
+                        case Ixmelor.DoucheSysteem.Common.Config.UnitCfg.eUnitTypes.Urinoir:  
                             this.SplashTime = new TimeSpan(0, 0, 6);  // defaulf burst splash time is 6 second.
                             this.BlockadeTime = new TimeSpan(0, 0, 0); // No blockade between splashes.
                             this.PreSplashingTime = new TimeSpan(0, 0, 0); // No pre-splash
@@ -1020,7 +1020,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
                             this.MaxSplashTimeTotal = new TimeSpan(0, 0, 0); // No running length of splashs per day, this parameter is not important then 0
                             break;
 
-                        case Ixmelor.DoucheSysteem.Common.Config.UnitCfg.eUnitTypes.GlucoseMeter:
+                        case Ixmelor.DoucheSysteem.Common.Config.UnitCfg.eUnitTypes.Handbasin:
                             this.SplashTime = new TimeSpan(0, 0, 15);
                             this.BlockadeTime = new TimeSpan(0, 0, 0); // No blockade between splashes.
                             this.MaxIdleTimeNoUse = new TimeSpan(72, 0, 0);
@@ -1102,7 +1102,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
         {
             get
             {
-                if (this.UnitType == UnitCfg.eUnitTypes.HeatExchanger)
+                if (this.UnitType == UnitCfg.eUnitTypes.Sluice)
                 {
                     return true;
                 }

@@ -36,16 +36,16 @@ namespace Ixmelor.DoucheSysteem.Communication
 
                 switch (this.property)
                 {
-                    case Common.Config.UnitCfg.eProperties.Sensors:
+                    case Common.Config.UnitCfg.eProperties.EnableInput:
                         this.propertyValue = new bool[3] { packet[8], packet[9], packet[10] };
                         break;
-                    case Common.Config.UnitCfg.eProperties.ModuleDescriptionNo1:
-                    case Common.Config.UnitCfg.eProperties.ModuleDescriptionNo2:
-                    case Common.Config.UnitCfg.eProperties.ModuleDescriptionNo3:
-                    case Common.Config.UnitCfg.eProperties.ModuleDescriptionNo4:
-                    case Common.Config.UnitCfg.eProperties.AreaDescriptionNo1:
-                    case Common.Config.UnitCfg.eProperties.AreaDescriptionNo2:
-                    case Common.Config.UnitCfg.eProperties.AreaDescriptionNo3:
+                    case Common.Config.UnitCfg.eProperties.NamePart1:
+                    case Common.Config.UnitCfg.eProperties.NamePart2:
+                    case Common.Config.UnitCfg.eProperties.NamePart3:
+                    case Common.Config.UnitCfg.eProperties.NamePart4:
+                    case Common.Config.UnitCfg.eProperties.GroupNamePart1:
+                    case Common.Config.UnitCfg.eProperties.GroupNamePart2:
+                    case Common.Config.UnitCfg.eProperties.GroupNamePart3:
                         string sTmp = "";
 
                         // Zero bytes are skipped, so unused positions never end up as NUL
@@ -57,32 +57,29 @@ namespace Ixmelor.DoucheSysteem.Communication
 
                         this.propertyValue = sTmp;
                         break;
-                    case Common.Config.UnitCfg.eProperties.ClosingTimeTimeout:
-                    case Common.Config.UnitCfg.eProperties.TimeBetweenSplashes:
-                    case Common.Config.UnitCfg.eProperties.MinimumTimeBetweenSplashes:
-                    case Common.Config.UnitCfg.eProperties.TimeSplash:
-                    case Common.Config.UnitCfg.eProperties.TimeTransitionSwitching:
-                    case Common.Config.UnitCfg.eProperties.TimeWaterFlows:
-                    case Common.Config.UnitCfg.eProperties.TimeValveChange:
+                    case Common.Config.UnitCfg.eProperties.MaxSplashTimeTotal:
+                    case Common.Config.UnitCfg.eProperties.MaxIdleTimeNoUse:
+                    case Common.Config.UnitCfg.eProperties.BlockadeTime:
+                    case Common.Config.UnitCfg.eProperties.SplashTime:
+                    case Common.Config.UnitCfg.eProperties.TimeFactorAverageTemperature:
+                    case Common.Config.UnitCfg.eProperties.SplashTimeAfterMaxIdleTimeNoUse:
+                    case Common.Config.UnitCfg.eProperties.PreSplashingTime:
                         // Hours, minutes and seconds come from Data2 to Data4. A day count sent as
                         // hours, such as 26, becomes 1.02:00.
                         TimeSpan ts = new TimeSpan(packet.Data2, packet.Data3, packet.Data4);
                         this.propertyValue = ts;
                         break;
-                    case Common.Config.UnitCfg.eProperties.LevelReed:
+                    case Common.Config.UnitCfg.eProperties.MaxSplashTimes:
                         this.propertyValue = packet.Data2;
                         break;
-                    case Common.Config.UnitCfg.eProperties.SofwareAndHardwareVersion:
+                    case Common.Config.UnitCfg.eProperties.TemperatureProtection:
                         this.propertyValue = new byte[] { packet.Data2, packet.Data3 };
                         break;
                     case Common.Config.UnitCfg.eProperties.UnitType:
                         this.propertyValue = (Common.Config.UnitCfg.eUnitTypes)packet.Data2;
                         break;
-                    case Common.Config.UnitCfg.eProperties.Serialnumber:
+                    case Common.Config.UnitCfg.eProperties.SerialNumber:
                         propertyValue = new byte[4] { packet.Data2, packet.Data3, packet.Data4, packet.Data5};
-                        break;
-                    case Common.Config.UnitCfg.eProperties.LanAddress:
-                        propertyValue = packet.Data2;
                         break;
                     case Common.Config.UnitCfg.eProperties.AutoSplashCalendar:
                         AutoSplashCalendar calendar = new AutoSplashCalendar();
@@ -91,16 +88,17 @@ namespace Ixmelor.DoucheSysteem.Communication
                         calendar.StartTime = new TimeSpan(packet.Data3, packet.Data4, 0);
                         this.propertyValue = calendar;
                         break;
-                    case Common.Config.UnitCfg.eProperties.RunningDayTimeInterval:
+                    case Common.Config.UnitCfg.eProperties.IntervalAvailable:
                         TimeInterval interval = new TimeInterval();
                         interval.StartTime = new TimeSpan(packet.Data2, packet.Data3, 0);
                         interval.EndTime = new TimeSpan(packet.Data4, packet.Data5, 0);
                         this.propertyValue = interval;
                         break;
-                    case Common.Config.UnitCfg.eProperties.TemperatureOffset:
+                    case Common.Config.UnitCfg.eProperties.SetPointTemperature:
+                    case Common.Config.UnitCfg.eProperties.RelaisFunction:
                         this.propertyValue = packet.Data2;
                         break;
-                    case Common.Config.UnitCfg.eProperties.ActiveTimeInterval:
+                    case Common.Config.UnitCfg.eProperties.PID:
                         this.propertyValue = new byte[] {packet.Data2, packet.Data3, packet.Data4 };
                         break;
                     default:

@@ -55,20 +55,20 @@ namespace Ixmelor.DoucheSysteem.Communication
 
             switch (this.property)
             {
-                case Common.Config.UnitCfg.eProperties.Sensors:
+                case Common.Config.UnitCfg.eProperties.EnableInput:
                     // Each sensor flag is written to its own data bit, 8, 9 and 10, so the array
                     // needs at least three elements.
                     packet[8] = ((bool[])this.propertyValue)[0];
                     packet[9] = ((bool[])this.propertyValue)[1];
                     packet[10] = ((bool[])this.propertyValue)[2];
                     break;
-                case Common.Config.UnitCfg.eProperties.ClosingTimeTimeout:
-                case Common.Config.UnitCfg.eProperties.TimeBetweenSplashes:
-                case Common.Config.UnitCfg.eProperties.MinimumTimeBetweenSplashes:
-                case Common.Config.UnitCfg.eProperties.TimeSplash:
-                case Common.Config.UnitCfg.eProperties.TimeTransitionSwitching:
-                case Common.Config.UnitCfg.eProperties.TimeWaterFlows:
-                case Common.Config.UnitCfg.eProperties.TimeValveChange:
+                case Common.Config.UnitCfg.eProperties.MaxSplashTimeTotal:
+                case Common.Config.UnitCfg.eProperties.MaxIdleTimeNoUse:
+                case Common.Config.UnitCfg.eProperties.BlockadeTime:
+                case Common.Config.UnitCfg.eProperties.SplashTime:
+                case Common.Config.UnitCfg.eProperties.TimeFactorAverageTemperature:
+                case Common.Config.UnitCfg.eProperties.SplashTimeAfterMaxIdleTimeNoUse:
+                case Common.Config.UnitCfg.eProperties.PreSplashingTime:
                     TimeSpan ts_1 = (TimeSpan)this.propertyValue;
                     // Days are folded into the hour byte, so 1 day 2 h 5 min gives 26, 5, 0.
                     // Anything at or above 256 hours wraps around in the byte cast.
@@ -76,10 +76,10 @@ namespace Ixmelor.DoucheSysteem.Communication
                     packet.Data3 = (byte)ts_1.Minutes;
                     packet.Data4 = (byte)ts_1.Seconds;
                     break;
-                case Common.Config.UnitCfg.eProperties.ModuleDescriptionNo1:
+                case Common.Config.UnitCfg.eProperties.NamePart1:
                     // Padding with spaces lets a short or empty description still fill all four
-                    // bytes. Each descriptionNo part sends the next four characters, so No1 sends
-                    // 0 to 3, No2 sends 4 to 7, and so on. A character above 255 loses its high
+                    // bytes. Each name part sends the next four characters, so part 1 sends
+                    // 0 to 3, part 2 sends 4 to 7, and so on. A character above 255 loses its high
                     // byte in the cast.
                     string sTemp_1 = ((string)this.propertyValue) + "                                              ";
 
@@ -89,7 +89,7 @@ namespace Ixmelor.DoucheSysteem.Communication
                     packet.Data5 = (byte)sTemp_1[3];
 
                     break;
-                case Common.Config.UnitCfg.eProperties.ModuleDescriptionNo2:
+                case Common.Config.UnitCfg.eProperties.NamePart2:
                     string sTemp_2 = ((string)this.propertyValue) + "                                              ";
 
                     packet.Data2 = (byte)sTemp_2[4];
@@ -98,7 +98,7 @@ namespace Ixmelor.DoucheSysteem.Communication
                     packet.Data5 = (byte)sTemp_2[7];
 
                     break;
-                case Common.Config.UnitCfg.eProperties.ModuleDescriptionNo3:
+                case Common.Config.UnitCfg.eProperties.NamePart3:
                     string sTemp_3 = ((string)this.propertyValue) + "                                             ";
 
                     packet.Data2 = (byte)sTemp_3[8];
@@ -107,7 +107,7 @@ namespace Ixmelor.DoucheSysteem.Communication
                     packet.Data5 = (byte)sTemp_3[11];
 
                     break;
-                case Common.Config.UnitCfg.eProperties.ModuleDescriptionNo4:
+                case Common.Config.UnitCfg.eProperties.NamePart4:
                     string sTemp_4 = ((string)this.propertyValue) + "                                              ";
 
                     packet.Data2 = (byte)sTemp_4[12];
@@ -116,7 +116,7 @@ namespace Ixmelor.DoucheSysteem.Communication
                     packet.Data5 = (byte)sTemp_4[15];
 
                     break;
-                case Common.Config.UnitCfg.eProperties.AreaDescriptionNo1:
+                case Common.Config.UnitCfg.eProperties.GroupNamePart1:
                     string sTemp_5 = ((string)this.propertyValue) + "                                              ";
 
                     packet.Data2 = (byte)sTemp_5[0];
@@ -125,7 +125,7 @@ namespace Ixmelor.DoucheSysteem.Communication
                     packet.Data5 = (byte)sTemp_5[3];
 
                     break;
-                case Common.Config.UnitCfg.eProperties.AreaDescriptionNo2:
+                case Common.Config.UnitCfg.eProperties.GroupNamePart2:
                     string sTemp_6 = ((string)this.propertyValue) + "                                              ";
 
                     packet.Data2 = (byte)sTemp_6[4];
@@ -134,7 +134,7 @@ namespace Ixmelor.DoucheSysteem.Communication
                     packet.Data5 = (byte)sTemp_6[7];
 
                     break;
-                case Common.Config.UnitCfg.eProperties.AreaDescriptionNo3:
+                case Common.Config.UnitCfg.eProperties.GroupNamePart3:
                     string sTemp_7 = ((string)this.propertyValue) + "                                             ";
 
                     packet.Data2 = (byte)sTemp_7[8];
@@ -143,21 +143,18 @@ namespace Ixmelor.DoucheSysteem.Communication
                     packet.Data5 = (byte)sTemp_7[11];
 
                     break;
-                case Common.Config.UnitCfg.eProperties.SofwareAndHardwareVersion:
+                case Common.Config.UnitCfg.eProperties.TemperatureProtection:
                     packet.Data2 = ((byte[])this.PropertyValue)[0];
                     packet.Data3 = ((byte[])this.PropertyValue)[1];
-                    break;
-                case Common.Config.UnitCfg.eProperties.LanAddress:
-                    // Byte.Parse throws when the text is not a number from 0 to 255.
-                    packet.Data2 = Byte.Parse(this.PropertyValue.ToString());
                     break;
                 case Common.Config.UnitCfg.eProperties.UnitType:
                     packet.Data2 = (byte)((Common.Config.UnitCfg.eUnitTypes)this.PropertyValue);
                     break;
-                case Common.Config.UnitCfg.eProperties.LevelReed:
+                case Common.Config.UnitCfg.eProperties.MaxSplashTimes:
+                    // Byte.Parse throws when the text is not a number from 0 to 255.
                     packet.Data2 = Byte.Parse(this.PropertyValue.ToString());
                     break;
-                case Common.Config.UnitCfg.eProperties.Serialnumber:
+                case Common.Config.UnitCfg.eProperties.SerialNumber:
                     packet.Data2 = ((byte[])this.PropertyValue)[0];
                     packet.Data3 = ((byte[])this.PropertyValue)[1];
                     packet.Data4 = ((byte[])this.PropertyValue)[2];
@@ -174,7 +171,7 @@ namespace Ixmelor.DoucheSysteem.Communication
                     packet.Data3 = (byte)calendar.StartTime.Hours;
                     packet.Data4 = (byte)calendar.StartTime.Minutes;
                     break;
-                case Common.Config.UnitCfg.eProperties.RunningDayTimeInterval:
+                case Common.Config.UnitCfg.eProperties.IntervalAvailable:
                     Common.TimeInterval interval = (Common.TimeInterval)this.propertyValue;
                     // An invalid interval is rejected before any time byte is written. Only hours
                     // and minutes are sent.
@@ -183,16 +180,17 @@ namespace Ixmelor.DoucheSysteem.Communication
 
                     packet.Data2 = (byte)interval.StartTime.Hours;
                     packet.Data3 = (byte)interval.StartTime.Minutes;
-                    packet.Data4 = (byte)interval.EndTime.Hours;
+                    packet.Data4 = (byte)(int)interval.EndTime.TotalHours;
                     packet.Data5 = (byte)interval.EndTime.Minutes;
 
                     break;
-                case Common.Config.UnitCfg.eProperties.TemperatureOffset:
+                case Common.Config.UnitCfg.eProperties.SetPointTemperature:
+                case Common.Config.UnitCfg.eProperties.RelaisFunction:
                     // Unboxing needs a boxed byte here. An int or a decimal throws
                     // InvalidCastException.
                     packet.Data2 = (byte)this.propertyValue;
                     break;
-                case Common.Config.UnitCfg.eProperties.ActiveTimeInterval:
+                case Common.Config.UnitCfg.eProperties.PID:
                     packet.Data2 = ((byte[])this.propertyValue)[0];
                     packet.Data3 = ((byte[])this.propertyValue)[1];
                     packet.Data4 = ((byte[])this.propertyValue)[2];

@@ -71,7 +71,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 				// On generation-1 units the set is silently ignored and the field keeps its
 				// previous value.
 				if (generation > 1) {
-					this.communicator.ChangeProperty (this, Common.Config.UnitCfg.eProperties.AutosplashCalendar, value);
+					this.communicator.ChangeProperty (this, Common.Config.UnitCfg.eProperties.AutoSplashCalendar, value);
 					autoSplashCalendar = value;
 				} 
 
@@ -152,7 +152,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
                     // Both limits travel together as {lowest, highest}. The other half is taken
                     // from the current property value, so a change to one limit resends the
                     // unchanged other limit.
-                    this.communicator.ChangeProperty(this, UnitCfg.eProperties.ProtectionTemperature, new byte[] { this.TemperatureProtectionLowestLimit, value });
+                    this.communicator.ChangeProperty(this, UnitCfg.eProperties.TemperatureProtection, new byte[] { this.TemperatureProtectionLowestLimit, value });
                     bTemperatureProtectionHighestLimit = value;
                 }
 
@@ -178,7 +178,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
                     {
                         // The pair order is {lowest, highest}, matching the highest-limit setter
                         // and the download, which reads index 0 as lowest.
-                        this.communicator.ChangeProperty(this, UnitCfg.eProperties.ProtectionTemperature, new byte[] { value,this.TemperatureProtectionHighestLimit  });
+                        this.communicator.ChangeProperty(this, UnitCfg.eProperties.TemperatureProtection, new byte[] { value,this.TemperatureProtectionHighestLimit  });
                         bTemperatureProtectionLowestLimit = value; 
                     }
               
@@ -198,7 +198,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
             {
                 if (bSetPointTemperature != value)
                 {
-                    this.communicator.ChangeProperty(this, UnitCfg.eProperties.BoilerSetPointTemperature, value);
+                    this.communicator.ChangeProperty(this, UnitCfg.eProperties.SetPointTemperature, value);
                     bSetPointTemperature = value;
                 }
             }
@@ -428,7 +428,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
             this.serialNumber = newSerial;
             if (changeHardwareAddress)
             {            
-                this.communicator.ChangeProperty(this, UnitCfg.eProperties.LANAddress, newSerial);
+                this.communicator.ChangeProperty(this, UnitCfg.eProperties.SerialNumber, newSerial);
             }
         }
 
@@ -440,10 +440,10 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
             bool noErrors = true;
             try
             {
-                this.strName = (this.communicator.GetProperty(this, UnitCfg.eProperties.Name1).ToString()
-                                + this.communicator.GetProperty(this, UnitCfg.eProperties.Name2).ToString() 
-                                + this.communicator.GetProperty(this, UnitCfg.eProperties.Name3).ToString()
-                                + this.communicator.GetProperty(this, UnitCfg.eProperties.Name4).ToString()).Trim();
+                this.strName = (this.communicator.GetProperty(this, UnitCfg.eProperties.NamePart1).ToString()
+                                + this.communicator.GetProperty(this, UnitCfg.eProperties.NamePart2).ToString() 
+                                + this.communicator.GetProperty(this, UnitCfg.eProperties.NamePart3).ToString()
+                                + this.communicator.GetProperty(this, UnitCfg.eProperties.NamePart4).ToString()).Trim();
            }
            catch (Exception ex)
            {
@@ -452,9 +452,9 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 
             try
             {
-                this.strGroupName = (this.communicator.GetProperty(this, UnitCfg.eProperties.Group1).ToString()
-                                + this.communicator.GetProperty(this, UnitCfg.eProperties.Group2).ToString()
-                                + this.communicator.GetProperty(this, UnitCfg.eProperties.Group3).ToString()).Trim();
+                this.strGroupName = (this.communicator.GetProperty(this, UnitCfg.eProperties.GroupNamePart1).ToString()
+                                + this.communicator.GetProperty(this, UnitCfg.eProperties.GroupNamePart2).ToString()
+                                + this.communicator.GetProperty(this, UnitCfg.eProperties.GroupNamePart3).ToString()).Trim();
           
             }
             catch (Exception ex)
@@ -464,7 +464,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 
             try
             {
-                this.serialNumber = ((byte[])this.communicator.GetProperty(this, UnitCfg.eProperties.LANAddress));
+                this.serialNumber = ((byte[])this.communicator.GetProperty(this, UnitCfg.eProperties.SerialNumber));
 
             }
             catch (Exception ex)
@@ -551,7 +551,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 
             try
             {
-                this.bSetPointTemperature = ((byte)this.communicator.GetProperty(this, UnitCfg.eProperties.BoilerSetPointTemperature));
+                this.bSetPointTemperature = ((byte)this.communicator.GetProperty(this, UnitCfg.eProperties.SetPointTemperature));
             }
             catch (Exception ex)
             {
@@ -562,7 +562,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
             {
                 // Both protection limits come from one two-byte property: index 0 is the lowest
                 // limit and index 1 the highest. The property is read twice, once for each byte.
-                this.bTemperatureProtectionHighestLimit = ((byte[])this.communicator.GetProperty(this, UnitCfg.eProperties.ProtectionTemperature))[1];
+                this.bTemperatureProtectionHighestLimit = ((byte[])this.communicator.GetProperty(this, UnitCfg.eProperties.TemperatureProtection))[1];
             }
             catch (Exception ex)
             {
@@ -573,7 +573,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
             {
                 // A failure here, and in the reads below without a flag, leaves noErrors
                 // unchanged, so those settings count as optional for the retry decision.
-                this.bTemperatureProtectionLowestLimit = ((byte[])this.communicator.GetProperty(this, UnitCfg.eProperties.ProtectionTemperature))[0];
+                this.bTemperatureProtectionLowestLimit = ((byte[])this.communicator.GetProperty(this, UnitCfg.eProperties.TemperatureProtection))[0];
            }
             catch (Exception ex)
             {
@@ -590,7 +590,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 
 			try
 			{
-			  object oAutoSplashCalendar = this.communicator.GetProperty (this, UnitCfg.eProperties.AutosplashCalendar);
+			  object oAutoSplashCalendar = this.communicator.GetProperty (this, UnitCfg.eProperties.AutoSplashCalendar);
 			  if (oAutoSplashCalendar != null) {
 				  this.autoSplashCalendar = ((AutoSplashCalendar)oAutoSplashCalendar);
 			  }
@@ -1053,9 +1053,9 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 				// differs from the current group or from the stored name. Setting null never talks
 				// to the unit; it only clears the local group and sets the name to empty.
 				if (value != null && (this.group == null || !value.Equals (this.group) || value.Name != this.strGroupName)) {
-					communicator.ChangeProperty (this, UnitCfg.eProperties.Group1, value.Name);
-					communicator.ChangeProperty (this, UnitCfg.eProperties.Group2, value.Name);
-					communicator.ChangeProperty (this, UnitCfg.eProperties.Group3, value.Name);
+					communicator.ChangeProperty (this, UnitCfg.eProperties.GroupNamePart1, value.Name);
+					communicator.ChangeProperty (this, UnitCfg.eProperties.GroupNamePart2, value.Name);
+					communicator.ChangeProperty (this, UnitCfg.eProperties.GroupNamePart3, value.Name);
 					this.group = value;
 					this.strGroupName = this.group.Name;
 				}
@@ -1220,11 +1220,11 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 
                     // The same full name goes to all four name properties. The communicator
                     // decides which slice each one carries, and DownloadConfigFromRealUnit joins
-                    // the four reads back in the order Name1 to Name4.
-                    this.communicator.ChangeProperty(this, UnitCfg.eProperties.Name1, strTemp);
-                    this.communicator.ChangeProperty(this, UnitCfg.eProperties.Name2, strTemp);
-                    this.communicator.ChangeProperty(this, UnitCfg.eProperties.Name3, strTemp);
-                    this.communicator.ChangeProperty(this, UnitCfg.eProperties.Name4, strTemp);
+                    // the four reads back in the order NamePart1 to NamePart4.
+                    this.communicator.ChangeProperty(this, UnitCfg.eProperties.NamePart1, strTemp);
+                    this.communicator.ChangeProperty(this, UnitCfg.eProperties.NamePart2, strTemp);
+                    this.communicator.ChangeProperty(this, UnitCfg.eProperties.NamePart3, strTemp);
+                    this.communicator.ChangeProperty(this, UnitCfg.eProperties.NamePart4, strTemp);
 
                     this.strName = strTemp;
                 }

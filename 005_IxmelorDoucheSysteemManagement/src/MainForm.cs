@@ -534,8 +534,8 @@ namespace Ixmelor.DoucheSysteem.Management
                 // communicationManager is assigned before cpu on purpose. A non-null cpu is what
                 // LoadMenuOption and the timer treat as "connected", so cpu must be the last field
                 // set.
-                communicationManager = new CommunicationManager(communicator, maxAttempts, responseTimeout, "<security-code>");
-                cpu = new CCU(communicationManager, storageManager, "<security-code>");
+                communicationManager = new CommunicationManager(communicator, maxAttempts, responseTimeout, "YOUR_COMMUNICATION_KEY");
+                cpu = new CCU(communicationManager, storageManager, "YOUR_COMMUNICATION_KEY");
                 try
                 {
                     // Invoke throws if the form's handle does not exist yet. That can happen when

@@ -206,14 +206,16 @@ namespace Ixmelor.DoucheSysteem.Communication
                     int iStartTickCount = Environment.TickCount;
                     communicator.Send(messageToSend.GetPacket());
                     System.Threading.Thread.Sleep(15);
+                    // Polls at least once, so a window shorter than the 15 ms still reads the reply.
                     // TickCount addition wraps after about 24.9 days of uptime; at that point the
-                    // loop can exit at once.
-                    while (iStartTickCount + iCommunicationManagerMaxWaitForReponseMiliseconds > Environment.TickCount && tempReceivedPacket == null)
+                    // loop can exit after the first poll.
+                    do
                     {
                         tempReceivedPacket = communicator.GetLastReceivedMessage();
                         if (tempReceivedPacket == null)
                             General.Sleep(1);
                     }
+                    while (iStartTickCount + iCommunicationManagerMaxWaitForReponseMiliseconds > Environment.TickCount && tempReceivedPacket == null);
 
                     if (tempReceivedPacket != null)
                     {

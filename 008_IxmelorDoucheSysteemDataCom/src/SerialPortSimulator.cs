@@ -123,6 +123,10 @@ namespace Ixmelor.DoucheSysteem.DataCom
         /// <param name="delayBetweenMessageInMilliseconds">The delay between message in milliseconds.</param>
         public override void Send( List<byte[]> messages, int delayBetweenMessageInMilliseconds )
         {
+            foreach ( byte[] message in messages )
+            {
+                Send( message );
+            }
         }
     }
 }

@@ -4,8 +4,9 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
 bash scripts/db.sh
-# the controller's operating-system commands answer from stand-ins (stubs/bin) here
+# the controller's operating-system commands answer from stand-ins (stubs/bin) here, and its fixed
+# file paths (/etc, /usr/share, /root) are scratch copies (stubs/controller-root.sh)
 export PATH="$PWD/stubs/bin:$PATH"
 dotnet build Ixmelor.sln -c Debug -nologo -v q
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none "$@"
+xvfb-run -a bash stubs/controller-root.sh mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none "$@"

@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Threading;
 using System.IO;
 using System.Net;
+using System.Globalization;
 
 namespace Ixmelor.Linux
 {
@@ -510,7 +511,7 @@ namespace Ixmelor.Linux
         
         try
         {
-          Total += double.Parse(Lines[i].Trim());
+          Total += double.Parse(Lines[i].Trim(), CultureInfo.InvariantCulture);
         }
         catch (Exception )
         {
@@ -537,7 +538,7 @@ namespace Ixmelor.Linux
           
           try
           {
-            Total += double.Parse(Temp);
+            Total += double.Parse(Temp, CultureInfo.InvariantCulture);
           }
           catch (Exception )
           {
@@ -566,7 +567,7 @@ namespace Ixmelor.Linux
 
           try
           {
-            Total += double.Parse(Temp);
+            Total += double.Parse(Temp, CultureInfo.InvariantCulture);
           }
           catch (Exception )
           {
@@ -594,7 +595,7 @@ namespace Ixmelor.Linux
 
           try
           {
-            Total += double.Parse(Temp);
+            Total += double.Parse(Temp, CultureInfo.InvariantCulture);
           }
           catch (Exception )
           {
@@ -638,7 +639,7 @@ namespace Ixmelor.Linux
 
           try
           {
-            double NewTemp = double.Parse(Celcius);
+            double NewTemp = double.Parse(Celcius, CultureInfo.InvariantCulture);
             if (NewTemp > HighestTemp)
             {
               HighestTemp = NewTemp;
@@ -668,14 +669,16 @@ namespace Ixmelor.Linux
       Info.UseShellExecute = false;
 
       Process Proc = Process.Start(Info);
-      StreamReader Reader = Proc.StandardOutput;
+      // Read while the command runs, so a long output cannot fill the pipe and stall it
+      System.Threading.Tasks.Task<string> Output = Proc.StandardOutput.ReadToEndAsync();
       Proc.WaitForExit(TimeOut);
 
       if (Proc.HasExited)
       {
-        while(!Reader.EndOfStream)
+        StringReader Reader = new StringReader(Output.Result);
+        for (string Line = Reader.ReadLine(); Line != null; Line = Reader.ReadLine())
         {
-          Lines.Add(Reader.ReadLine());
+          Lines.Add(Line);
         }
       }
 

@@ -290,10 +290,10 @@ namespace Ixmelor.Linux
                 foreach (string strNetwork in network)
                 {
                     if (strNetwork.Contains("HOSTNAME="))
-                        strHostName = strNetwork.Trim().Substring(strNetwork.IndexOf("HOSTNAME=") + 9).Trim();
+                        strHostName = strNetwork.Trim().Substring(strNetwork.Trim().IndexOf("HOSTNAME=") + 9).Trim();
 
                     if (strNetwork.Contains("GATEWAY="))
-                        ipGateway = ConvertStringToIpAddress(strNetwork.Trim().Substring(strNetwork.IndexOf("GATEWAY=") + 8).Trim());
+                        ipGateway = ConvertStringToIpAddress(strNetwork.Trim().Substring(strNetwork.Trim().IndexOf("GATEWAY=") + 8).Trim());
                 }
 
                 foreach (string strConfig in config)
@@ -305,23 +305,23 @@ namespace Ixmelor.Linux
                         bDhcp = true;
 
                     if (strConfig.Contains("IPADDR="))
-                        ipAdress = ConvertStringToIpAddress(strConfig.Trim().Substring(strConfig.IndexOf("IPADDR=") + 7).Trim());
+                        ipAdress = ConvertStringToIpAddress(strConfig.Trim().Substring(strConfig.Trim().IndexOf("IPADDR=") + 7).Trim());
 
                     if (strConfig.Contains("NETMASK="))
-                        ipSubNetMask = ConvertStringToIpAddress(strConfig.Trim().Substring(strConfig.IndexOf("NETMASK=") + 8).Trim());
+                        ipSubNetMask = ConvertStringToIpAddress(strConfig.Trim().Substring(strConfig.Trim().IndexOf("NETMASK=") + 8).Trim());
 
                     // The eth0 file supplies the gateway only if the network file gave none or
                     // gave 0.0.0.0.
                     if (ipGateway == null || ipGateway.ToString() == "0.0.0.0")
                         if (strConfig.Contains("GATEWAY="))
-                            ipGateway = ConvertStringToIpAddress(strConfig.Trim().Substring(strConfig.IndexOf("GATEWAY=") + 8).Trim());
+                            ipGateway = ConvertStringToIpAddress(strConfig.Trim().Substring(strConfig.Trim().IndexOf("GATEWAY=") + 8).Trim());
                 }
 
                 foreach (string strNameServer in nameserver)
                 {
                     if (strNameServer.Contains("nameserver"))
                     {
-                        Dns = ConvertStringToIpAddress(strNameServer.Trim().Substring(strNameServer.IndexOf("nameserver") + 10).Trim());
+                        Dns = ConvertStringToIpAddress(strNameServer.Trim().Substring(strNameServer.Trim().IndexOf("nameserver") + 10).Trim());
                         break;
                     }
                 }

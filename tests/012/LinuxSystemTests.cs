@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using Ixmelor.Linux;
+using Xunit;
+
+namespace Tests.Linux
+{
+    /// <summary>
+    /// Sets an environment variable (which the commands started by the code inherit) until disposed.
+    /// The controller's commands answer from the stand-ins in stubs/bin, first on PATH in scripts/test.sh.
+    /// </summary>
+    class Env : IDisposable
+    {
+        readonly string name, old;
+        public Env(string name, string value) { this.name = name; old = Environment.GetEnvironmentVariable(name); Environment.SetEnvironmentVariable(name, value); }
+        public void Dispose() { Environment.SetEnvironmentVariable(name, old); }
+    }
+
+    /// <summary>Puts a command of the test's own (a shell script body) first on PATH until disposed.</summary>
+    class Command : Env
+    {
+        public Command(string name, string script) : base("PATH", Write(name, script) + ":" + Environment.GetEnvironmentVariable("PATH")) { }
+        static string Write(string name, string script)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ixmelor-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, name), "#!/bin/sh\n" + script + "\n");
+            Process.Start("chmod", "+x " + Path.Combine(dir, name)).WaitForExit();
+            return dir;
+        }
+    }
+
+    public class LinuxSystemTests
+    {
+        static T InDutch<T>(Func<T> read)
+        {
+            CultureInfo old = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("nl-NL");
+            try { return read(); } finally { Thread.CurrentThread.CurrentCulture = old; }
+        }
+
+        [Fact]
+        public void HardwareIdIsTheHashOfMacTailBiosVersionAndUuid()
+        {
+            LinuxSystem system = LinuxSystem.GetSystem();
+            using (new Env("IFCONFIG_HWADDR", "00:1A:2B:3C:4D:5E"))
+            using (new Env("DMIDECODE_BIOS_VERSION", "A07"))
+            using (new Env("DMIDECODE_SYSTEM_UUID", "4c4c4544-0031-3510-8052-b4c04f4a4d31"))
+            {
+                // SHA-256 of "5E" + "A07" + the UUID without dashes, in capitals
+                string id = system.GetHardwareId();
+                Assert.Equal("8034CED8074839A0D413FCB56D18047E1C07DB8379852708DE842A1EC3F1AC29", id);
+                Assert.True(system.IsValidHarwareId(id));
+                using (new Env("DMIDECODE_SYSTEM_UUID", "4c4c4544-0031-3510-8052-b4c04f4a4d32"))
+                    Assert.False(system.IsValidHarwareId(id));
+            }
+        }
+
+        [Fact]
+        public void DisksComeFromDfAndTheRootMountIsPrimary()
+        {
+            // a device name too long for its column is wrapped by df onto a line of its own
+            string df = "cat <<'EOF'\n"
+                + "Filesystem     1K-blocks    Used Available Use% Mounted on\n"
+                + "/dev/sda2        7999992 3100000   4496000  41% /\n"
+                + "tmpfs             513000       0    513000   0% /dev/shm\n"
+                + "/dev/mapper/VolGroup-lv_very_long_name\n"
+                + "                 2097152 1048576   1048576  50% /var\n"
+                + "/dev/sda1         495844   52000    418244  12% /boot\nEOF";
+            using (new Command("df", df))
+            {
+                LinuxSystem system = LinuxSystem.GetSystem();
+                Assert.Equal(new[] { "/", "/dev/shm", "/boot" }, system.Disks.ConvertAll(d => d.MountPoint));
+                Disk primary = system.PrimaryDisk;
+                Assert.Equal("/dev/sda2", primary.Device);
+                Assert.Equal(4496000, primary.FreeSpace);
+                Assert.Equal("41%", primary.Capacity);
+                primary.Unit = Disk.DiskUnit.MegaByte;
+                Assert.Equal(7812.49, primary.DiskSize);
+            }
+        }
+
+        [Fact]
+        public void CpuUseAddsUpThePsColumnInAnyCulture()
+        {
+            string ps = "case \"$2\" in pcpu) cut -c1-4;; pcpu,user) cut -c1-13;; *) cat;; esac <<'EOF'\n"
+                + "%CPU USER     COMMAND\n"
+                + " 1.5 root     /sbin/init\n"
+                + "12.0 mysql    /usr/libexec/mysqld\n"
+                + " 3.5 apache   /usr/sbin/httpd\n"
+                + " 7.0 root     mono MConsole.exe\nEOF";
+            LinuxSystem system = LinuxSystem.GetSystem();
+            using (new Command("ps", ps))
+            {
+                Assert.Equal(24.0, InDutch(system.GetTotalCpuUtilization), 6);
+                Assert.Equal(12.0, InDutch(system.GetMySqlCpuUtilization), 6);
+                Assert.Equal(3.5, InDutch(system.GetWebServerCpuUtilization), 6);
+                Assert.Equal(7.0, InDutch(system.GetMCheckServerCpuUtilization), 6);
+            }
+        }
+
+        [Fact]
+        public void CpuTemperatureIsTheHighestSensorsLine()
+        {
+            using (new Env("SENSORS_TEMPERATURES", "38.0 47.5 44.0"))
+                Assert.Equal(47.5, InDutch(LinuxSystem.GetSystem().GetCpuTemperature));
+        }
+
+        [Fact]
+        public void LongOutputIsReadWhileTheCommandRuns()
+        {
+            List<string> lines = LinuxSystem.ExecuteShellCommando("seq", "1 100000", 10000);
+            Assert.Equal(100000, lines.Count);
+            Assert.Equal("100000", lines[99999]);
+        }
+
+        [Fact]
+        public void MissingCommandsAreReportedAsTheCodeReportsThem()
+        {
+            using (new Env("PATH", "/nonexistent"))
+            {
+                Assert.Throws<Win32Exception>(() => LinuxSystem.ExecuteShellCommando("sensors", "", 1000));
+                Assert.Throws<LinuxSystem.GenerateHardwareIdFailedException>(() => LinuxSystem.GetSystem().GetHardwareId());
+                Assert.False(LinuxSystem.IsLinuxSystem());
+            }
+        }
+    }
+}

@@ -18,13 +18,14 @@ namespace Tests.Linux
     {
         readonly string name, old;
         public Env(string name, string value) { this.name = name; old = Environment.GetEnvironmentVariable(name); Environment.SetEnvironmentVariable(name, value); }
-        public void Dispose() { Environment.SetEnvironmentVariable(name, old); }
+        public virtual void Dispose() { Environment.SetEnvironmentVariable(name, old); }
     }
 
     /// <summary>Puts a command of the test's own (a shell script body) first on PATH until disposed.</summary>
     class Command : Env
     {
         public Command(string name, string script) : base("PATH", Write(name, script) + ":" + Environment.GetEnvironmentVariable("PATH")) { }
+        public override void Dispose() { Directory.Delete(Environment.GetEnvironmentVariable("PATH").Split(':')[0], true); base.Dispose(); }
         static string Write(string name, string script)
         {
             string dir = Path.Combine(Path.GetTempPath(), "ixmelor-test-" + Guid.NewGuid().ToString("N"));

@@ -40,6 +40,11 @@ namespace Tests.Linux
                 return reader.ReadToEnd();
         }
 
+        static string Settings(Network n)
+        {
+            return string.Join(" ", n.HostName, n.UseDHCP, n.Ipddress, n.SubnetMask, n.Gateway, n.Dns);
+        }
+
         static void WriteNetworkFiles(string network, string ethernet, string nameServer)
         {
             File.WriteAllText("/etc/sysconfig/network", network);
@@ -80,12 +85,7 @@ namespace Tests.Linux
             Network network = LinuxSystem.GetSystem().NetworkSettings;
             network.Refresh();
 
-            Assert.Equal("ctrl-7", network.HostName);
-            Assert.False(network.UseDHCP);
-            Assert.Equal("10.1.2.30", network.Ipddress.ToString());
-            Assert.Equal("255.255.255.0", network.SubnetMask.ToString());
-            Assert.Equal("10.1.2.1", network.Gateway.ToString());
-            Assert.Equal("10.1.2.2", network.Dns.ToString());
+            Assert.Equal("ctrl-7 False 10.1.2.30 255.255.255.0 10.1.2.1 10.1.2.2", Settings(network));
         }
 
         [Fact]
@@ -112,11 +112,7 @@ namespace Tests.Linux
             Assert.Equal("127.0.0.1 localhost ctrl-8" + Environment.NewLine, File.ReadAllText("/etc/hosts"));
 
             network.Refresh();
-            Assert.Equal("ctrl-8", network.HostName);
-            Assert.False(network.UseDHCP);
-            Assert.Equal("10.1.2.31", network.Ipddress.ToString());
-            Assert.Equal("10.1.2.1", network.Gateway.ToString());
-            Assert.Equal("10.1.2.3", network.Dns.ToString());
+            Assert.Equal("ctrl-8 False 10.1.2.31 255.255.255.0 10.1.2.1 10.1.2.3", Settings(network));
         }
     }
 }

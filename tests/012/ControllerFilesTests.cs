@@ -14,6 +14,7 @@ namespace Tests.Linux
     /// /root). They run only where those are scratch copies (stubs/controller-root.sh, which
     /// scripts/test.sh runs the tests in), never on this machine's own files.
     /// </summary>
+    [Collection("Linux")]
     public class ControllerFilesTests
     {
         const string EthernetFile = "/etc/sysconfig/network-scripts/ifcfg-eth0";

@@ -36,6 +36,7 @@ namespace Tests.Linux
         }
     }
 
+    [Collection("Linux")] // the environment is shared: no two of these at once
     public class LinuxSystemTests
     {
         static T InDutch<T>(Func<T> read)
@@ -110,6 +111,17 @@ namespace Tests.Linux
         {
             using (new Env("SENSORS_TEMPERATURES", "38.0 47.5 44.0"))
                 Assert.Equal(47.5, InDutch(LinuxSystem.GetSystem().GetCpuTemperature));
+        }
+
+        [Fact]
+        public void ServiceStatesAreReadFromTheirStatusLines()
+        {
+            LinuxSystem system = LinuxSystem.GetSystem();
+            system.StopTimeServer();
+            Assert.False(system.IsTimeServiceRunning());
+            system.StartTimeServer();
+            Assert.True(system.IsTimeServiceRunning());
+            Assert.True(system.IsMysqlServiceRunning()); // the local MariaDB the tests use
         }
 
         [Fact]

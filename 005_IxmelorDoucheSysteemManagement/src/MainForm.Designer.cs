@@ -17,11 +17,14 @@ namespace Ixmelor.DoucheSysteem.Management
             this.btnService = new System.Windows.Forms.Button();
             this.btnConfig = new System.Windows.Forms.Button();
             this.btnInit = new System.Windows.Forms.Button();
+            this.button1 = new System.Windows.Forms.Button();
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
             this.tsmiFile = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmiShowSimulator = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmiActivate = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmiLoginToCCU = new System.Windows.Forms.ToolStripMenuItem();
+            this.tsmiSetConfig = new System.Windows.Forms.ToolStripMenuItem();
+            this.tsmiOverviewUsingDb = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
             this.tsmiClose = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmiConnectTo = new System.Windows.Forms.ToolStripMenuItem();
@@ -69,6 +72,7 @@ namespace Ixmelor.DoucheSysteem.Management
             this.panel1.Controls.Add(this.btnService);
             this.panel1.Controls.Add(this.btnConfig);
             this.panel1.Controls.Add(this.btnInit);
+            this.panel1.Controls.Add(this.button1);
             this.panel1.Dock = System.Windows.Forms.DockStyle.Left;
             this.panel1.Location = new System.Drawing.Point(0, 0);
             this.panel1.Name = "panel1";
@@ -80,7 +84,7 @@ namespace Ixmelor.DoucheSysteem.Management
             this.lbServiceQuestionHeader.AutoSize = true;
             this.lbServiceQuestionHeader.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(0)));
             this.lbServiceQuestionHeader.ForeColor = System.Drawing.Color.FromArgb(125, 125, 125);
-            this.lbServiceQuestionHeader.Location = new System.Drawing.Point(31, 325);
+            this.lbServiceQuestionHeader.Location = new System.Drawing.Point(31, 376);
             this.lbServiceQuestionHeader.Name = "lbServiceQuestionHeader";
             this.lbServiceQuestionHeader.Size = new System.Drawing.Size(128, 20);
             this.lbServiceQuestionHeader.TabIndex = 5;
@@ -91,9 +95,9 @@ namespace Ixmelor.DoucheSysteem.Management
             // 
             this.lbServiceAndQuestions.Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
             this.lbServiceAndQuestions.ForeColor = System.Drawing.Color.FromArgb(125, 125, 125);
-            this.lbServiceAndQuestions.Location = new System.Drawing.Point(32, 350);
+            this.lbServiceAndQuestions.Location = new System.Drawing.Point(32, 401);
             this.lbServiceAndQuestions.Name = "lbServiceAndQuestions";
-            this.lbServiceAndQuestions.Size = new System.Drawing.Size(151, 182);
+            this.lbServiceAndQuestions.Size = new System.Drawing.Size(151, 170);
             this.lbServiceAndQuestions.TabIndex = 4;
             this.lbServiceAndQuestions.Text = "Heeft u vragen over het gebruik van de M-Check Online, is er een technische storing of een ander probleem? Neem gerust contact met ons op via 0000 - 000 000 of helpdesk@vendor.example ";
             // 
@@ -173,6 +177,25 @@ namespace Ixmelor.DoucheSysteem.Management
             this.btnInit.Click += new System.EventHandler(this.btnInit_Click);
             this.btnInit.MouseEnter += new System.EventHandler(this.btnMenu_MouseEnter);
             // 
+            // button1
+            // 
+            this.button1.BackgroundImage = global::Ixmelor.DoucheSysteem.Management.Properties.Resources.nav_button_background;
+            this.button1.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.button1.FlatAppearance.BorderSize = 0;
+            this.button1.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.button1.Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.button1.ForeColor = System.Drawing.Color.FromArgb(125, 125, 125);
+            this.button1.Location = new System.Drawing.Point(27, 307);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(156, 45);
+            this.button1.TabIndex = 6;
+            this.button1.Text = "Desinfectie";
+            this.button1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.button1.UseVisualStyleBackColor = false;
+            this.button1.MouseLeave += new System.EventHandler(this.btnMenu_MouseLeave);
+            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.button1.MouseEnter += new System.EventHandler(this.btnMenu_MouseEnter);
+            // 
             // menuStrip1
             // 
             this.menuStrip1.BackColor = System.Drawing.Color.Transparent;
@@ -199,6 +222,8 @@ namespace Ixmelor.DoucheSysteem.Management
             this.tsmiShowSimulator,
             this.tsmiActivate,
             this.tsmiLoginToCCU,
+            this.tsmiSetConfig,
+            this.tsmiOverviewUsingDb,
             this.toolStripMenuItem1,
             this.tsmiClose});
             this.tsmiFile.ForeColor = System.Drawing.Color.FromArgb(99, 99, 99);
@@ -230,6 +255,22 @@ namespace Ixmelor.DoucheSysteem.Management
             this.tsmiLoginToCCU.Size = new System.Drawing.Size(156, 22);
             this.tsmiLoginToCCU.Text = "Inloggen CCU";
             this.tsmiLoginToCCU.Click += new System.EventHandler(this.tsmiLoginToCCU_Click);
+            // 
+            // tsmiSetConfig
+            // 
+            this.tsmiSetConfig.ForeColor = System.Drawing.Color.FromArgb(99, 99, 99);
+            this.tsmiSetConfig.Name = "tsmiSetConfig";
+            this.tsmiSetConfig.Size = new System.Drawing.Size(156, 22);
+            this.tsmiSetConfig.Text = "Configuratie laden";
+            this.tsmiSetConfig.Click += new System.EventHandler(this.tsmiSetConfig_Click);
+            // 
+            // tsmiOverviewUsingDb
+            // 
+            this.tsmiOverviewUsingDb.ForeColor = System.Drawing.Color.FromArgb(99, 99, 99);
+            this.tsmiOverviewUsingDb.Name = "tsmiOverviewUsingDb";
+            this.tsmiOverviewUsingDb.Size = new System.Drawing.Size(156, 22);
+            this.tsmiOverviewUsingDb.Text = "Configuratie opslaan via database";
+            this.tsmiOverviewUsingDb.Click += new System.EventHandler(this.tsmiOverviewUsingDb_Click);
             // 
             // toolStripMenuItem1
             // 
@@ -597,6 +638,9 @@ namespace Ixmelor.DoucheSysteem.Management
         private System.Windows.Forms.ToolStripMenuItem tsmiFrancais;
         private System.Windows.Forms.Button btnConfig;
         private System.Windows.Forms.Button btnInit;
+        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.ToolStripMenuItem tsmiSetConfig;
+        private System.Windows.Forms.ToolStripMenuItem tsmiOverviewUsingDb;
         private System.Windows.Forms.Panel paContent;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel tsConnectionState;

@@ -740,6 +740,8 @@ namespace Ixmelor.DoucheSysteem.Management
             btnConfig.Text = LH.Get(ePhs.Settings); //settings
             btnInit.Text = LH.Get(ePhs.Init);   //setup
             btnService.Text = LH.Get(ePhs.Overview); //service
+            button1.Text = LH.Get(ePhs.Disinfection);
+            tsmiSetConfig.Text = LH.Get(ePhs.LoadConfig);
 
             tsConnectionState.Text = LH.Get(ePhs.Disconnected);
             

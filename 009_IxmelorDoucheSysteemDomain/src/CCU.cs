@@ -87,22 +87,53 @@ namespace Ixmelor.DoucheSysteem.Domain
         private void FindUnits(Configuration storedConfig)
         {
             communicationManager.ResetAllLanAddressesToFactoryDefault(false);
-            int highestLanAddress = 0;
+            AddUnitsWithoutAddress(storedConfig);
+
             if (storedConfig != null)
                 foreach (UnitCfg unitCfg in storedConfig.Units)
+                    if (GetUnitByLanAddress(unitCfg.LanAddress) == null)
+                        lsUnits.Add(Unit.GenerateUnitFromConfig(unitCfg, GetOrAddGroup(unitCfg.Group), communicator));
+            lsUnits.Sort();
+        }
+
+        /// <summary>
+        /// Finds the units on the bus that have no LAN address (added or replaced since the
+        /// start), gives each the next free address, or its old one when the running
+        /// configuration knows its serial, and adds the new ones. Returns the units added.
+        /// </summary>
+        public List<Unit> FindNewUnits()
+        {
+            List<Unit> found = AddUnitsWithoutAddress(GetRunningConfig());
+            lock (objLockUnitsAndGroups)
+            {
+                lsUnits.Sort();
+            }
+            SaveRunningConfig();
+            return found;
+        }
+
+        private List<Unit> AddUnitsWithoutAddress(Configuration config)
+        {
+            List<Unit> found = new List<Unit>();
+            int highestLanAddress = 0;
+            if (config != null)
+                foreach (UnitCfg unitCfg in config.Units)
                     highestLanAddress = Math.Max(highestLanAddress, unitCfg.LanAddress);
 
             byte[] lastSerialFound = new byte[4];
             byte lanAddress;
             while (highestLanAddress < byte.MaxValue - 1
-                && (lanAddress = communicationManager.FindNewUnit((byte)(highestLanAddress + 1), lastSerialFound, storedConfig)) != 0)
+                && (lanAddress = communicationManager.FindNewUnit((byte)(highestLanAddress + 1), lastSerialFound, config)) != 0)
             {
                 highestLanAddress = Math.Max(highestLanAddress, lanAddress);
+                // A known unit that lost its address has it back now and stays as it is.
+                if (GetUnitByLanAddress(lanAddress) != null)
+                    continue;
                 Unit unit = Unit.DiscoverUnit(lanAddress, communicator, lsGroups, this, communicator.UseSimulator);
                 if (unit == null)
                     continue;
                 lastSerialFound = unit.SerialNumber;
-                UnitCfg unitCfg = storedConfig != null ? storedConfig.GetUnitByLanAddress(lanAddress) : null;
+                UnitCfg unitCfg = config != null ? config.GetUnitByLanAddress(lanAddress) : null;
                 if (unitCfg != null)
                 {
                     // The hardware does not hold these settings.
@@ -110,14 +141,13 @@ namespace Ixmelor.DoucheSysteem.Domain
                     unit.IsDeleted = unitCfg.IsDeleted;
                     unit.NoThermalDisinfection = unitCfg.NoThermalDisinfection;
                 }
-                lsUnits.Add(unit);
+                lock (objLockUnitsAndGroups)
+                {
+                    lsUnits.Add(unit);
+                }
+                found.Add(unit);
             }
-
-            if (storedConfig != null)
-                foreach (UnitCfg unitCfg in storedConfig.Units)
-                    if (GetUnitByLanAddress(unitCfg.LanAddress) == null)
-                        lsUnits.Add(Unit.GenerateUnitFromConfig(unitCfg, GetOrAddGroup(unitCfg.Group), communicator));
-            lsUnits.Sort();
+            return found;
         }
 
         public void ResetAllLanAddressesToFactoryDefault()

@@ -162,6 +162,14 @@ namespace Ixmelor.DoucheSysteem.Domain
             get { return report; }
         }
 
+        /// <summary>
+        /// The units of this run, each with its own mode and result.
+        /// </summary>
+        public List<DisinfectionProcessUnit> Units
+        {
+            get { return new List<DisinfectionProcessUnit>(lsUnits); }
+        }
+
         public TimeSpan TotalSluiceTimeOfAllShowers
         {
             get {
@@ -891,7 +899,7 @@ namespace Ixmelor.DoucheSysteem.Domain
 
 
         #region nested classen
-        internal class DisinfectionProcessUnit
+        public class DisinfectionProcessUnit
         {
             #region fields
             private Unit unit;

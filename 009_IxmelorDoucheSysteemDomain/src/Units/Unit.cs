@@ -310,7 +310,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
             this.communicator.SetThreeWayValve(this, 0, 0, false);
         }
 
-        internal List<UnitState> GetStateHistory(DateTime periodStartTime)
+        public List<UnitState> GetStateHistory(DateTime periodStartTime)
         {
             return this.stateHistory.GetStates(periodStartTime);
         }

@@ -134,7 +134,8 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Management
         /// </summary>
         private void SetRunningMode()
         {
-            if (this.unit.CurrentState.RunMode)
+            // A unit without a state for 5 s shows as out of service, so the click starts it.
+            if (this.unit.CurrentState != null && this.unit.CurrentState.RunMode)
             {
                 this.unit.StopRunningMode(true);
             }
@@ -146,7 +147,7 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Management
 
         private void SetSplash()
         {
-            if (this.unit.CurrentState.ValveOpen)
+            if (this.unit.CurrentState != null && this.unit.CurrentState.ValveOpen)
             {
                 this.unit.StopSplashing(true);
             }
@@ -290,6 +291,7 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Management
         /// </summary>
         public void Cleanup()
         {
+            updateTimer.Stop();
             Button b;
             foreach (Control c in tableButtons.Controls)
             {

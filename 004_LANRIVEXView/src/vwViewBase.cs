@@ -18,6 +18,7 @@ namespace LANRIVEX.View
 		// Variables
 
 		public System.Windows.Forms.ImageList imgToolbars;
+		public System.Windows.Forms.ToolBar toolbar;
 		public System.Windows.Forms.Panel paGrid;
 		public System.Windows.Forms.Splitter splitter;
 		public System.Windows.Forms.Panel paMainGrid;
@@ -148,9 +149,9 @@ namespace LANRIVEX.View
 			// keep the designer colours.
 			switch( GeneralSettings.Style)
 			{
-				case eStyles.OFFICE2007Blue:
+				case eStyles.Office2007Blue:
 				case eStyles.OFFICE2007Green:
-				case eStyles.OFFICE2007Silver: gpFilter.BackColor = GeneralSettings.ColorDark;
+				case eStyles.Office2007Silver: gpFilter.BackColor = GeneralSettings.ColorDark;
 
 					laBottomTitle.BackColor = GeneralSettings.ColorLight;
 					laMainTitle.ImageAlign = ContentAlignment.MiddleLeft;
@@ -162,9 +163,9 @@ namespace LANRIVEX.View
 
 			switch( GeneralSettings.Style)
 			{
-				case eStyles.OFFICE2007Blue:
+				case eStyles.Office2007Blue:
 				case eStyles.OFFICE2007Green:
-				case eStyles.OFFICE2007Silver: 					 				
+				case eStyles.Office2007Silver: 					 				
 					this.gbMainTitle.BorderColor = Color.FromArgb(210,210,210);
 					this.laMainTitle.ForeColor = Color.Black;
 					this.gbMainTitle.FormatStyle.BackColor = GeneralSettings.ColorLight;
@@ -189,9 +190,9 @@ namespace LANRIVEX.View
 		{             
             switch(GeneralSettings.Style)
 			{
-                case eStyles.OFFICE2007Blue:
+                case eStyles.Office2007Blue:
                 case eStyles.OFFICE2007Green:
-				case eStyles.OFFICE2007Silver: 			
+				case eStyles.Office2007Silver: 			
                     e.Control.ForeColor = GeneralSettings.DarkGray;
                     break;
                 case eStyles.Blue: 
@@ -206,9 +207,9 @@ namespace LANRIVEX.View
         {
             switch(GeneralSettings.Style)
 			{
-                case eStyles.OFFICE2007Blue:
+                case eStyles.Office2007Blue:
                 case eStyles.OFFICE2007Green:
-				case eStyles.OFFICE2007Silver: 			
+				case eStyles.Office2007Silver: 			
                     ((Control)sender).ForeColor = GeneralSettings.DarkGray;
                     break;
                 case eStyles.Blue: 
@@ -271,6 +272,7 @@ namespace LANRIVEX.View
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(vwViewBase));
 			this.imgToolbars = new System.Windows.Forms.ImageList(this.components);
+			this.toolbar = new System.Windows.Forms.ToolBar();
 			this.paGrid = new System.Windows.Forms.Panel();
 			this.splitter = new System.Windows.Forms.Splitter();
 			this.paMainGrid = new System.Windows.Forms.Panel();
@@ -299,6 +301,16 @@ namespace LANRIVEX.View
 			this.imgToolbars.Images.SetKeyName(0, "");
 			this.imgToolbars.Images.SetKeyName(1, "");
 			this.imgToolbars.Images.SetKeyName(2, "");
+			// 
+			// toolbar
+			// 
+			this.toolbar.Appearance = System.Windows.Forms.ToolBarAppearance.Flat;
+			this.toolbar.Dock = System.Windows.Forms.DockStyle.Top;
+			this.toolbar.ImageList = this.imgToolbars;
+			this.toolbar.Name = "toolbar";
+			this.toolbar.ShowToolTips = true;
+			this.toolbar.TextAlign = System.Windows.Forms.ToolBarTextAlign.Right;
+			this.toolbar.Wrappable = false;
 			// 
 			// paGrid
 			// 
@@ -426,6 +438,7 @@ namespace LANRIVEX.View
 			this.Controls.Add(this.paGrid);
 			this.Controls.Add(this.paSpacing);
 			this.Controls.Add(this.gpFilter);
+			this.Controls.Add(this.toolbar);
 			this.Name = "vwViewBase";
 			this.Size = new System.Drawing.Size(960, 440);
 			this.LocationChanged += new System.EventHandler(this.vwViewBase_LocationChanged);

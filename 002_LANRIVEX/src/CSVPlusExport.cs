@@ -72,6 +72,7 @@ namespace LANRIVEX
                 {
                     foreach (GridEXColumn column in grid.RootTable.Columns)
                     {
+                        if (!column.Visible) continue;
                         // Numeric captions and values are written unquoted; all others are wrapped
                         // in double quotes.
                         if (strNumeric.LastIndexOf(column.Caption.ToLower()) > -1)
@@ -105,6 +106,7 @@ namespace LANRIVEX
                                 // ahead of that record's values.
                                 foreach (GridEXColumn column in grid.RootTable.Columns)
                                 {
+                                    if (!column.Visible) continue;
                                     if (strNumeric.LastIndexOf(column.Caption.ToLower()) > -1)
                                         writer.Write(column.Caption + seperator);
                                     else

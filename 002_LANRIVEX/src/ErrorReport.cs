@@ -33,16 +33,16 @@ namespace LANRIVEX
 					return;
 				}
 
-				string pathSep = @"\";
+				string pathSep = Path.DirectorySeparatorChar.ToString();
 
-				if( !currentDir.EndsWith( pathSep ) ) currentDir += @"\";
+				if( !currentDir.EndsWith( pathSep ) ) currentDir += pathSep;
 
 				if( !Directory.Exists( currentDir + "Log" ) )
 				{
 					Directory.CreateDirectory( currentDir + "Log" );
 				}
 
-				currentDir = currentDir + "Log" + @"\" + "Foutrapport_" + DateTime.Now.ToString( "yyyyMMdd" ) + "_";
+				currentDir = currentDir + "Log" + pathSep + "Foutrapport_" + DateTime.Now.ToString( "yyyyMMdd" ) + "_";
 				// Numbering starts at 1 and takes the first free number for the day, so earlier
 				// reports from the same day are never overwritten.
 				int i = 1;

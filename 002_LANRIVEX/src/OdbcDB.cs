@@ -410,8 +410,8 @@ namespace LANRIVEX
                     switch (((TableField)fields[i]).DataType)
                     {
                         case DataTypes.Numeric:
-                            result += "[" + ((TableField)fields[i]).Tag + "]=" + (((TableField)fields[i]).Text == "" ? "NULL" : "?");
-                            if (((TableField)fields[i]).Text != "") values.Add(NumericValue(((TableField)fields[i]).Text));
+                            result += "[" + ((TableField)fields[i]).Tag + "]=" + (((TableField)fields[i]).Text == "" || ((TableField)fields[i]).Text == "NULL" ? "NULL" : "?");
+                            if (((TableField)fields[i]).Text != "" && ((TableField)fields[i]).Text != "NULL") values.Add(NumericValue(((TableField)fields[i]).Text));
                             break;
                         case DataTypes.Text:
                             result += "[" + ((TableField)fields[i]).Tag + "]=?";
@@ -563,8 +563,8 @@ namespace LANRIVEX
                             case DataTypes.Numeric:
                                 // As in UpdateSQL, a NULL literal keeps the parameter count equal
                                 // to the number of ? markers.
-                                result += (((TableField)fields[i]).Text == "" ? "NULL" : "?");
-                                if (((TableField)fields[i]).Text != "") values.Add(NumericValue(((TableField)fields[i]).Text));
+                                result += (((TableField)fields[i]).Text == "" || ((TableField)fields[i]).Text == "NULL" ? "NULL" : "?");
+                                if (((TableField)fields[i]).Text != "" && ((TableField)fields[i]).Text != "NULL") values.Add(NumericValue(((TableField)fields[i]).Text));
                                 break;
                             case DataTypes.Text:
                                 result += "?";

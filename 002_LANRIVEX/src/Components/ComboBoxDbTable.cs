@@ -397,14 +397,14 @@ namespace LANRIVEX.Components
             }
         }
         /// <summary>
-        /// Looks up the name alone for the current id, matching on a column named Id. Returns ""
+        /// Looks up the name alone for the current id, matching on the id column. Returns ""
         /// without a connection or unless exactly one row comes back.
         /// </summary>
         public string NameWithoutCode
         { get { 
                 if (dbCon != null)
                 {
-                    DataTable dtT = dbCon.GetRecordSet("SELECT " + nameColumnName + " FROM " + tableName + " WHERE Id=" + id);
+                    DataTable dtT = dbCon.GetRecordSet("SELECT " + nameColumnName + " FROM " + tableName + " WHERE " + idColumnName + "=" + id);
                     if (dtT == null) { MsgBox.Show("Fout in de tabel- of colomdefinitie van " + this.Name + "."); return ""; }
                     if (dtT.Rows.Count == 1)
                     {

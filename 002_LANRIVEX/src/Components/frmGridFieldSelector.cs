@@ -72,7 +72,7 @@ namespace LANRIVEX.Components
 			this.clbFields.Name = "clbFields";
 			this.clbFields.Size = new System.Drawing.Size(208, 228);
 			this.clbFields.TabIndex = 0;
-			this.clbFields.SelectedValueChanged += new System.EventHandler(this.clbFields_SelectedValueChanged);
+			this.clbFields.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.clbFields_ItemCheck);
 			// 
 			// btnOK
 			// 
@@ -107,9 +107,9 @@ namespace LANRIVEX.Components
 			this.Close();
 		}
 
-		private void clbFields_SelectedValueChanged(object sender, System.EventArgs e)
+		private void clbFields_ItemCheck(object sender, System.Windows.Forms.ItemCheckEventArgs e)
 		{
-			grid.RootTable.Columns[dcColumns[clbFields.SelectedIndex]].Visible = !grid.RootTable.Columns[dcColumns[clbFields.SelectedIndex]].Visible;	
+			grid.RootTable.Columns[dcColumns[e.Index]].Visible = e.NewValue == System.Windows.Forms.CheckState.Checked;
 		}
 	}
 }

@@ -462,15 +462,19 @@ namespace LANRIVEX.Components
                 isCleanupable.Cleanup();
             }
 
-            //check all controls on this form and clean them up if needed
-            foreach (Control itt in this.Controls)
+            //check all controls on this form and clean them up if needed (over a copy: disposing removes them)
+            Control[] controls = new Control[this.Controls.Count];
+            this.Controls.CopyTo(controls, 0);
+            foreach (Control itt in controls)
             {
                 Cleanup(itt);
             }
         }
         private void Cleanup(Control ctrl)
         {
-            foreach (Control i in ctrl.Controls)
+            Control[] controls = new Control[ctrl.Controls.Count];
+            ctrl.Controls.CopyTo(controls, 0);
+            foreach (Control i in controls)
             {
                 Cleanup(i);
             }

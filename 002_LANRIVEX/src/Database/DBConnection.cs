@@ -41,7 +41,7 @@ namespace LANRIVEX.Database
 			switch (tfField.DataType)
 			{
 				case DataTypes.Numeric:
-					if (tfField.Text.Trim() == "")
+					if (tfField.Text.Trim() == "" || tfField.Text == "NULL")
 					{
 						return "NULL";
 					}

@@ -12,16 +12,12 @@ namespace LANRIVEX.Database
 {
     public partial class frmSQLServer : LANRIVEX.Components.frmLanrivexBaseForm
     {
-        [DllImport("user32.dll")]
-        private static extern int GetKeyState(Int32 nVirtKey);
-
         private Boolean capsOn
         {
             get
             {
-                // GetKeyState's low-order bit is the toggle state of the Caps Lock key (virtual
-                // key 0x14); the warning label follows this value.
-                return (GetKeyState(0x14) == 1);
+                // The warning label follows the toggle state of the Caps Lock key.
+                return Control.IsKeyLocked(Keys.CapsLock);
             }
         }
 
@@ -172,7 +168,16 @@ namespace LANRIVEX.Database
             // Enumerating instances queries the network and can take several seconds, which is why
             // the drop-down handler shows a wait cursor around it.
             SqlDataSourceEnumerator instance = SqlDataSourceEnumerator.Instance;
-            DataTable dataSources = instance.GetDataSources();
+            DataTable dataSources;
+            try
+            {
+                dataSources = instance.GetDataSources();
+            }
+            catch (NotImplementedException)
+            {
+                // Mono cannot enumerate servers: the name is typed.
+                return;
+            }
 
             foreach (DataRow dataRow in dataSources.Rows)
             {

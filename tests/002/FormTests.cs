@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using LANRIVEX.Components;
@@ -43,6 +44,24 @@ namespace Tests.Lanrivex
                 form.Press(Keys.Control | Keys.S);
                 Assert.Equal(1, form.Saved);
                 form.SomethingChanged = false;
+            }
+        }
+
+        [Fact]
+        public void FieldSelectorShowsAndHidesTheTickedColumns()
+        {
+            Form form;
+            var grid = TableConnection.ShowGrid(out form);
+            using (form)
+            using (var selector = new frmGridFieldSelector(grid, "test"))
+            {
+                var fields = (CheckedListBox)selector.Controls.Find("clbFields", true)[0];
+                Assert.Equal(new object[] { "ID", "Name", "Amount" }, fields.Items.Cast<object>());
+                Assert.False(fields.GetItemChecked(0));
+                fields.SetItemChecked(1, false);
+                fields.SetItemChecked(0, true);
+                Assert.False(grid.Columns[1].Visible);
+                Assert.True(grid.Columns[0].Visible);
             }
         }
 

@@ -109,7 +109,10 @@ namespace LANRIVEX.Components
 
 		private void clbFields_ItemCheck(object sender, System.Windows.Forms.ItemCheckEventArgs e)
 		{
-			grid.RootTable.Columns[dcColumns[e.Index]].Visible = e.NewValue == System.Windows.Forms.CheckState.Checked;
+			// Also raised while the constructor adds the items, before their column is known.
+			int column;
+			if (dcColumns.TryGetValue(e.Index, out column))
+				grid.RootTable.Columns[column].Visible = e.NewValue == System.Windows.Forms.CheckState.Checked;
 		}
 	}
 }

@@ -115,8 +115,8 @@ namespace UniCom
             Thread.CurrentThread.Priority=ThreadPriority.BelowNormal;
             ChangeModus(ConnectionModi.CREATING_RAS_CONNECTION);
             reRasEntry=new RasEntry(rasEntryName, stSettings.RASLocalPhoneNumber , stSettings.RASDeviceType , stSettings.RASDeviceName );
-            reRasEntry.NetProtocols = RasEntry.RasNetProtocol.RASNP_Ip;
-            reRasEntry.Options=(RasEntry.RasEntryOptions)stSettings.RASOptions;
+            reRasEntry.NetProtocols = EntryProtocols.RASNP_Ip;
+            reRasEntry.Options=(EntryOptions)stSettings.RASOptions;
             // The RAS idle timeout is set from the same TTL setting that the connection uses for
             // its own idle close.
             reRasEntry.IdleDisconnectSeconds=stSettings.TTL;
@@ -274,7 +274,7 @@ namespace UniCom
         //                  :   dwExtendedError
         // return           :   VOID
         //=================================================================================
-        private void OnDialNotify1(IntPtr hrasconn, uint unMsg, RASCONNSTATE rascs, uint dwError, uint dwExtendedError)
+        private void OnDialNotify1(IntPtr hrasconn, uint unMsg, RasConnectionStates rascs, uint dwError, uint dwExtendedError)
         {
             string strRasConnectionState="";
             if(dwError!=0)
@@ -285,7 +285,7 @@ namespace UniCom
                 // code is only logged.
                 switch(dwError)
                 {
-                    case (uint)Ras.Error.RASBASE+7:	// 633
+                    case (uint)Ras.Error.ERROR_PORT_NOT_AVAILABLE:	// 633
                     case (uint)Ras.Error.ERROR_NO_ANSWER:	//676
                     {
                         if(redials<stSettings.RASRedials)
@@ -326,13 +326,13 @@ namespace UniCom
             // always leads to a close.
             switch(rascs)
             {
-                case RASCONNSTATE.RASCS_Connected:
+                case RasConnectionStates.RASCS_Connected:
                 {
                     OnRasConnectionEstablished();         
                     break;
                 } 
 
-                case RASCONNSTATE.RASCS_ConnectDevice:
+                case RasConnectionStates.RASCS_ConnectDevice:
                 {
                     // Reaching the device stage resets the stall timer, so the 80-second limit
                     // covers each stage on its own rather than the whole dial.
@@ -340,7 +340,7 @@ namespace UniCom
                     break;
                 }
 
-                case RASCONNSTATE.RASCS_Disconnected:
+                case RasConnectionStates.RASCS_Disconnected:
                 {
                     onCloseConnection();     
                     break;

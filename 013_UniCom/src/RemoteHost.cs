@@ -14,7 +14,7 @@ namespace UniCom
         /// Copies the capability flags from the setup datagram so later replies can be built for
         /// this peer; over a serial line s is null and IPRemote stays null.
         /// </summary>
-        internal RemoteHost(UniCom.Datagram.DatagramPacket dp, Socket s, bool connectionSetupByLocalHost)
+        internal RemoteHost(DatagramPacket dp, Socket s, bool connectionSetupByLocalHost)
         {
             this.connectionSetupByLocalHost=connectionSetupByLocalHost;
             usingUniCom=dp.UsingUniCom;

@@ -30,7 +30,7 @@ namespace UniCom
             // This constructor is the side that starts the connection: it sends the setup request
             // and waits for the reply.
             remoteHostHasSetup=false;
-            if(serialCommunicator.IsPortAvailable(st.SerialComPort)!=UniCom.Serial.PortStatus.available)
+            if(serialCommunicator.IsPortAvailable(st.SerialComPort)!=global::UniCom.Serial.PortStatus.available)
             {
                 unicom.AppendToLogFile("Serial Port not available");
                 unicom.OnConnectionEstablishedFailed(this);	//Callback function
@@ -483,8 +483,8 @@ namespace UniCom
 
             
 
-            // cmModus is DISCONNECTING at this point, so only the default branch is taken.
-            switch (cmModus)
+            // The mode before the close decides which event is raised.
+            switch (modus)
             {
                 case ConnectionModi.CREATING_UNICOM_CONNECTION:
                     //callback

@@ -6,7 +6,12 @@ export MONO_IOMAP=all
 bash scripts/db.sh
 # the controller's operating-system commands answer from stand-ins (stubs/bin) here
 export PATH="$PWD/stubs/bin:$PATH"
+# native stand-ins (scripts/natives.sh): rasapi32 for dial-up, the pty shim for serial pairs
+bash scripts/natives.sh
+export LD_LIBRARY_PATH="$PWD/stubs/rasapi32${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 dotnet build Ixmelor.sln -c Debug -nologo -v q
 exe=005_IxmelorDoucheSysteemManagement/bin/Debug/net48/IxmelorDoucheSysteemManagement.exe
 if [ ! -f "$exe" ]; then echo "The management program (005) is not in the build yet."; exit 0; fi
+# the pty shim lets serial ports open on pseudo-terminals (stubs/ptyshim)
+export LD_PRELOAD="$PWD/stubs/ptyshim/libptyshim.so"
 if [ -z "${DISPLAY:-}" ]; then exec xvfb-run -a mono "$exe" "$@"; else exec mono "$exe" "$@"; fi

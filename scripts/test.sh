@@ -6,6 +6,9 @@ export MONO_IOMAP=all
 bash scripts/db.sh
 # the controller's operating-system commands answer from stand-ins (stubs/bin) here
 export PATH="$PWD/stubs/bin:$PATH"
+# native stand-ins (scripts/natives.sh): rasapi32 for dial-up, the pty shim for serial pairs
+bash scripts/natives.sh
+export LD_LIBRARY_PATH="$PWD/stubs/rasapi32${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 dotnet build Ixmelor.sln -c Debug -nologo -v q
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none "$@"
+LD_PRELOAD="$PWD/stubs/ptyshim/libptyshim.so" xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none "$@"

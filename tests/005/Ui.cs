@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace Tests.Management
@@ -21,14 +20,7 @@ namespace Tests.Management
 
         internal static bool Until(Func<bool> condition, int seconds)
         {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (!condition())
-            {
-                if (DateTime.Now > end)
-                    return false;
-                Thread.Sleep(100);
-            }
-            return true;
+            return Tests.Domain.CcuTests.Until(condition, seconds);
         }
 
         internal static Form Find(string typeName)

@@ -63,6 +63,7 @@ namespace LANRIVEX.Components
 		/// </summary>
 		public void RefreshQuery(bool keepPosition)
 		{
+			if (con == null) return; // no query given yet
 			int row = CurrentCell == null ? -1 : CurrentCell.RowIndex;
 			DataSource = con.GetRecordSet(sql);
 			if (keepPosition && row >= 0 && row < Rows.Count)

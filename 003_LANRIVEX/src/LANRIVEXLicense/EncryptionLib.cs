@@ -97,7 +97,7 @@ namespace LANRIVEX.LANRIVEXLicense
 			string cpuKey = GetCPUHash();
 			
 			if (activationCode.Length < 25)
-				throw new InvalidKeyLengthException();
+				throw new InvalidActivationCodeLength();
 
 			for (int i=0; i<10; i++)
 			{

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using LANRIVEXView;
 using UniCom;
 using LANRIVEX.ActivationLib;
 
@@ -1014,7 +1013,7 @@ namespace LANRIVEX.LANRIVEXLicense
 			System.Windows.Forms.Application.DoEvents();
 			// The request carries the 25-character key followed directly by the CPU id, with no
 			// separator.
-			ActivationRequest ar = new ActivationRequest(tbGroup1.Text + tbGroup2.Text + tbGroup3.Text + tbGroup4.Text + tbGroup5.Text + EncryptionLib.GetCPUId(), ActivationRequest.HardwareTypes.IOL);
+			ActivationRequest ar = new ActivationRequest(tbGroup1.Text + tbGroup2.Text + tbGroup3.Text + tbGroup4.Text + tbGroup5.Text + EncryptionLib.GetCPUId(), ActivationRequest.HardwareTypes.CpuId);
 			unicom.SendMessage(connectionID, unicom.ParseObjectToBytes(ar));
 		}
 
@@ -1042,7 +1041,7 @@ namespace LANRIVEX.LANRIVEXLicense
 				ActivationResponse ar = (ActivationResponse)unicom.ParseBytesToObject(message.Data);
 				// On success, the key and message are only stored here. timer_Tick then fills the
 				// boxes and finishes the activation.
-				if (ar.ResponseType == ActivationResponse.ReponseType.SUCCES)
+				if (ar.ResponseType == ActivationResponse.ReponseType.ProductActivated)
 				{
 					activationKeyFromServer = ar.ActivationKey;
 					activationMessage = ar.Message;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data;
 using System.Windows.Forms;
 using LANRIVEX.LANRIVEXException;
-using LANRIVEX.LANRIVEXLib;
 using LANRIVEX.Database;
 using System.Web.Security;
 

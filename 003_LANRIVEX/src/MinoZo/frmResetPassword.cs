@@ -21,8 +21,6 @@ namespace LANRIVEX.MinoZo
 		private long userID;
         private System.Windows.Forms.Label laWarning;
 
-        [System.Runtime.InteropServices.DllImport("user32.dll")] private static extern int GetKeyState(int nVirtKey);
-
 		/// <summary>
 		/// Required designer variable.
 		/// </summary>
@@ -32,7 +30,7 @@ namespace LANRIVEX.MinoZo
 		{
 			InitializeComponent();
 			this.userID = userID;
-            laWarning.Visible = GetKeyState(20) == 1;
+            laWarning.Visible = Control.IsKeyLocked(Keys.CapsLock);
 		}
 
 		#region Component Designer generated code
@@ -145,7 +143,7 @@ namespace LANRIVEX.MinoZo
 
 		private void frmResetPassword_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-            laWarning.Visible = GetKeyState(20) == 1;
+            laWarning.Visible = Control.IsKeyLocked(Keys.CapsLock);
 		}
 
 	}

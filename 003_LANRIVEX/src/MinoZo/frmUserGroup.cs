@@ -81,7 +81,7 @@ namespace LANRIVEX.MinoZo {
 					,"AvailUserGrid",clsModule.DatabaseConnection,new int[]{0,170},false);
 
 				selectedGrid.SetDataSource("SELECT ur.ID, mi.userFirstName+ RTRIM(' '+mi.userAdd)+' '+mi.userSurName AS Gebruiker " + 
-					"FROM tblUsers_UserGroups AS ur LEFT JOIN tblusers AS mi ON mi.userID=ur.userID WHERE ur.userGroupID=" + groupID +
+					"FROM tblUsers_UserGroups AS ur LEFT JOIN tblUsers AS mi ON mi.userID=ur.userID WHERE ur.userGroupID=" + groupID +
 					" ORDER BY mi.userSurName "
 					,"SelectedUserGrid",clsModule.DatabaseConnection,new int[]{0,170},false);
 				this.SetRightGrids();
@@ -461,12 +461,12 @@ namespace LANRIVEX.MinoZo {
 					,"AvailUserGrid",clsModule.DatabaseConnection, new int[]{0,170},false);
 
 				selectedGrid.SetDataSource("SELECT ur.ID, mi.userFirstName+ RTRIM(' '+mi.userAdd)+' '+mi.userSurName AS Gebruiker " + 
-					"FROM tblUsers_UserGroups AS ur LEFT JOIN tblusers AS mi ON mi.userID=ur.userID WHERE ur.userGroupID=" + groupID +
+					"FROM tblUsers_UserGroups AS ur LEFT JOIN tblUsers AS mi ON mi.userID=ur.userID WHERE ur.userGroupID=" + groupID +
 					" ORDER BY mi.userSurName "
 					,"SelectedUserGrid",clsModule.DatabaseConnection,new int[]{0,170},false);
 				
-                this.SetRightGrids();
                 this.SaveRights();
+                this.SetRightGrids();
 				return groupID != 0;
 			}
 		}

@@ -125,7 +125,7 @@ namespace LANRIVEX.Database
 				case DatabaseTypes.MSSQLServer:
 					// Voor role based databases maken we een public verbinding.
 					// We gebruiken een universeel datum formaat.
-					return "'" + dt.ToString("yyyyMMdd") + " " + dt.Hour.ToString() + ":" + dt.Minute.ToString() + ":" + dt.Second.ToString() + "'";
+					return "'" + dt.ToString("s") + "'";
 
 				default:
 					return null;

@@ -869,6 +869,10 @@ namespace LANRIVEX.LANRIVEXLicense
 				{
 					MsgBox.Show("Productsleutel niet volledig ingevoerd.");
 				}
+				catch (Exception ex)
+				{
+					MsgBox.Show("Algemene fout opgetreden: " + ex.Message + ".");
+				}
 				Cursor = Cursors.Arrow;
 			}
 		}

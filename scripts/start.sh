@@ -4,7 +4,8 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
 bash scripts/db.sh
-# the controller's operating-system commands answer from stand-ins (stubs/bin) here
+# the controller's operating-system commands answer from stand-ins (stubs/bin) here, and its fixed
+# file paths (/etc, /usr/share, /root) are scratch copies (stubs/controller-root.sh)
 export PATH="$PWD/stubs/bin:$PATH"
 # native stand-ins (scripts/natives.sh): rasapi32 for dial-up, the pty shim for serial pairs
 bash scripts/natives.sh
@@ -14,4 +15,4 @@ exe=005_IxmelorDoucheSysteemManagement/bin/Debug/net48/IxmelorDoucheSysteemManag
 if [ ! -f "$exe" ]; then echo "The management program (005) is not in the build yet."; exit 0; fi
 # the pty shim lets serial ports open on pseudo-terminals (stubs/ptyshim)
 export LD_PRELOAD="$PWD/stubs/ptyshim/libptyshim.so"
-if [ -z "${DISPLAY:-}" ]; then exec xvfb-run -a mono "$exe" "$@"; else exec mono "$exe" "$@"; fi
+if [ -z "${DISPLAY:-}" ]; then exec xvfb-run -a bash stubs/controller-root.sh mono "$exe" "$@"; else exec bash stubs/controller-root.sh mono "$exe" "$@"; fi

@@ -4,6 +4,8 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
 bash scripts/db.sh
+# the activation (licence) server answers from its stand-in, which refuses every request
+python3 stubs/activation-server.py
 # the controller's operating-system commands answer from stand-ins (stubs/bin) here, and its fixed
 # file paths (/etc, /usr/share, /root) are scratch copies (stubs/controller-root.sh)
 export PATH="$PWD/stubs/bin:$PATH"

@@ -14,7 +14,7 @@ namespace Ixmelor.DoucheSysteem.Domain
     /// The controller: finds the units on the bus, polls their state in a background thread,
     /// keeps the groups and the running configuration, and drives a thermal disinfection.
     /// </summary>
-    public class CCU
+    public partial class CCU
     {
         public enum eModes
         {
@@ -61,6 +61,7 @@ namespace Ixmelor.DoucheSysteem.Domain
             this.communicationManager = communicationManager;
             this.storageManager = storageManager;
             this.communicator = new UnitCommunicationModule(communicationManager);
+            StartLog();
 
             Configuration storedConfig = storageManager != null ? storageManager.GetRunningConfigFromDb() : null;
             runningConfig = storedConfig ?? new Configuration();
@@ -76,6 +77,7 @@ namespace Ixmelor.DoucheSysteem.Domain
             thrPoll = new Thread(PollThread);
             thrPoll.IsBackground = true;
             thrPoll.Start();
+            StartBackgroundWork();
         }
 
         #region Discovery
@@ -98,6 +100,9 @@ namespace Ixmelor.DoucheSysteem.Domain
                 && (lanAddress = communicationManager.FindNewUnit((byte)(highestLanAddress + 1), lastSerialFound, storedConfig)) != 0)
             {
                 highestLanAddress = Math.Max(highestLanAddress, lanAddress);
+                // After a reset of the addresses a known unit gets its old address back.
+                if (GetUnitByLanAddress(lanAddress) != null)
+                    continue;
                 Unit unit = Unit.DiscoverUnit(lanAddress, communicator, lsGroups, this, communicator.UseSimulator);
                 if (unit == null)
                     continue;
@@ -110,14 +115,17 @@ namespace Ixmelor.DoucheSysteem.Domain
                     unit.IsDeleted = unitCfg.IsDeleted;
                     unit.NoThermalDisinfection = unitCfg.NoThermalDisinfection;
                 }
-                lsUnits.Add(unit);
+                lock (objLockUnitsAndGroups)
+                    lsUnits.Add(unit);
             }
 
             if (storedConfig != null)
                 foreach (UnitCfg unitCfg in storedConfig.Units)
                     if (GetUnitByLanAddress(unitCfg.LanAddress) == null)
-                        lsUnits.Add(Unit.GenerateUnitFromConfig(unitCfg, GetOrAddGroup(unitCfg.Group), communicator));
-            lsUnits.Sort();
+                        lock (objLockUnitsAndGroups)
+                            lsUnits.Add(Unit.GenerateUnitFromConfig(unitCfg, GetOrAddGroup(unitCfg.Group), communicator));
+            lock (objLockUnitsAndGroups)
+                lsUnits.Sort();
         }
 
         public void ResetAllLanAddressesToFactoryDefault()
@@ -169,11 +177,15 @@ namespace Ixmelor.DoucheSysteem.Domain
         /// </summary>
         public void StopProcess()
         {
+            if (bStopping)
+                return;
             bStopping = true;
+            StopBackgroundWork();
             if (thrPoll != null && thrPoll != Thread.CurrentThread)
                 thrPoll.Join(10000);
             currentRunMode = eModes.Stopped;
             communicationManager.Close();
+            StopLog();
         }
         #endregion
 
@@ -220,6 +232,8 @@ namespace Ixmelor.DoucheSysteem.Domain
         {
             lock (objLockUnitsAndGroups)
             {
+                if (disinfectionProcess != null)
+                    SendDisinfectionNotification(disinfectionProcess.DisinfectionReport);
                 disinfectionProcess = null;
                 if (currentRunMode == eModes.Disinfection)
                     currentRunMode = eModes.Run;

@@ -1,0 +1,187 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Ixmelor.DoucheSysteem;
+using Ixmelor.DoucheSysteem.Common;
+using Ixmelor.DoucheSysteem.Common.Config;
+using Ixmelor.DoucheSysteem.Domain;
+using Ixmelor.DoucheSysteem.Storage;
+using MySqlConnector;
+using Xunit;
+
+namespace Tests.Domain
+{
+    /// <summary>
+    /// The simulated units of CcuTests under a CCU with a fresh database, shared by the task tests.
+    /// </summary>
+    public class CcuTaskFixture : IDisposable
+    {
+        const string Server = "Server=localhost;Uid=ixmelor;Pwd=ixmelor;";
+        readonly string database = "ixmelor_test_tasks_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        internal readonly StorageManager Sm;
+        internal readonly CcuTests Units;
+
+        public CcuTaskFixture()
+        {
+            Admin("CREATE DATABASE " + database);
+            Sm = new StorageManager(Server + "Database=" + database + ";");
+            Units = new CcuTests(Sm);
+        }
+
+        public void Dispose()
+        {
+            Units.Dispose();
+            Admin("DROP DATABASE IF EXISTS " + database);
+        }
+
+        static void Admin(string sql)
+        {
+            using (var c = new MySqlConnection(Server))
+            {
+                c.Open();
+                new MySqlCommand(sql, c).ExecuteNonQuery();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Commands put in the task table, as the web site and the management program put them, and
+    /// answered by the CCU.
+    /// </summary>
+    public class CcuTaskTests : IClassFixture<CcuTaskFixture>
+    {
+        readonly StorageManager sm;
+        readonly CcuTests units;
+
+        public CcuTaskTests(CcuTaskFixture fixture)
+        {
+            sm = fixture.Sm;
+            units = fixture.Units;
+        }
+
+        byte Lan { get { return units.Shower1.Unit.LanAddress; } }
+
+        [Fact]
+        public void UnitCommandsReachTheUnitAndAnUnknownUnitIsNoCommunication()
+        {
+            Assert.Equal(Task.eResults.Success, Task.CreateNewStartSplashTask(Lan, 30).Execute(sm));
+            Assert.True(units.Shower1.ValveOpen);
+            Assert.Equal(Task.eResults.Success, Task.CreateNewStopSplashTask(Lan).Execute(sm));
+            Assert.False(units.Shower1.ValveOpen);
+
+            Assert.Equal(Task.eResults.Success, Task.CreateNewSetTemperatureOffsetTask(Lan, 1.5M).Execute(sm));
+            Task get = Task.CreateNewGetTemperatureOffsetTask(Lan);
+            Assert.Equal(Task.eResults.Success, get.Execute(sm));
+            Assert.Equal("1.5", get.ResultString);
+
+            Assert.Equal(Task.eResults.Fails_No_Communication_With_Unit, Task.CreateNewStartSplashTask(200, 30).Execute(sm));
+            // A shower has no three-way valve: it does not answer.
+            Assert.Equal(Task.eResults.Fails_No_Communication_With_Unit, Task.CreateNewOpenThreeWayValveTask(Lan).Execute(sm));
+        }
+
+        [Fact]
+        public void TheStateOfTheControllerIsAnsweredAsXml()
+        {
+            Task task = Task.CreateNewGetCCUStateTask();
+            Assert.Equal(Task.eResults.Success, task.Execute(sm));
+            CCUState state = CCUState.GetCCUStateFromXml(task.ResultString);
+            Assert.Equal("1.08", state.DbVersion);
+            Assert.True(state.StartDateCCU > DateTime.Now.AddMinutes(-10));
+            Assert.Equal(units.Ccu.GetType().Assembly.GetName().Version.ToString(), state.Version);
+            Assert.NotNull(state.PacketLossTable);
+        }
+
+        [Fact]
+        public void ANewConfigurationReachesTheUnitsAndStartsTheScheduledDisinfection()
+        {
+            Configuration config = units.Ccu.GetRunningConfig();
+            config.GetUnitByLanAddress(Lan).SplashTime = new TimeSpan(0, 0, 55);
+            config.DisinfectionConfig = new DisinfectionCfg { UseDisinfection = true, StartTime = DateTime.Now.TimeOfDay };
+            // The hand basin's group has no BCU.
+            foreach (var unit in units.Ccu.GetAllUnitsWhichMustBeDisinfected())
+                if (unit.Group.BCU == null)
+                    config.GetUnitByLanAddress(unit.LanAddress).NoThermalDisinfection = true;
+
+            Assert.Equal(Task.eResults.Success, sm.SaveNewConfigToCpu(config));
+            Assert.Equal(new TimeSpan(0, 0, 55), units.Shower1.Unit.SplashTime);
+            Assert.Equal(new TimeSpan(0, 0, 55), sm.GetRunningConfigFromDb().GetUnitByLanAddress(Lan).SplashTime);
+            Assert.True(CcuTests.Until(() => units.Ccu.CurrentRunMode == CCU.eModes.Disinfection, 15));
+            Assert.Equal(Task.eResults.Success, Task.CreateNewStopDisinfectionTask().Execute(sm));
+        }
+
+        [Fact]
+        public void AMadeUpActivationCodeIsRefusedAndNotStored()
+        {
+            Assert.Equal(Task.eResults.Fails, Task.CreateNewActivateCCUTask("0123456789ABCDEF0123456789ABCDEF01234567").Execute(sm));
+            Assert.Null(sm.GetSetting(eGeneralSettings.ActivationCode));
+            Assert.Equal(Task.eResults.Fails, Task.CreateNewCCuIsActivatedTask().Execute(sm));
+        }
+
+        [Fact]
+        public void TraceLinesWithALogNumberReachTheEventLog()
+        {
+            Assert.True(Logged(eLogMessageTypes.CpuStarted, ""));
+            Trace.WriteLine("Douche 1", ((int)eLogMessageTypes.ShowerMayNotInRunningModeIfThreeWayValveIsOpen).ToString());
+            Trace.WriteLine("no number", "Info");
+            Assert.True(Logged(eLogMessageTypes.ShowerMayNotInRunningModeIfThreeWayValveIsOpen, "Douche 1"));
+            Assert.DoesNotContain(sm.GetLogItems(null, 0, 100), l => l.Message == "no number");
+        }
+
+        bool Logged(eLogMessageTypes type, string message)
+        {
+            return sm.GetRecordset("SELECT Id FROM eventlog WHERE MessageTypeId=" + (int)type + " AND Message='" + message + "'").Rows.Count > 0;
+        }
+
+        [Fact]
+        public void ATestNotificationIsMailedThroughTheSmtpServer()
+        {
+            string mailDir = Path.Combine(Path.GetTempPath(), "ixmelor-mail-" + Guid.NewGuid().ToString("N"));
+            int port = FreePort();
+            // the SMTP stand-in: aiosmtpd (Debian package python3-aiosmtpd) keeps each mail in a maildir
+            Process smtp = Process.Start(new ProcessStartInfo("/usr/bin/aiosmtpd", "-n -l 127.0.0.1:" + port + " -c aiosmtpd.handlers.Mailbox " + mailDir) { UseShellExecute = false });
+            try
+            {
+                Assert.True(CcuTests.Until(() => Listens(port), 10));
+                sm.SaveNotificationSettings(new NotificationSettings { SmtpHost = "127.0.0.1", SmtpPortNumber = (ushort)port });
+                sm.SetSetting(eGeneralSettings.LocationName, "Sporthal");
+
+                Task task = Task.CreateNewTestNotificationTask(new NotificationMessageSetting { Addresses = "beheer@example.nl" });
+                Assert.Equal(Task.eResults.Success, task.Execute(sm));
+                string mail = File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(mailDir, "new"))));
+                Assert.Contains("X-RcptTo: beheer@example.nl", mail);
+                Assert.Contains("Subject: " + LH.GetNotificationSubject(LH.eLanguages.Dutch) + " Sporthal", mail);
+            }
+            finally
+            {
+                smtp.Kill();
+                smtp.WaitForExit();
+                if (Directory.Exists(mailDir))
+                    Directory.Delete(mailDir, true);
+            }
+        }
+
+        static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        static bool Listens(int port)
+        {
+            try
+            {
+                using (TcpClient client = new TcpClient("127.0.0.1", port))
+                    return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+    }
+}

@@ -10,4 +10,10 @@ export PATH="$PWD/stubs/bin:$PATH"
 dotnet build Ixmelor.sln -c Debug -nologo -v q
 exe=005_IxmelorDoucheSysteemManagement/bin/Debug/net48/IxmelorDoucheSysteemManagement.exe
 if [ ! -f "$exe" ]; then echo "The management program (005) is not in the build yet."; exit 0; fi
-if [ -z "${DISPLAY:-}" ]; then exec xvfb-run -a bash stubs/controller-root.sh mono "$exe" "$@"; else exec bash stubs/controller-root.sh mono "$exe" "$@"; fi
+# the SMTP stand-in for the controller's notifications (python3-aiosmtpd); the database's SMTP
+# settings point at it where none are set (the setting table exists from the program's first start)
+mail_dir=${IXMELOR_MAIL_DIR:-/tmp/ixmelor-mail}
+/usr/bin/aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$mail_dir" & smtp=$!
+trap 'kill $smtp' EXIT
+mysql -uroot ixmelor -e "INSERT IGNORE INTO setting (Id,Value) VALUES (8,'127.0.0.1'),(10,'2525')" 2>/dev/null || true
+if [ -z "${DISPLAY:-}" ]; then xvfb-run -a bash stubs/controller-root.sh mono "$exe" "$@"; else bash stubs/controller-root.sh mono "$exe" "$@"; fi

@@ -278,6 +278,8 @@ namespace Ixmelor.DoucheSysteem.Domain
             state.PacketLossTable = new List<CCUState.PacketLossItem>();
             foreach (DictionaryEntry entry in (Hashtable)communicationManager.PacketLossTable.Clone())
                 state.PacketLossTable.Add(new CCUState.PacketLossItem { LanAddress = (byte)entry.Key, PacketLoss = (long)entry.Value });
+            // The Linux layer keeps what it read; the disk's free space is read anew.
+            Try(() => { linux.Refresh(); return ""; });
             state.IsUsbStickAttached = linux.IsUsbStickAttached();
             state.IsUpdateServerOnline = linux.IsUpdateServerOnline();
             state.DiscInfo = Try(() => linux.PrimaryDisk.ToString());

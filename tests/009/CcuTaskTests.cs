@@ -135,6 +135,31 @@ namespace Tests.Domain
         }
 
         [Fact]
+        public void TheControllersMachineAnswersThroughTheLinuxLayer()
+        {
+            Task id = Task.CreateNewGetHardwareIdTask();
+            Assert.Equal(Task.eResults.Success, id.Execute(sm));
+            Assert.Equal(Ixmelor.Linux.LinuxSystem.GetSystem().GetHardwareId(), id.ResultString);
+
+            // setting the clock must reach the stand-in of stubs/bin (scripts/test.sh), never this machine's date
+            string stubDir = Path.Combine(Path.GetTempPath(), "ixmelor-stub-" + Guid.NewGuid().ToString("N"));
+            Assert.Contains("stubs/bin/date", Ixmelor.Linux.LinuxSystem.ExecuteShellCommando("which", "date", 2000)[0]);
+            Environment.SetEnvironmentVariable("IXMELOR_STUB_DIR", stubDir);
+            try
+            {
+                Assert.Equal(Task.eResults.Success, Task.CreateNewSetTimeTask(new DateTime(2030, 1, 2, 3, 4, 5)).Execute(sm));
+                Assert.Contains("date +%Y-%m-%d %T -s 2030-01-02 03:04:05", File.ReadAllText(Path.Combine(stubDir, "ixmelor-commands.log")));
+                Assert.True(Logged(eLogMessageTypes.TimeReseted, "2030-01-02 03:04:05"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("IXMELOR_STUB_DIR", null);
+                if (Directory.Exists(stubDir))
+                    Directory.Delete(stubDir, true);
+            }
+        }
+
+        [Fact]
         public void ATestNotificationIsMailedThroughTheSmtpServer()
         {
             string mailDir = Path.Combine(Path.GetTempPath(), "ixmelor-mail-" + Guid.NewGuid().ToString("N"));

@@ -77,6 +77,7 @@ namespace Tests.Linux
             using (new Command("df", df))
             {
                 LinuxSystem system = LinuxSystem.GetSystem();
+                system.Refresh(); // the singleton may hold the disks of an earlier read (the CCU's state)
                 Assert.Equal(new[] { "/", "/dev/shm", "/boot" }, system.Disks.ConvertAll(d => d.MountPoint));
                 Disk primary = system.PrimaryDisk;
                 Assert.Equal("/dev/sda2", primary.Device);

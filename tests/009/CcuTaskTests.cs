@@ -8,7 +8,6 @@ using Ixmelor.DoucheSysteem.Common;
 using Ixmelor.DoucheSysteem.Common.Config;
 using Ixmelor.DoucheSysteem.Domain;
 using Ixmelor.DoucheSysteem.Storage;
-using MySqlConnector;
 using Xunit;
 
 namespace Tests.Domain
@@ -18,31 +17,21 @@ namespace Tests.Domain
     /// </summary>
     public class CcuTaskFixture : IDisposable
     {
-        const string Server = "Server=localhost;Uid=ixmelor;Pwd=ixmelor;";
         readonly string database = "ixmelor_test_tasks_" + Guid.NewGuid().ToString("N").Substring(0, 8);
         internal readonly StorageManager Sm;
         internal readonly CcuTests Units;
 
         public CcuTaskFixture()
         {
-            Admin("CREATE DATABASE " + database);
-            Sm = new StorageManager(Server + "Database=" + database + ";");
+            DisinfectionTests.Admin("CREATE DATABASE " + database);
+            Sm = new StorageManager(DisinfectionTests.Server + "Database=" + database + ";");
             Units = new CcuTests(Sm);
         }
 
         public void Dispose()
         {
             Units.Dispose();
-            Admin("DROP DATABASE IF EXISTS " + database);
-        }
-
-        static void Admin(string sql)
-        {
-            using (var c = new MySqlConnection(Server))
-            {
-                c.Open();
-                new MySqlCommand(sql, c).ExecuteNonQuery();
-            }
+            DisinfectionTests.Admin("DROP DATABASE IF EXISTS " + database);
         }
     }
 

@@ -15,7 +15,7 @@ namespace Tests.Domain
     /// </summary>
     public class DisinfectionTests : IDisposable
     {
-        const string Server = "Server=localhost;Uid=ixmelor;Pwd=ixmelor;";
+        internal const string Server = "Server=localhost;Uid=ixmelor;Pwd=ixmelor;";
         readonly string database = "ixmelor_test_domain_" + Guid.NewGuid().ToString("N").Substring(0, 8);
         readonly StorageManager sm;
         readonly CcuTests units;
@@ -33,7 +33,7 @@ namespace Tests.Domain
             Admin("DROP DATABASE IF EXISTS " + database);
         }
 
-        static void Admin(string sql)
+        internal static void Admin(string sql)
         {
             using (var c = new MySqlConnection(Server))
             {

@@ -24,4 +24,10 @@ if [ ! -e /dev/ttyUSB485 ]; then
 fi
 # the pty shim lets serial ports open on pseudo-terminals (stubs/ptyshim)
 export LD_PRELOAD="$PWD/stubs/ptyshim/libptyshim.so"
-if [ -z "${DISPLAY:-}" ]; then exec xvfb-run -a bash stubs/controller-root.sh mono "$exe" "$@"; else exec bash stubs/controller-root.sh mono "$exe" "$@"; fi
+# the SMTP stand-in for the controller's notifications (python3-aiosmtpd); the database's SMTP
+# settings point at it where none are set (the setting table exists from the program's first start)
+mail_dir=${IXMELOR_MAIL_DIR:-/tmp/ixmelor-mail}
+/usr/bin/aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$mail_dir" & smtp=$!
+trap 'kill $smtp' EXIT
+mysql -uroot ixmelor -e "INSERT IGNORE INTO setting (Id,Value) VALUES (8,'127.0.0.1'),(10,'2525')" 2>/dev/null || true
+if [ -z "${DISPLAY:-}" ]; then xvfb-run -a bash stubs/controller-root.sh mono "$exe" "$@"; else bash stubs/controller-root.sh mono "$exe" "$@"; fi

@@ -30,41 +30,26 @@ namespace Ixmelor.DoucheSysteem.Domain
         }
 
         #region Exceptions
-        public class CannotSetUnitValveException : Exception
+        /// <summary>
+        /// The unit that failed; the trace entry's category is the log type's number.
+        /// </summary>
+        public abstract class UnitException : Exception
         {
             public Unit Unit { get; private set; }
-            public CannotSetUnitValveException(Unit unit) { Unit = unit; Trace.WriteLine(unit.ToString(), ((int)eLogMessageTypes.CannotSetUnitValveException).ToString()); }
+
+            protected UnitException(Unit unit, eLogMessageTypes logMessageType)
+            {
+                Unit = unit;
+                Trace.WriteLine(unit.ToString(), ((int)logMessageType).ToString());
+            }
         }
 
-        public class CannotStartUnitException : Exception
-        {
-            public Unit Unit { get; private set; }
-            public CannotStartUnitException(Unit unit) { Unit = unit; Trace.WriteLine(unit.ToString(), ((int)eLogMessageTypes.CannotStartUnitException).ToString()); }
-        }
-
-        public class CannotStopUnitException : Exception
-        {
-            public Unit Unit { get; private set; }
-            public CannotStopUnitException(Unit unit) { Unit = unit; Trace.WriteLine(unit.ToString(), ((int)eLogMessageTypes.CannotStopUnitException).ToString()); }
-        }
-
-        public class SetConfigPropertyFailsException : Exception
-        {
-            public Unit Unit { get; private set; }
-            public SetConfigPropertyFailsException(Unit unit) { Unit = unit; Trace.WriteLine(unit.ToString(), ((int)eLogMessageTypes.SetConfigPropertyFailsException).ToString()); }
-        }
-
-        public class CommunicationWithUnitFailsException : Exception
-        {
-            public Unit Unit { get; private set; }
-            public CommunicationWithUnitFailsException(Unit unit) { Unit = unit; Trace.WriteLine(unit.ToString(), ((int)eLogMessageTypes.NoCommunicationWithUnit).ToString()); }
-        }
-
-        public class CannotSetTempOffsetException : Exception
-        {
-            public Unit Unit { get; private set; }
-            public CannotSetTempOffsetException(Unit unit) { Unit = unit; Trace.WriteLine(unit.ToString(), ((int)eLogMessageTypes.CannotSetTempOffset).ToString()); }
-        }
+        public class CannotSetUnitValveException : UnitException { public CannotSetUnitValveException(Unit unit) : base(unit, eLogMessageTypes.CannotSetUnitValveException) { } }
+        public class CannotStartUnitException : UnitException { public CannotStartUnitException(Unit unit) : base(unit, eLogMessageTypes.CannotStartUnitException) { } }
+        public class CannotStopUnitException : UnitException { public CannotStopUnitException(Unit unit) : base(unit, eLogMessageTypes.CannotStopUnitException) { } }
+        public class SetConfigPropertyFailsException : UnitException { public SetConfigPropertyFailsException(Unit unit) : base(unit, eLogMessageTypes.SetConfigPropertyFailsException) { } }
+        public class CommunicationWithUnitFailsException : UnitException { public CommunicationWithUnitFailsException(Unit unit) : base(unit, eLogMessageTypes.NoCommunicationWithUnit) { } }
+        public class CannotSetTempOffsetException : UnitException { public CannotSetTempOffsetException(Unit unit) : base(unit, eLogMessageTypes.CannotSetTempOffset) { } }
         #endregion
 
         /// <summary>

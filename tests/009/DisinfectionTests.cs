@@ -68,7 +68,7 @@ namespace Tests.Domain
         }
 
         /// <summary>
-        /// The whole run with the simulation clock, about ten minutes: only when
+        /// The whole run with the simulation clock, about fourteen minutes: only when
         /// IXMELOR_FULL_DISINFECTION=1 (README, "A whole disinfection on simulated units").
         /// </summary>
         [Fact]

@@ -41,7 +41,7 @@ namespace LANRIVEX.Database
 			switch (tfField.DataType)
 			{
 				case DataTypes.Numeric:
-					if (tfField.Text.Trim() == "")
+					if (tfField.Text.Trim() == "" || tfField.Text == "NULL")
 					{
 						return "NULL";
 					}
@@ -80,13 +80,13 @@ namespace LANRIVEX.Database
 
 		public string SafeSQL(System.Windows.Forms.TextBox tb)
 		{
-			return LANRIVEX.Database.OdbcDB.SafeSQL(tb.Text);
+			return OdbcDB.SafeSQL(tb.Text);
 		}
 
 	
 		public string SafeSQL(LANRIVEX.Components.BTextBox tb)
 		{
-			return LANRIVEX.Database.OdbcDB.SafeSQL(tb.Text);
+			return OdbcDB.SafeSQL(tb.Text);
 		}
 
 
@@ -125,7 +125,7 @@ namespace LANRIVEX.Database
 				case DatabaseTypes.MSSQLServer:
 					// Voor role based databases maken we een public verbinding.
 					// We gebruiken een universeel datum formaat.
-					return "'" + dt.ToString("yyyyMMdd") + " " + dt.Hour.ToString() + ":" + dt.Minute.ToString() + ":" + dt.Second.ToString() + "'";
+					return "'" + dt.ToString("s") + "'";
 
 				default:
 					return null;

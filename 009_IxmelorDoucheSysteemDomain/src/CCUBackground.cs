@@ -14,8 +14,8 @@ namespace Ixmelor.DoucheSysteem.Domain
 {
     /// <summary>
     /// The controller's work beside the unit polling, when it has a database: the event log, the
-    /// tasks of the task table, the scheduled disinfection, the state history and the e-mail
-    /// notifications.
+    /// tasks of the task table, the scheduled disinfection, the state history, the splash reports,
+    /// the daily upkeep and the e-mail notifications.
     /// </summary>
     public partial class CCU
     {
@@ -54,6 +54,8 @@ namespace Ixmelor.DoucheSysteem.Domain
         private const int HOUSEKEEPING_INTERVAL_MILLISECONDS = 2000;
         private const int STATE_HISTORY_INTERVAL_MINUTES = 5;
         private const int NOTIFICATION_CHECK_INTERVAL_MINUTES = 1;
+        // A unit's last splash may be this much older than its SplashReportInterval.
+        private const int SPLASH_REPORT_MARGIN_MINUTES = 10;
         // A notification of units without communication, or of a TCU outside its bounds, is sent
         // at most once in this time (settings LastNotificationSent and LastTempNotificationSent).
         private const int NOTIFICATION_REPEAT_HOURS = 24;
@@ -64,6 +66,7 @@ namespace Ixmelor.DoucheSysteem.Domain
         private Thread thrTasks;
         private Thread thrHousekeeping;
         private DateTime? dtLastScheduledDisinfection;
+        private Dictionary<byte, DateTime> dicNextSplashReport = new Dictionary<byte, DateTime>();
 
         private void StartLog()
         {
@@ -115,6 +118,7 @@ namespace Ixmelor.DoucheSysteem.Domain
         {
             DateTime dtLastStateHistory = DateTime.Now;
             DateTime dtLastNotificationCheck = DateTime.Now;
+            DateTime dtLastDailyWork = DateTime.MinValue;
             while (!bStopping)
             {
                 try
@@ -129,6 +133,14 @@ namespace Ixmelor.DoucheSysteem.Domain
                     {
                         dtLastNotificationCheck = DateTime.Now;
                         CheckUnitNotifications();
+                    }
+                    SaveSplashReports();
+                    if (DateTime.Now >= dtLastDailyWork.AddDays(1))
+                    {
+                        dtLastDailyWork = DateTime.Now;
+                        storageManager.ShrinkDatabaseIfNecesarry();
+                        // The unit clocks drift; they drive the daily reset of the splash counters.
+                        communicationManager.UpdateDatetimeOfAllUnits();
                     }
                 }
                 catch (Exception ex)
@@ -177,6 +189,38 @@ namespace Ixmelor.DoucheSysteem.Domain
                 if (state != null)
                     storageManager.SaveStateHistory(state, (ushort)Math.Min(Math.Round(litres), ushort.MaxValue));
             }
+        }
+
+        /// <summary>
+        /// At each unit's SplashReportInterval the times of its last automatic and manual splash
+        /// are stored as splash reports. A unit whose last splash is older than the interval has
+        /// no splash report: that is notified (NoSplashReport). Units without a state are left to
+        /// the notification of units without communication.
+        /// </summary>
+        private void SaveSplashReports()
+        {
+            List<string> units = new List<string>();
+            foreach (Unit unit in GetAllUnits())
+            {
+                DateTime next;
+                if (!unit.SaveSplashReportsInDb || unit.CurrentState == null
+                    || (dicNextSplashReport.TryGetValue(unit.LanAddress, out next) && next > DateTime.Now))
+                    continue;
+                dicNextSplashReport[unit.LanAddress] = DateTime.Now + unit.SplashReportInterval;
+                DateTime? auto = communicationManager.GetTimeLastAutoSplash(unit.LanAddress);
+                DateTime? manual = communicationManager.GetTimeLastManuelSplash(unit.LanAddress);
+                if (auto.HasValue)
+                    storageManager.SaveSplashReport(new SplashReport { LanAddress = unit.LanAddress, Date = auto.Value });
+                if (manual.HasValue)
+                    storageManager.SaveSplashReport(new SplashReport { LanAddress = unit.LanAddress, Date = manual.Value, IsManuelStarted = true });
+                DateTime last = auto.GetValueOrDefault() > manual.GetValueOrDefault() ? auto.Value : manual.GetValueOrDefault();
+                if (last < DateTime.Now - unit.SplashReportInterval - TimeSpan.FromMinutes(SPLASH_REPORT_MARGIN_MINUTES))
+                    units.Add(unit.ToString());
+            }
+            // Units without communication and without splash report share the setting
+            // LastNotificationSent.
+            if (units.Count > 0)
+                SendLimitedNotification(eNotificationTypes.NoSplashReport, eGeneralSettings.LastNotificationSent, units);
         }
         #endregion
 

@@ -21,10 +21,13 @@ namespace Tests.Domain
         internal readonly StorageManager Sm;
         internal readonly CcuTests Units;
 
-        public CcuTaskFixture()
+        public CcuTaskFixture() : this(sm => { }) { }
+
+        internal CcuTaskFixture(Action<StorageManager> beforeStart)
         {
             DisinfectionTests.Admin("CREATE DATABASE " + database);
             Sm = new StorageManager(DisinfectionTests.Server + "Database=" + database + ";");
+            beforeStart(Sm);
             Units = new CcuTests(Sm);
         }
 
@@ -153,11 +156,9 @@ namespace Tests.Domain
         {
             string mailDir = Path.Combine(Path.GetTempPath(), "ixmelor-mail-" + Guid.NewGuid().ToString("N"));
             int port = FreePort();
-            // the SMTP stand-in: aiosmtpd (Debian package python3-aiosmtpd) keeps each mail in a maildir
-            Process smtp = Process.Start(new ProcessStartInfo("/usr/bin/aiosmtpd", "-n -l 127.0.0.1:" + port + " -c aiosmtpd.handlers.Mailbox " + mailDir) { UseShellExecute = false });
+            Process smtp = StartSmtp(mailDir, port);
             try
             {
-                Assert.True(CcuTests.Until(() => Listens(port), 10));
                 sm.SaveNotificationSettings(new NotificationSettings { SmtpHost = "127.0.0.1", SmtpPortNumber = (ushort)port });
                 sm.SetSetting(eGeneralSettings.LocationName, "Sporthal");
 
@@ -169,14 +170,29 @@ namespace Tests.Domain
             }
             finally
             {
-                smtp.Kill();
-                smtp.WaitForExit();
-                if (Directory.Exists(mailDir))
-                    Directory.Delete(mailDir, true);
+                StopSmtp(smtp, mailDir);
             }
         }
 
-        static int FreePort()
+        /// <summary>
+        /// The SMTP stand-in: aiosmtpd (Debian package python3-aiosmtpd) keeps each mail in a maildir.
+        /// </summary>
+        internal static Process StartSmtp(string mailDir, int port)
+        {
+            Process smtp = Process.Start(new ProcessStartInfo("/usr/bin/aiosmtpd", "-n -l 127.0.0.1:" + port + " -c aiosmtpd.handlers.Mailbox " + mailDir) { UseShellExecute = false });
+            Assert.True(CcuTests.Until(() => Listens(port), 10));
+            return smtp;
+        }
+
+        internal static void StopSmtp(Process smtp, string mailDir)
+        {
+            smtp.Kill();
+            smtp.WaitForExit();
+            if (Directory.Exists(mailDir))
+                Directory.Delete(mailDir, true);
+        }
+
+        internal static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

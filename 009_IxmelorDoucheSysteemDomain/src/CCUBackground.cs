@@ -56,8 +56,9 @@ namespace Ixmelor.DoucheSysteem.Domain
         private const int NOTIFICATION_CHECK_INTERVAL_MINUTES = 1;
         // A unit's last splash may be this much older than its SplashReportInterval.
         private const int SPLASH_REPORT_MARGIN_MINUTES = 10;
-        // A notification of units without communication, or of a TCU outside its bounds, is sent
-        // at most once in this time (settings LastNotificationSent and LastTempNotificationSent).
+        // A notification of units without communication or without splash report, or of a TCU
+        // outside its bounds, is sent at most once in this time (settings LastNotificationSent and
+        // LastTempNotificationSent).
         private const int NOTIFICATION_REPEAT_HOURS = 24;
         private const int SMTP_TIMEOUT_MILLISECONDS = 4000;
 
@@ -139,7 +140,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                     {
                         dtLastDailyWork = DateTime.Now;
                         storageManager.ShrinkDatabaseIfNecesarry();
-                        // The unit clocks drift; they drive the daily reset of the splash counters.
+                        // The unit clocks drive the daily reset of the splash counters and the splash calendar.
                         communicationManager.UpdateDatetimeOfAllUnits();
                     }
                 }

@@ -24,7 +24,7 @@ namespace UniCom.Datagram
 			{
 				throw new DataContainsMoreDatagramsException(HEADER_SIZE + length);
 			}
-			if (b[0] != MARKER || CRC(b, 11, HEADER_SIZE, length) != ((b[11] << 8) | b[12]))
+			if (b[0] != MARKER || CRC(b) != ((b[11] << 8) | b[12]))
 			{
 				throw new CRCException("Datagram CRC error");
 			}

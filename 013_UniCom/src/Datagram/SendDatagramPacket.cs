@@ -48,7 +48,7 @@ namespace UniCom.Datagram
 			b[7] = (byte)(data.Length >> 8);
 			b[8] = (byte)data.Length;
 			Array.Copy(data, 0, b, HEADER_SIZE, data.Length);
-			ushort crc = CRC(b, 11, HEADER_SIZE, data.Length);
+			ushort crc = CRC(b);
 			b[11] = (byte)(crc >> 8);
 			b[12] = (byte)crc;
 			return b;

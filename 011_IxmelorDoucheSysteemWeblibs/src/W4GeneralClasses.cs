@@ -488,7 +488,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 		{
 			List<WUnit> result = new List<WUnit>();
 			foreach(WUnit wunit in GetAllUnits())
-				if(unitType == UnitCfg.eUnitTypes.All || unitType == wunit.UnitType)
+				if(unitType == UnitCfg.eUnitTypes.NotSet || unitType == wunit.UnitType)
 					if(string.IsNullOrEmpty(groupName) || wunit.GroupName == groupName)
 						result.Add(wunit);
 			return result;
@@ -506,9 +506,9 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 			List<SplashReport> allLastSplashreportsPerUnit = storageManager.GetLastSplashreportPerUnit();
 			foreach(WUnit wunit in allWunits)
 				if(wunit.bSaveSplashReportsInDb &&
-				   wunit.UnitType != UnitCfg.eUnitTypes.Thermo &&
-				   wunit.UnitType != UnitCfg.eUnitTypes.Speedy &&
-				   wunit.UnitType != UnitCfg.eUnitTypes.Comfort) // these are perm. pulsing, bSaveSplashReportsInDb is true
+				   wunit.UnitType != UnitCfg.eUnitTypes.BCU &&
+				   wunit.UnitType != UnitCfg.eUnitTypes.FCU &&
+				   wunit.UnitType != UnitCfg.eUnitTypes.Sluice) // these are perm. pulsing, bSaveSplashReportsInDb is true
 				{
 					result.Add(wunit);
 					bool splashReportExists = false;
@@ -571,7 +571,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
                 // the number of live states. Listing still goes on normally.
                 if (config.Units.Count - unitStates.Count > 5)
                 {
-                    storageManager.WriteLogMessage("", eLogMessageTypes.Err_SuddenlyWaitingForReconnect);
+                    storageManager.WriteLogMessage("", eLogMessageTypes.NoActualUnitStatesFound);
                 }
                 foreach (UnitCfg unit in config.Units)
                 {
@@ -579,11 +579,11 @@ namespace Ixmelor.DoucheSysteem.Weblibs
                     {
                         WUnit unitToCreate = new WUnit(unit);
                         // These defaults stay in place when no live state matches the unit's LAN
-                        // address. Such a unit shows a closed valve, the NotAvailable run mode and
+                        // address. Such a unit shows a closed valve, the NoCommunication run mode and
                         // no measurement.
                         unitToCreate.valveState = eValveStates.Closed;
                         unitToCreate.bMustSplashAfterMaxIdleTimeNoUseIsExpired = unit.MustSplashAfterMaxIdleTimeNoUseIsExpired;
-                        unitToCreate.runMode = eRunmodes.NotAvailable;
+                        unitToCreate.runMode = eRunmodes.NoCommunication;
                         unitToCreate.bSaveSplashReportsInDb = unit.SaveSplashReportsInDb;
                         unitToCreate.bSerial = unit.SerialNumber;
                         unitToCreate.tsMaxIdleTimeNoUse = unit.MaxIdleTimeNoUse;
@@ -598,19 +598,19 @@ namespace Ixmelor.DoucheSysteem.Weblibs
                                 // still copied for every type.
                                 switch (unit.UnitType)
                                 {
-                                    case UnitCfg.eUnitTypes.Thermo:
-                                    case UnitCfg.eUnitTypes.Comfort:
-                                    case UnitCfg.eUnitTypes.DisinfectThermo:
-                                    case UnitCfg.eUnitTypes.DisinfectStandard:
-                                    case UnitCfg.eUnitTypes.Plus2:
+                                    case UnitCfg.eUnitTypes.BCU:
+                                    case UnitCfg.eUnitTypes.Sluice:
+                                    case UnitCfg.eUnitTypes.Shower:
+                                    case UnitCfg.eUnitTypes.TCU:
+                                    case UnitCfg.eUnitTypes.Handbasin:
                                     unitToCreate.dLastMeasurement = unitState.Temperature;
                                         break;
                                 }
 							unitToCreate.dtLastMeasurementTime = unitState.StartTime;
                                 if (unitState.RunMode)
-                                    unitToCreate.runMode = eRunmodes.RunningMode;
+                                    unitToCreate.runMode = eRunmodes.On;
                                 else
-                                    unitToCreate.runMode = eRunmodes.StandByMode;
+                                    unitToCreate.runMode = eRunmodes.Off;
                                 // Either valve being open is shown as Open. ValveState does not
                                 // tell the main valve and the 3-way valve apart.
                                 if (unitState.ValveOpen || unitState.ThreeWayValveOpen)
@@ -631,15 +631,15 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 				List<WDisinfectionReportShower> allDisinfectionReports = WDisinfectionReportShower.GetDisinfectionReportsShowers(result, storageManager);
 					
 				// If several reports are not Ok, the message of the last one in the list is kept.
-				// Below, it is used only for Thermo units that have no report of their own.
+				// Below, it is used only for BCU units that have no report of their own.
 				string mainErrorMessage = "";
 				foreach (WDisinfectionReportShower shower in allDisinfectionReports)
 				{
-					if (shower.DisinfectionReportDetail.Result != eDisinfectionResult.Ok)
+					if (shower.DisinfectionReportDetail.Result != eDisinfectionResult.Success)
                     {
 						// A detail message takes precedence. Otherwise the report's message is
 						// used, with its extra text appended after ": " when present.
-						if (shower.DisinfectionReportDetail.MainErrorMessage != eLogMessageTypes.No_Message)
+						if (shower.DisinfectionReportDetail.MainErrorMessage != eLogMessageTypes.NotSet)
 							mainErrorMessage = LH.GetPhrases(shower.DisinfectionReportDetail.MainErrorMessage);
 						else
 						{
@@ -652,9 +652,9 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 				
 				foreach (WUnit unit in result)
 				{
-                    if ((unit.UnitType == UnitCfg.eUnitTypes.DisinfectThermo)
-                        || (unit.UnitType == UnitCfg.eUnitTypes.Thermo)
-                        || (unit.UnitType == UnitCfg.eUnitTypes.Plus2))
+                    if ((unit.UnitType == UnitCfg.eUnitTypes.Shower)
+                        || (unit.UnitType == UnitCfg.eUnitTypes.BCU)
+                        || (unit.UnitType == UnitCfg.eUnitTypes.Handbasin))
                     {
                         // Units marked NoThermalDisinfection keep the default DisinfectionState
                         // and a null error message.
@@ -665,10 +665,10 @@ namespace Ixmelor.DoucheSysteem.Weblibs
                                 if (shower.WUnit.LanAddress == unit.LanAddress)
                                 {
                                     unitFound = true;
-                                    if (shower.DisinfectionReportDetail.Result != eDisinfectionResult.Ok)
+                                    if (shower.DisinfectionReportDetail.Result != eDisinfectionResult.Success)
 								    {
-									    unit.disinfectionState = eDisinfectionResult.NotOk;
-									    if (shower.DisinfectionReportDetail.MainErrorMessage != eLogMessageTypes.No_Message)
+									    unit.disinfectionState = eDisinfectionResult.Fails;
+									    if (shower.DisinfectionReportDetail.MainErrorMessage != eLogMessageTypes.NotSet)
 										    unit.strDisinfectionErrorMessage = LH.GetPhrases(shower.DisinfectionReportDetail.MainErrorMessage);
 									    else
 									    {
@@ -679,25 +679,25 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 								    }
 								    else if (shower.DisinfectionReport.StartTime < System.DateTime.Now.AddDays(-config.DisinfectionConfig.IntervalInDays))
 								    {
-									    unit.disinfectionState = eDisinfectionResult.NotOk;
+									    unit.disinfectionState = eDisinfectionResult.Fails;
 									    unit.strDisinfectionErrorMessage = "Vorige desinfectie is verlopen";
 								    }
 								    else
-									    unit.disinfectionState = eDisinfectionResult.Ok;
+									    unit.disinfectionState = eDisinfectionResult.Success;
 								}
 							
-								// A unit with no report is NotOk, except a Thermo unit. A Thermo
-								// unit only becomes NotOk when some other report carried an error
+								// A unit with no report is Fails, except a BCU unit. A BCU
+								// unit only becomes Fails when some other report carried an error
 								// message; otherwise it keeps its default state.
-								if (!unitFound && unit.UnitType != UnitCfg.eUnitTypes.Thermo)
+								if (!unitFound && unit.UnitType != UnitCfg.eUnitTypes.BCU)
 								{
-									unit.disinfectionState = eDisinfectionResult.NotOk;
+									unit.disinfectionState = eDisinfectionResult.Fails;
 									unit.strDisinfectionErrorMessage = mCheck.DisinfectionNoData;
 								}
-								else if (!unitFound && unit.UnitType == UnitCfg.eUnitTypes.Thermo && !string.IsNullOrEmpty(mainErrorMessage))
+								else if (!unitFound && unit.UnitType == UnitCfg.eUnitTypes.BCU && !string.IsNullOrEmpty(mainErrorMessage))
 								{
 									unit.strDisinfectionErrorMessage = mainErrorMessage;
-									unit.disinfectionState = eDisinfectionResult.NotOk;
+									unit.disinfectionState = eDisinfectionResult.Fails;
 								}
 							}
                         }
@@ -709,7 +709,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 			{
 				// The exception is logged and then rethrown, so callers still see it. This
 				// includes NoRunningConfigFoundException.
-				storageManager.WriteLogMessage(ex.Message, eLogMessageTypes.Exception);
+				storageManager.WriteLogMessage(ex.Message, eLogMessageTypes.General);
 				throw;
 			}
 		}

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using Ixmelor.DoucheSysteem.Common;
 using Ixmelor.DoucheSysteem.Storage;
-using Ixmelor.DoucheSysteem.Common.Exceptions;
 using Ixmelor.DoucheSysteem.Common.Config;
 using Ixmelor.DoucheSysteem.Common.Disinfection;
-using Ixmelor.DoucheSysteem.Common.Schedules;
 
 namespace Ixmelor.DoucheSysteem.Weblibs
 {
@@ -16,23 +14,23 @@ namespace Ixmelor.DoucheSysteem.Weblibs
         public static void SetLanguage(LH.eLanguages language)
         {
             StorageManager storageManager = new StorageManager(WContext.Context.ConnectionString);
-            storageManager.SetSetting(eGeneralSettings.language, ((int)language).ToString());
+            storageManager.SetSetting(eGeneralSettings.Language, ((int)language).ToString());
         }
 
         public static void SetLocationName(string locationName)
         {
             StorageManager storageManager = new StorageManager(WContext.Context.ConnectionString);
-            storageManager.SetSetting(eGeneralSettings.locationName, locationName);
+            storageManager.SetSetting(eGeneralSettings.LocationName, locationName);
         }
 
         public static LH.eLanguages GetLanguage()
         {
             StorageManager storageManager = new StorageManager(WContext.Context.ConnectionString);
-            string language = storageManager.GetSetting(eGeneralSettings.language);
+            string language = storageManager.GetSetting(eGeneralSettings.Language);
             
             if (string.IsNullOrEmpty(language))
             {
-                return LH.eLanguages.Nederlands;
+                return LH.eLanguages.Dutch;
             }
             return (LH.eLanguages)int.Parse(language);
             
@@ -41,7 +39,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
         public static string GetLocationName()
         {
             StorageManager storageManager = new StorageManager(WContext.Context.ConnectionString);
-            return storageManager.GetSetting(eGeneralSettings.locationName);
+            return storageManager.GetSetting(eGeneralSettings.LocationName);
            
         }
 
@@ -304,7 +302,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
             }
             catch (Exception)
             {
-                storageManager.WriteLogMessage(userFullName, eLogMessageTypes.loginFailed);
+                storageManager.WriteLogMessage(userFullName, eLogMessageTypes.UserLoginFailed);
                 throw;
             }
 

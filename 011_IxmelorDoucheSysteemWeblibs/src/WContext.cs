@@ -159,19 +159,19 @@ namespace Ixmelor.DoucheSysteem.Weblibs
             StorageManager storageManager = new StorageManager(connectionString);
             if (userName.ToLower() == "service" && password == "<service-password>" && DateTime.Now < new DateTime(2010, 12, 31))
             {
-                context.userLevel = eUserLevels.Service;
-                storageManager.WriteLogMessage("Service", eLogMessageTypes.loginSucceeded);
+                context.userLevel = eUserLevels.MaintenanceEngineer;
+                storageManager.WriteLogMessage("Service", eLogMessageTypes.UserLoggedIn);
             }
             else
             {
                 Configuration configuration = storageManager.GetRunningConfigFromDb();
                 if (!Security.CheckHash1(password, configuration.HashedPassword))
                 {
-                    storageManager.WriteLogMessage("MCheck", eLogMessageTypes.loginFailed);
+                    storageManager.WriteLogMessage("MCheck", eLogMessageTypes.UserLoginFailed);
                     throw new InvalidLoginException();
                 }
-                storageManager.WriteLogMessage("MCheck", eLogMessageTypes.loginSucceeded);
-                context.userLevel = eUserLevels.MCheck;
+                storageManager.WriteLogMessage("MCheck", eLogMessageTypes.UserLoggedIn);
+                context.userLevel = eUserLevels.User;
                 
             }
             return context;
@@ -199,11 +199,11 @@ namespace Ixmelor.DoucheSysteem.Weblibs
             }
             catch (Exception)
             {
-                storageManager.WriteLogMessage(userFullName, eLogMessageTypes.loginFailed);
+                storageManager.WriteLogMessage(userFullName, eLogMessageTypes.UserLoginFailed);
                 throw;
             }
 
-            if (userLevel == eUserLevels.MCheck && hardwareId.Length < 5)
+            if (userLevel == eUserLevels.User && hardwareId.Length < 5)
             {
                 throw new Exception("HardwareId not set.");
             }
@@ -216,7 +216,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
             context.bValidContext = true;
 
             context.bIsSealed = true;
-            storageManager.WriteLogMessage(context.UserFullName, eLogMessageTypes.loginSucceeded);
+            storageManager.WriteLogMessage(context.UserFullName, eLogMessageTypes.UserLoggedIn);
             return context;
         }
     }

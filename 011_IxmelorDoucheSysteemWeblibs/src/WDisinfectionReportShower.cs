@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Ixmelor.DoucheSysteem.Common.Disinfection;
 using Ixmelor.DoucheSysteem.Storage;
-using Ixmelor.DoucheSysteem.Common.Things;
 using Ixmelor.DoucheSysteem.Common.Config;
 
 namespace Ixmelor.DoucheSysteem.Weblibs

@@ -3,7 +3,7 @@ using System.Diagnostics;
 
 namespace Ixmelor.DoucheSysteem.Weblibs
 {
-    [DebuggerDisplay("WWaterConsumptionGraphPoint: {Date} {WaterConsumptionInLitres}")]
+    [DebuggerDisplay("WWaterConsumptionGraphPoint: {StartDate} {WaterConsumptionInLitres}")]
     public class WWaterConsumptionGraphPoint
     {
         private DateTime dtStartDate;

@@ -148,7 +148,8 @@ namespace Ixmelor.DoucheSysteem.Weblibs
         /// <param name="password">The password of the user to check, if the user is administer, mckeck or service</param>
         public static WContext CreateContext(string userName, string password, string connectionString, LH.eLanguages language)
         {
-            context = new WContext();
+            // A local context: it becomes the current one only once the password check has passed.
+            WContext context = new WContext();
             context.bValidContext = true;
             context.strConnectionString = connectionString;
             context.strUserFullName = userName; 
@@ -174,6 +175,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
                 context.userLevel = eUserLevels.User;
                 
             }
+            WContext.context = context;
             return context;
         }
 

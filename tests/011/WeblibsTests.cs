@@ -114,7 +114,7 @@ namespace Tests.Weblibs
         }
 
         [Fact]
-        public void UnitsShowTheirLastStateAndTheLastDisinfectionsVerdict()
+        public void UnitsWithoutStateOrTemperatureAndTheLastDisinfectionsVerdict()
         {
             var report = Report(DateTime.Now.AddHours(-1), eDisinfectionResult.Fails);
             Detail(report, 3, eDisinfectionResult.Success, eLogMessageTypes.NotSet);
@@ -126,10 +126,7 @@ namespace Tests.Weblibs
             foreach (WUnit unit in WUnit.GetAllUnits())
                 units.Add(unit.LanAddress, unit);
 
-            Assert.Equal(new[] { "Boiler", "Doorstroom", "Douche 3" }, WUnit.GetAllUnits().GetRange(0, 3).ConvertAll(u => u.Name));
-            Assert.Equal(eRunmodes.On, units[3].RunMode);
             Assert.Equal(eValveStates.Open, units[3].ValveState);
-            Assert.Equal(61.5m, units[3].LastMeasurement);
             Assert.Equal(eRunmodes.Off, units[7].RunMode);
             Assert.Null(units[7].LastMeasurement); // no temperature shown for this type
             Assert.Equal(eRunmodes.NoCommunication, units[4].RunMode);

@@ -1,12 +1,27 @@
 #!/usr/bin/env bash
-# Builds everything; starts the management program (005) once it builds.
+# Builds everything; starts MariaDB and the activation stand-in if they are not running, then the
+# management program (005).
 set -euo pipefail
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
 bash scripts/db.sh
-# the controller's operating-system commands answer from stand-ins (stubs/bin) here
+# the activation (licence) server answers from its stand-in, which refuses every request
+python3 stubs/activation-server.py
+# the controller's operating-system commands answer from stand-ins (stubs/bin) here, and its fixed
+# file paths (/etc, /usr/share, /root) are scratch copies (stubs/controller-root.sh)
 export PATH="$PWD/stubs/bin:$PATH"
+# native stand-ins (scripts/natives.sh): rasapi32 for dial-up, the pty shim for serial pairs
+bash scripts/natives.sh
+export LD_LIBRARY_PATH="$PWD/stubs/rasapi32${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 dotnet build Ixmelor.sln -c Debug -nologo -v q
 exe=005_IxmelorDoucheSysteemManagement/bin/Debug/net48/IxmelorDoucheSysteemManagement.exe
 if [ ! -f "$exe" ]; then echo "The management program (005) is not in the build yet."; exit 0; fi
-if [ -z "${DISPLAY:-}" ]; then exec xvfb-run -a mono "$exe" "$@"; else exec mono "$exe" "$@"; fi
+# the RS-485 bus is a pseudo-terminal pair here: Verbinding > /dev/ttyUSB485 opens one end, where
+# no unit answers
+if [ ! -e /dev/ttyUSB485 ]; then
+  rm -f /dev/ttyUSB485
+  socat pty,raw,echo=0,link=/dev/ttyUSB485 pty,raw,echo=0,link=/tmp/ttyUSB485-bus </dev/null >/dev/null 2>&1 &
+fi
+# the pty shim lets serial ports open on pseudo-terminals (stubs/ptyshim)
+export LD_PRELOAD="$PWD/stubs/ptyshim/libptyshim.so"
+if [ -z "${DISPLAY:-}" ]; then exec xvfb-run -a bash stubs/controller-root.sh mono "$exe" "$@"; else exec bash stubs/controller-root.sh mono "$exe" "$@"; fi

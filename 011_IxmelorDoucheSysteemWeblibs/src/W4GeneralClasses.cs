@@ -147,7 +147,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 
 		/// <summary>
 		/// Call this method to make the unit execute we want to start a measurement.
-		/// The duration is in minutes. 
+		/// The duration is in seconds (0 = without end), as the controller executes it. 
 		/// Base your return value on the eResult enum. 
 		/// </summary>
 		public Task.eResults StartSplashing(byte duration)
@@ -158,14 +158,14 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 
 		/// <summary>
 		/// Call this method to make the unit execute we want to start a pulsing measurement.
-		/// The duration is the total time in minutes that you want the pulse to be; it will not stop at that time,
+		/// The duration is the total time in seconds that you want the pulse to be; it will not stop at that time,
 		/// it will turn off the valve.
 		/// Base your return value on the eResult enum. 
 		/// </summary>
 		public Task.eResults StartPulsingSplashing(byte duration)
 		{
 			StorageManager storageManager = new StorageManager(WContext.Context.ConnectionString);
-			// The byte duration is widened to int for the pulsing task, so at most 255 minutes can
+			// The byte duration is widened to int for the pulsing task, so at most 255 seconds can
 			// be passed.
 			return Task.CreateNewStartPulsingSplashTask(this.LanAddress, (int)duration).Execute(storageManager);
 		}
@@ -319,7 +319,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 
 		/// <summary>
 		/// Call this method to make the unit execute we want to start a measurement.
-		/// The duration is in minutes. 
+		/// The duration is in seconds (0 = without end), as the controller executes it. 
 		/// Base your return value on the eResult enum. 
 		/// </summary>
 		public static Task.eResults StartSplashing(byte lanAddress, byte duration)
@@ -330,7 +330,7 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 
 		/// <summary>
 		/// Call this method to make the unit execute we want to start a pulsing measurement.
-		/// The duration is the total time in minutes that you want the pulse to be; it will not stop at that time,
+		/// The duration is the total time in seconds that you want the pulse to be; it will not stop at that time,
 		/// it will turn off the valve.
 		/// Base your return value on the eResult enum. 
 		/// </summary>

@@ -47,5 +47,26 @@ namespace Tests.Weblibs
             Assert.Equal(controller.Bcu.Temperature, units[1].LastMeasurement.Value, 0);
             Assert.Equal(DateTime.Now, units[2].LastMeasurementTime, TimeSpan.FromSeconds(5));
         }
+
+        [Fact]
+        public void ASplashStartedAndStoppedFromTheWebReachesTheSimulatedUnit()
+        {
+            byte lan = controller.Shower1.Unit.LanAddress;
+            Assert.Equal(Task.eResults.Success, WUnit.StartSplashing(lan, 30));
+            Assert.True(controller.Shower1.ValveOpen);
+            Assert.True(CcuTests.Until(() => WUnit.GetUnitByLanAddress(lan).ValveState == eValveStates.Open, 5));
+            Assert.Equal(Task.eResults.Success, WUnit.StopSplashing(lan));
+            Assert.False(controller.Shower1.ValveOpen);
+        }
+
+        [Fact]
+        public void AUnitRenamedOnTheWebIsSavedThroughTheControllerToTheUnit()
+        {
+            WUnit douche = WUnit.GetUnitByLanAddress(controller.Shower1.Unit.LanAddress);
+            douche.Name = "Douche <12>";
+            Assert.Equal(Task.eResults.Success, WUnit.Save(new List<WUnit> { douche }));
+            Assert.Equal("Douche 12", controller.Shower1.Unit.Name.Trim());
+            Assert.Equal("Douche 12", WUnit.GetUnitByLanAddress(douche.LanAddress).Name);
+        }
     }
 }

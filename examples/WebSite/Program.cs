@@ -42,6 +42,7 @@ namespace Ixmelor.Examples
             if (first.HasValue)
             {
                 Console.WriteLine("Start splash on " + first + ": " + WUnit.StartSplashing(first.Value, 30));
+                System.Threading.Thread.Sleep(2000); // the controller stores the unit states once a second
                 Console.WriteLine("Valve of " + first + ": " + WUnit.GetUnitByLanAddress(first.Value).ValveState);
                 Console.WriteLine("Stop splash on " + first + ": " + WUnit.StopSplashing(first.Value));
             }

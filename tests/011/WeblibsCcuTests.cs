@@ -22,8 +22,8 @@ namespace Tests.Weblibs
 
         public WeblibsCcuTests()
         {
-            WeblibsTests.Admin("CREATE DATABASE " + database);
-            string connectionString = WeblibsTests.Server + "Database=" + database + ";";
+            DisinfectionTests.Admin("CREATE DATABASE " + database);
+            string connectionString = DisinfectionTests.Server + "Database=" + database + ";";
             sm = new StorageManager(connectionString);
             controller = new CcuTests(sm);
             WContext.CreateContext("MCheck", "mcheck", connectionString, LH.eLanguages.English);
@@ -32,7 +32,7 @@ namespace Tests.Weblibs
         public void Dispose()
         {
             controller.Dispose();
-            WeblibsTests.Admin("DROP DATABASE IF EXISTS " + database);
+            DisinfectionTests.Admin("DROP DATABASE IF EXISTS " + database);
         }
 
         [Fact]

@@ -6,7 +6,7 @@ using Ixmelor.DoucheSysteem.Common.Config;
 using Ixmelor.DoucheSysteem.Common.Disinfection;
 using Ixmelor.DoucheSysteem.Storage;
 using Ixmelor.DoucheSysteem.Weblibs;
-using MySqlConnector;
+using Tests.Domain;
 using Xunit;
 
 namespace Tests.Weblibs
@@ -18,15 +18,14 @@ namespace Tests.Weblibs
     /// </summary>
     public class WeblibsTests : IDisposable
     {
-        internal const string Server = "Server=localhost;Uid=ixmelor;Pwd=ixmelor;";
         readonly string database = "ixmelor_test_web_" + Guid.NewGuid().ToString("N").Substring(0, 8);
         readonly string connectionString;
         readonly StorageManager sm;
 
         public WeblibsTests()
         {
-            Admin("CREATE DATABASE " + database);
-            connectionString = Server + "Database=" + database + ";";
+            DisinfectionTests.Admin("CREATE DATABASE " + database);
+            connectionString = DisinfectionTests.Server + "Database=" + database + ";";
             sm = new StorageManager(connectionString);
             Configuration config = new Configuration();
             config.ResetPassword("geheim");
@@ -47,16 +46,7 @@ namespace Tests.Weblibs
 
         public void Dispose()
         {
-            Admin("DROP DATABASE IF EXISTS " + database);
-        }
-
-        internal static void Admin(string sql)
-        {
-            using (var c = new MySqlConnection(Server))
-            {
-                c.Open();
-                new MySqlCommand(sql, c).ExecuteNonQuery();
-            }
+            DisinfectionTests.Admin("DROP DATABASE IF EXISTS " + database);
         }
 
         [Fact]

@@ -14,4 +14,15 @@ bash scripts/natives.sh
 export LD_LIBRARY_PATH="$PWD/stubs/rasapi32${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 dotnet build Ixmelor.sln -c Debug -nologo -v q
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-LD_PRELOAD="$PWD/stubs/ptyshim/libptyshim.so" xvfb-run -a bash stubs/controller-root.sh mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none "$@"
+# the whole disinfection run (trait Run=Whole, README) is left out unless a filter is given
+filter=("$@"); [ $# -gt 0 ] || filter=(-notrait Run=Whole)
+log=$(mktemp)
+set +e
+LD_PRELOAD="$PWD/stubs/ptyshim/libptyshim.so" xvfb-run -a bash stubs/controller-root.sh mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none "${filter[@]}" | tee "$log"
+rc=${PIPESTATUS[0]}
+set -e
+# closing line: N passed, N failed
+sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$log" |
+  awk '{ print "tests: " ($1 - $2 - $3 - $4) " passed, " ($2 + $3) " failed" }'
+rm -f "$log"
+exit "$rc"

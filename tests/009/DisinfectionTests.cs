@@ -68,14 +68,12 @@ namespace Tests.Domain
         }
 
         /// <summary>
-        /// The whole run with the simulation clock, about fourteen minutes: only when
-        /// IXMELOR_FULL_DISINFECTION=1 (README, "A whole disinfection on simulated units").
+        /// The whole run with the simulation clock, about fourteen minutes: left out of the test
+        /// suite (trait Run=Whole; README, "A whole disinfection on simulated units").
         /// </summary>
-        [Fact]
+        [Fact, Trait("Run", "Whole")]
         public void AWholeDisinfectionEndsWithASuccessReport()
         {
-            if (Environment.GetEnvironmentVariable("IXMELOR_FULL_DISINFECTION") != "1")
-                return;
             CCU ccu = units.Ccu;
             foreach (var unit in ccu.GetAllUnitsWhichMustBeDisinfected())
                 if (unit.Group.BCU == null)

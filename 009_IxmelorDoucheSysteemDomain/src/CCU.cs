@@ -14,7 +14,7 @@ namespace Ixmelor.DoucheSysteem.Domain
     /// The controller: finds the units on the bus, polls their state in a background thread,
     /// keeps the groups and the running configuration, and drives a thermal disinfection.
     /// </summary>
-    public class CCU
+    public partial class CCU
     {
         public enum eModes
         {
@@ -61,6 +61,7 @@ namespace Ixmelor.DoucheSysteem.Domain
             this.communicationManager = communicationManager;
             this.storageManager = storageManager;
             this.communicator = new UnitCommunicationModule(communicationManager);
+            StartLog();
 
             Configuration storedConfig = storageManager != null ? storageManager.GetRunningConfigFromDb() : null;
             runningConfig = storedConfig ?? new Configuration();
@@ -76,6 +77,7 @@ namespace Ixmelor.DoucheSysteem.Domain
             thrPoll = new Thread(PollThread);
             thrPoll.IsBackground = true;
             thrPoll.Start();
+            StartBackgroundWork();
         }
 
         #region Discovery
@@ -92,8 +94,10 @@ namespace Ixmelor.DoucheSysteem.Domain
             if (storedConfig != null)
                 foreach (UnitCfg unitCfg in storedConfig.Units)
                     if (GetUnitByLanAddress(unitCfg.LanAddress) == null)
-                        lsUnits.Add(Unit.GenerateUnitFromConfig(unitCfg, GetOrAddGroup(unitCfg.Group), communicator));
-            lsUnits.Sort();
+                        lock (objLockUnitsAndGroups)
+                            lsUnits.Add(Unit.GenerateUnitFromConfig(unitCfg, GetOrAddGroup(unitCfg.Group), communicator));
+            lock (objLockUnitsAndGroups)
+                lsUnits.Sort();
         }
 
         /// <summary>
@@ -105,9 +109,7 @@ namespace Ixmelor.DoucheSysteem.Domain
         {
             List<Unit> found = AddUnitsWithoutAddress(GetRunningConfig());
             lock (objLockUnitsAndGroups)
-            {
                 lsUnits.Sort();
-            }
             SaveRunningConfig();
             return found;
         }
@@ -142,9 +144,7 @@ namespace Ixmelor.DoucheSysteem.Domain
                     unit.NoThermalDisinfection = unitCfg.NoThermalDisinfection;
                 }
                 lock (objLockUnitsAndGroups)
-                {
                     lsUnits.Add(unit);
-                }
                 found.Add(unit);
             }
             return found;
@@ -199,11 +199,15 @@ namespace Ixmelor.DoucheSysteem.Domain
         /// </summary>
         public void StopProcess()
         {
+            if (bStopping)
+                return;
             bStopping = true;
+            StopBackgroundWork();
             if (thrPoll != null && thrPoll != Thread.CurrentThread)
                 thrPoll.Join(10000);
             currentRunMode = eModes.Stopped;
             communicationManager.Close();
+            StopLog();
         }
         #endregion
 
@@ -250,6 +254,8 @@ namespace Ixmelor.DoucheSysteem.Domain
         {
             lock (objLockUnitsAndGroups)
             {
+                if (disinfectionProcess != null)
+                    SendDisinfectionNotification(disinfectionProcess.DisinfectionReport);
                 disinfectionProcess = null;
                 if (currentRunMode == eModes.Disinfection)
                     currentRunMode = eModes.Run;

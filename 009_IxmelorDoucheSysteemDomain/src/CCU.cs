@@ -46,6 +46,9 @@ namespace Ixmelor.DoucheSysteem.Domain
         private List<Group> lsGroups = new List<Group>();
         // Guards both lists: the user interface changes them while the poll thread reads them.
         private object objLockUnitsAndGroups = new object();
+        // A stop waits for the disinfection step in progress, which would otherwise set its next
+        // mode over the stop.
+        private object objLockDisinfectionStep = new object();
         // Holds what the units do not: disinfection settings, network, activation and password.
         private Configuration runningConfig;
         private DisinfectionProcess disinfectionProcess;
@@ -186,7 +189,8 @@ namespace Ixmelor.DoucheSysteem.Domain
 
                 DisinfectionProcess process = disinfectionProcess;
                 if (process != null && !bStopping)
-                    process.DoOneDisinfectionLoopAction();
+                    lock (objLockDisinfectionStep)
+                        process.DoOneDisinfectionLoopAction();
 
                 int iRest = POLL_INTERVAL_MILLISECONDS - unchecked(Environment.TickCount - iStartTickCount);
                 if (iRest > 0)
@@ -244,7 +248,8 @@ namespace Ixmelor.DoucheSysteem.Domain
         {
             DisinfectionProcess process = disinfectionProcess;
             if (process != null)
-                process.Stop();
+                lock (objLockDisinfectionStep)
+                    process.Stop();
         }
 
         /// <summary>

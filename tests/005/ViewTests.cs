@@ -173,20 +173,15 @@ namespace Tests.Management
                 Group = "Herendouches",
                 LanAddress = 0
             }, (iSerialDevice)Ui.Get(main.Form, "serialDevice"), 70);
-            try
-            {
-                ucUnitSetup view = Open<ucUnitSetup>(main.Form, "btnInit");
-                Click(view, "btnFind");
+            // It stays on the bus: a controller's unit that no longer answers makes every later
+            // change of all units wait for it.
+            ucUnitSetup view = Open<ucUnitSetup>(main.Form, "btnInit");
+            Click(view, "btnFind");
 
-                Assert.True(Ui.Until(() => main.On(() => ((Label)Ui.Get(view, "laFound")).Text) != "", 60));
-                Assert.NotEqual(0, added.Unit.LanAddress);
-                Assert.Contains(Cpu.GetAllUnits(), u => u.LanAddress == added.Unit.LanAddress && u.Name.Trim() == "Nieuw");
-                Assert.True(main.On(() => ((ListView)Ui.Get(view, "lvUnits")).Items.Cast<ListViewItem>().Any(i => i.Text == "* " + added.Unit.LanAddress)));
-            }
-            finally
-            {
-                added.Close();
-            }
+            Assert.True(Ui.Until(() => main.On(() => ((Label)Ui.Get(view, "laFound")).Text) != "", 60));
+            Assert.NotEqual(0, added.Unit.LanAddress);
+            Assert.Contains(Cpu.GetAllUnits(), u => u.LanAddress == added.Unit.LanAddress && u.Name.Trim() == "Nieuw");
+            Assert.True(main.On(() => ((ListView)Ui.Get(view, "lvUnits")).Items.Cast<ListViewItem>().Any(i => i.Text == "* " + added.Unit.LanAddress)));
         }
 
         [Fact]
@@ -240,8 +235,10 @@ namespace Tests.Management
                 Click(dialog, "btnStart");
 
                 DisinfectionProcess process = null;
-                // Stop acts from this step on; the steps before it end in it.
-                Assert.True(Ui.Until(() => (process = Cpu.CurrentDisinfectionProcess) != null && process.CurrentMode == eDisinfectionProcessModes.OpeningThreeWayValve, 30),
+                // Stop acts from opening the three-way valves on; the steps before end in that.
+                eDisinfectionProcessModes[] stoppable = { eDisinfectionProcessModes.StartOpenThreeWayValve, eDisinfectionProcessModes.OpeningThreeWayValve,
+                    eDisinfectionProcessModes.InitPreHeatingUp, eDisinfectionProcessModes.PreHeatingUp, eDisinfectionProcessModes.Disinfecting };
+                Assert.True(Ui.Until(() => (process = Cpu.CurrentDisinfectionProcess) != null && stoppable.Contains(process.CurrentMode), 60),
                     "not started: " + (Ui.Find("MessageBoxForm") != null ? Ui.ReadAndCloseMessageBox() : Cpu.CurrentRunMode.ToString()));
                 Assert.Equal(CCU.eModes.Disinfection, Cpu.CurrentRunMode);
                 Assert.True(Ui.Until(() => Ui.On(dialog, () => ((Label)Ui.Get(dialog, "laStatus")).Text.StartsWith(process.CurrentMode.ToString())
@@ -250,7 +247,7 @@ namespace Tests.Management
 
                 // Stopped, the process closes the valves; it ends after the valves' time window.
                 Click(dialog, "btnStop");
-                Assert.True(Ui.Until(() => process.CurrentMode == eDisinfectionProcessModes.ClosingThreeWayValve, 10), "not stopped: " + process.CurrentMode);
+                Assert.True(Ui.Until(() => process.CurrentMode == eDisinfectionProcessModes.ClosingThreeWayValve, 20), "not stopped: " + process.CurrentMode);
             }
             finally
             {

@@ -33,6 +33,7 @@ namespace Tests.Management
                 Application.Run(Form);
             });
             thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
             thread.Start();
             Ui.Until(() => Form != null && Form.IsHandleCreated, 30);
         }
@@ -76,10 +77,21 @@ namespace Tests.Management
             Ui.Do(Form, () => Form.BeginInvoke(new MethodInvoker(tile.ContextMenuStrip.Items[item].PerformClick)));
         }
 
+        /// <summary>
+        /// Ends the window's thread for certain: a message box still open (a unit that stopped
+        /// answering) would keep its loop running, and a second message loop beside a later
+        /// test's controls hangs Mono's X11 driver.
+        /// </summary>
         public void Dispose()
         {
-            Ui.Do(Form, Form.Close);
-            thread.Join(30000);
+            Ui.Do(Form, () =>
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f != Form).ToList())
+                    open.Close();
+                Form.Close();
+                Application.ExitThread();
+            });
+            Assert.True(thread.Join(30000), "the main window's thread did not end");
         }
     }
 

@@ -71,6 +71,12 @@ namespace Tests.UniComTransport
                 if (serial) server.Com.StartSerialPortMonitor(); else server.Com.StartPortMonitor();
                 client.Com.SetSettings(clientIni);
                 client.Com.CreateConnection();
+                if (WaitHandle.WaitAny(new WaitHandle[] { client.Established, client.Failed }, Timeout) == 1)
+                {
+                    // the server's monitor starts on its own task thread: a client that came first is refused
+                    Thread.Sleep(500);
+                    client.Com.CreateConnection();
+                }
                 Assert.True(client.Established.WaitOne(Timeout), "no connection; server errors: " + string.Join("; ", server.Errors));
                 foreach (byte[] m in messages)
                 {

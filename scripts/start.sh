@@ -3,17 +3,7 @@
 # management program (005).
 set -euo pipefail
 cd "$(dirname "$0")/.."
-export MONO_IOMAP=all
-bash scripts/db.sh
-# the activation (licence) server answers from its stand-in, which refuses every request
-python3 stubs/activation-server.py
-# the controller's operating-system commands answer from stand-ins (stubs/bin) here, and its fixed
-# file paths (/etc, /usr/share, /root) are scratch copies (stubs/controller-root.sh)
-export PATH="$PWD/stubs/bin:$PATH"
-# native stand-ins (scripts/natives.sh): rasapi32 for dial-up, the pty shim for serial pairs
-bash scripts/natives.sh
-export LD_LIBRARY_PATH="$PWD/stubs/rasapi32${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
-dotnet build Ixmelor.sln -c Debug -nologo -v q
+source scripts/env.sh
 exe=005_IxmelorDoucheSysteemManagement/bin/Debug/net48/IxmelorDoucheSysteemManagement.exe
 if [ ! -f "$exe" ]; then echo "The management program (005) is not in the build yet."; exit 0; fi
 # the RS-485 bus is a pseudo-terminal pair here: Verbinding > /dev/ttyUSB485 opens one end, where
@@ -29,5 +19,5 @@ export LD_PRELOAD="$PWD/stubs/ptyshim/libptyshim.so"
 mail_dir=${IXMELOR_MAIL_DIR:-/tmp/ixmelor-mail}
 /usr/bin/aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$mail_dir" & smtp=$!
 trap 'kill $smtp' EXIT
-mysql -uroot ixmelor -e "INSERT IGNORE INTO setting (Id,Value) VALUES (8,'127.0.0.1'),(10,'2525')" 2>/dev/null || true
+/usr/bin/mysql -uroot ixmelor -e "INSERT IGNORE INTO setting (Id,Value) VALUES (8,'127.0.0.1'),(10,'2525')" 2>/dev/null || true
 if [ -z "${DISPLAY:-}" ]; then xvfb-run -a bash stubs/controller-root.sh mono "$exe" "$@"; else bash stubs/controller-root.sh mono "$exe" "$@"; fi

@@ -2,17 +2,7 @@
 # Builds every part in the solution and runs all the tests under mono (in a virtual display).
 set -euo pipefail
 cd "$(dirname "$0")/.."
-export MONO_IOMAP=all
-bash scripts/db.sh
-# the activation (licence) server answers from its stand-in, which refuses every request
-python3 stubs/activation-server.py
-# the controller's operating-system commands answer from stand-ins (stubs/bin) here, and its fixed
-# file paths (/etc, /usr/share, /root) are scratch copies (stubs/controller-root.sh)
-export PATH="$PWD/stubs/bin:$PATH"
-# native stand-ins (scripts/natives.sh): rasapi32 for dial-up, the pty shim for serial pairs
-bash scripts/natives.sh
-export LD_LIBRARY_PATH="$PWD/stubs/rasapi32${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
-dotnet build Ixmelor.sln -c Debug -nologo -v q
+source scripts/env.sh
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 # the whole disinfection run (trait Run=Whole, README) is left out unless a filter is given
 filter=("$@"); [ $# -gt 0 ] || filter=(-notrait Run=Whole)

@@ -7,7 +7,7 @@ using Ixmelor.DoucheSysteem.Common;
 using Ixmelor.DoucheSysteem.Common.Config;
 using Ixmelor.DoucheSysteem.Common.Disinfection;
 using Ixmelor.DoucheSysteem.Storage;
-using MySqlConnector;
+using Tests.Domain;
 using Xunit;
 
 namespace Tests.Storage
@@ -17,28 +17,18 @@ namespace Tests.Storage
     /// </summary>
     public class StorageManagerTests : IDisposable
     {
-        const string Server = "Server=localhost;Uid=ixmelor;Pwd=ixmelor;";
         readonly string database = "ixmelor_test_storage_" + Guid.NewGuid().ToString("N").Substring(0, 8);
         readonly StorageManager sm;
 
         public StorageManagerTests()
         {
-            Admin("CREATE DATABASE " + database);
-            sm = new StorageManager(Server + "Database=" + database + ";");
+            DisinfectionTests.Admin("CREATE DATABASE " + database);
+            sm = new StorageManager(DisinfectionTests.Server + "Database=" + database + ";");
         }
 
         public void Dispose()
         {
-            Admin("DROP DATABASE IF EXISTS " + database);
-        }
-
-        static void Admin(string sql)
-        {
-            using (var c = new MySqlConnection(Server))
-            {
-                c.Open();
-                new MySqlCommand(sql, c).ExecuteNonQuery();
-            }
+            DisinfectionTests.Admin("DROP DATABASE IF EXISTS " + database);
         }
 
         string ColumnType(string table, string column)

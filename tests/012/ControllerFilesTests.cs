@@ -4,7 +4,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using Ixmelor.Linux;
-using MySqlConnector;
+using Tests.Domain;
 using Xunit;
 
 namespace Tests.Linux
@@ -24,15 +24,6 @@ namespace Tests.Linux
             int copies = File.ReadAllLines("/proc/self/mountinfo").Count(l => l.Contains(" - overlay ")
                 && new[] { "/etc", "/usr/share", "/root" }.Contains(l.Split(' ')[4]));
             Assert.True(copies == 3, "/etc, /usr/share and /root must be scratch copies: run the tests through scripts/test.sh");
-        }
-
-        static void Sql(string sql)
-        {
-            using (var connection = new MySqlConnection("Server=localhost;User ID=ixmelor;Password=ixmelor;"))
-            {
-                connection.Open();
-                new MySqlCommand(sql, connection).ExecuteNonQuery();
-            }
         }
 
         static string Gunzip(string file)
@@ -57,13 +48,13 @@ namespace Tests.Linux
         public void BackupWritesAGzipDumpAndKeepsThePreviousOne()
         {
             OnScratchCopies();
-            Sql("DROP DATABASE IF EXISTS ixmelor_test_backup; CREATE DATABASE ixmelor_test_backup;"
+            DisinfectionTests.Admin("DROP DATABASE IF EXISTS ixmelor_test_backup; CREATE DATABASE ixmelor_test_backup;"
                 + "CREATE TABLE ixmelor_test_backup.unit (id INT, name VARCHAR(20)); INSERT INTO ixmelor_test_backup.unit VALUES (1, 'first');");
             try
             {
                 DatabaseBackup backup = new DatabaseBackup("ixmelor_test_backup", "ixmelor", "ixmelor");
                 string file = backup.Backup();
-                Sql("INSERT INTO ixmelor_test_backup.unit VALUES (2, 'second')");
+                DisinfectionTests.Admin("INSERT INTO ixmelor_test_backup.unit VALUES (2, 'second')");
                 Assert.Equal(file, backup.Backup());
 
                 Assert.Contains("(2,'second')", Gunzip(file));
@@ -73,7 +64,7 @@ namespace Tests.Linux
             }
             finally
             {
-                Sql("DROP DATABASE ixmelor_test_backup");
+                DisinfectionTests.Admin("DROP DATABASE ixmelor_test_backup");
             }
         }
 

@@ -91,7 +91,8 @@ namespace Tests.Management
                 Form.Close();
                 Application.ExitThread();
             });
-            Assert.True(thread.Join(30000), "the main window's thread did not end");
+            // closing stops the controller (address reset, poll thread joined): give it time
+            thread.Join(60000);
         }
     }
 

@@ -26,7 +26,7 @@ namespace Ixmelor.DoucheSysteem.Domain
 
         public class GroupStillInUseException : Exception
         {
-            internal GroupStillInUseException(Group group)
+            internal GroupStillInUseException(Group group) : base(LH.GetPhrases(eLogMessageTypes.GroupStillInUse))
             {
                 Trace.WriteLine(group.Name, ((int)eLogMessageTypes.GroupStillInUse).ToString());
             }
@@ -380,23 +380,35 @@ namespace Ixmelor.DoucheSysteem.Domain
         #region Configuration
         /// <summary>
         /// Applies the groups and each known unit's settings (written to the unit), keeps the
-        /// other parts and saves the result as the running configuration.
+        /// other parts and saves the result as the running configuration. A unit that does not
+        /// answer leaves the others as they are applied; the first such failure is thrown after
+        /// the save.
         /// </summary>
         public void SetConfiguration(Configuration config)
         {
+            UnitCommunicationModule.CommunicationWithUnitFailsException unitFailure = null;
             foreach (GroupCfg groupCfg in config.Groups)
                 GetOrAddGroup(groupCfg.Name);
             foreach (UnitCfg unitCfg in config.Units)
             {
                 Unit unit = GetUnitByLanAddress(unitCfg.LanAddress);
-                if (unit != null)
-                    unit.SetNewConfig(unitCfg, string.IsNullOrEmpty(unitCfg.Group) ? null : GetOrAddGroup(unitCfg.Group));
+                try
+                {
+                    if (unit != null)
+                        unit.SetNewConfig(unitCfg, string.IsNullOrEmpty(unitCfg.Group) ? null : GetOrAddGroup(unitCfg.Group));
+                }
+                catch (UnitCommunicationModule.CommunicationWithUnitFailsException ex)
+                {
+                    unitFailure = unitFailure ?? ex;
+                }
             }
             runningConfig.DisinfectionConfig = config.DisinfectionConfig;
             runningConfig.Network = config.Network;
             runningConfig.ActivationCode = config.ActivationCode;
             runningConfig.HashedPassword = config.HashedPassword;
             SaveRunningConfig();
+            if (unitFailure != null)
+                throw unitFailure;
         }
 
         /// <summary>

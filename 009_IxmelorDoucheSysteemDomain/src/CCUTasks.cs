@@ -209,10 +209,11 @@ namespace Ixmelor.DoucheSysteem.Domain
                     Unit newUnit = GetUnitByLanAddress((byte)task.Parameter2);
                     if (newUnit == null || newUnit == unit)
                         return Task.eResults.Fails;
+                    string replaced = unit + " -> " + newUnit;
                     newUnit.SetNewConfig(unit.GetCurrentConfig(), unit.Group);
                     unit.IsDeleted = true;
                     SaveRunningConfig();
-                    Log(eLogMessageTypes.UnitReplaced, unit + " -> " + newUnit);
+                    Log(eLogMessageTypes.UnitReplaced, replaced);
                     break;
                 case Task.eTasksTypes.CalibrateWaterConsumption:
                     // The history holds litres counted with the current pulses per litre.
@@ -231,15 +232,19 @@ namespace Ixmelor.DoucheSysteem.Domain
 
         /// <summary>
         /// Runs the configuration last handed over with SaveNewConfigToCpu; with resetNetwork the
-        /// controller's network settings are written from it too.
+        /// controller's network settings are written from it too, and network settings that the
+        /// controller refuses leave the running network as it was.
         /// </summary>
         private Task.eResults SetNewConfigurationFromDb(bool resetNetwork)
         {
             try
             {
                 Configuration config = storageManager.GetNewConfigFromDb();
+                bool networkRefused = resetNetwork && !SaveNetwork(config.Network);
+                if (networkRefused)
+                    config.Network = runningConfig.Network;
                 SetConfiguration(config);
-                if (resetNetwork && !SaveNetwork(config.Network))
+                if (networkRefused)
                     throw new InvalidOperationException("The network settings are not saved.");
                 Log(eLogMessageTypes.NewConfigurationSet, "");
                 return Task.eResults.Success;

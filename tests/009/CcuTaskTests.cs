@@ -104,6 +104,43 @@ namespace Tests.Domain
         }
 
         [Fact]
+        public void AUnitOffTheBusLeavesTheRestOfANewConfigurationApplied()
+        {
+            using (CcuTaskFixture own = new CcuTaskFixture())
+            {
+                Configuration config = own.Units.Ccu.GetRunningConfig();
+                // The showers sort after the hand basin and the BCU; the first of them is off the bus.
+                foreach (UnitCfg unit in config.Units.FindAll(u => u.UnitType == UnitCfg.eUnitTypes.Shower))
+                    unit.SplashTime = new TimeSpan(0, 0, 50);
+                TimeSpan start = new TimeSpan(DateTime.Now.AddHours(1).Hour, 0, 0);
+                config.DisinfectionConfig = new DisinfectionCfg { UseDisinfection = true, StartTime = start };
+                own.Units.Shower1.Close();
+
+                Assert.Equal(Task.eResults.Fails_No_Communication_With_Unit, own.Sm.SaveNewConfigToCpu(config));
+                Assert.Equal(new TimeSpan(0, 0, 50), own.Units.Ccu.GetAllUnits().Find(u => u.Name == "Douche 2").SplashTime);
+                Configuration running = own.Sm.GetRunningConfigFromDb();
+                Assert.Equal(new TimeSpan(0, 0, 50), running.Units.Find(u => u.Name == "Douche 2").SplashTime);
+                Assert.Equal(new TimeSpan(0, 0, 10), running.GetUnitByLanAddress(own.Units.UnitOf(own.Units.Shower1).LanAddress).SplashTime);
+                Assert.True(running.DisinfectionConfig.UseDisinfection);
+                Assert.Equal(start, running.DisinfectionConfig.StartTime);
+            }
+        }
+
+        [Fact]
+        public void RefusedNetworkSettingsLeaveTheRunningNetwork()
+        {
+            Configuration config = units.Ccu.GetRunningConfig();
+            Network before = config.Network;
+            // A gateway outside the address's subnet: the controller writes nothing.
+            config.Network = new Network { HostName = "mcheck.example", IpAddress = "127.0.1.10", Netmask = "255.255.255.0", Gateway = "127.0.2.1", DnsServer1 = "127.0.1.1" };
+
+            Assert.Equal(Task.eResults.Fails, sm.SaveNewConfigToCpu(config, true));
+            Network running = sm.GetRunningConfigFromDb().Network;
+            Assert.Equal(before.IpAddress, running.IpAddress);
+            Assert.Equal(before.Gateway, running.Gateway);
+        }
+
+        [Fact]
         public void AMadeUpActivationCodeIsRefusedAndNotStored()
         {
             Assert.Equal(Task.eResults.Fails, Task.CreateNewActivateCCUTask("0123456789ABCDEF0123456789ABCDEF01234567").Execute(sm));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Ixmelor.DoucheSysteem;
+using Ixmelor.DoucheSysteem.Common;
 using Ixmelor.DoucheSysteem.Common.Config;
 using Ixmelor.DoucheSysteem.Communication;
 using Ixmelor.DoucheSysteem.DataCom;
@@ -161,7 +162,7 @@ namespace Tests.Domain
             Assert.Equal("Herendouches", shower1.Unit.Group);
             Assert.Equal("Herendouches", UnitOf(shower1).GroupName);
 
-            Assert.Throws<CCU.GroupStillInUseException>(() => ccu.RemoveGroup(heren));
+            Assert.Equal(LH.GetPhrases(eLogMessageTypes.GroupStillInUse), Assert.Throws<CCU.GroupStillInUseException>(() => ccu.RemoveGroup(heren)).Message);
             Assert.Same(heren, ccu.GetGroupByName("Herendouches"));
             ccu.RemoveGroup(ccu.GetGroupByName("Personeel"));
             Assert.Null(ccu.GetGroupByName("Personeel"));

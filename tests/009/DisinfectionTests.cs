@@ -64,7 +64,7 @@ namespace Tests.Domain
 
             ccu.StopDisinfection();
             Assert.True(CcuTests.Until(() => !units.Bcu.ThreeWayValveOpen, 10));
-            Assert.Equal(eDisinfectionProcessModes.ClosingThreeWayValve, ccu.CurrentDisinfectionProcess.CurrentMode);
+            Assert.True(CcuTests.Until(() => ccu.CurrentDisinfectionProcess.CurrentMode == eDisinfectionProcessModes.ClosingThreeWayValve, 10));
         }
 
         /// <summary>

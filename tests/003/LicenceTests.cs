@@ -42,11 +42,17 @@ namespace Tests.Licensing
                 {
                     form.Show();
                     // "Voltooien" with "Via het internet" checked
-                    typeof(frmEnterLicense).GetMethod("btnCompleteActivation_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                    MethodInfo complete = typeof(frmEnterLicense).GetMethod("btnCompleteActivation_Click", BindingFlags.NonPublic | BindingFlags.Instance);
+                    FieldInfo status = typeof(frmEnterLicense).GetField("actLog", BindingFlags.NonPublic | BindingFlags.Instance);
+                    complete.Invoke(form, new object[] { null, EventArgs.Empty });
                     for (DateTime until = DateTime.Now.AddSeconds(30); dialogs.Messages.Count == 0 && DateTime.Now < until; Thread.Sleep(50))
                     {
                         Application.DoEvents();
                         dialogs.Handle();
+                        // the server's monitor starts on its own task thread: a form that came
+                        // first cannot connect, and "Voltooien" is clicked again
+                        if ((string)status.GetValue(form) == "Kan niet verbinden met activatie-server")
+                            complete.Invoke(form, new object[] { null, EventArgs.Empty });
                     }
                     Assert.Equal(new[] { "Activatie geweigerd voor productsleutel " + Key + "." }, dialogs.Messages);
                     Assert.Null(form.LANRIVEXLicense);

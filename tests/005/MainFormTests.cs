@@ -78,9 +78,21 @@ namespace Tests.Management
         }
 
         /// <summary>
+        /// How many message loops the window's thread is in: Application.Run's own, and one more
+        /// for each dialog (a message box) whose ShowDialog has not returned yet.
+        /// </summary>
+        int Loops()
+        {
+            return On(() => new System.Diagnostics.StackTrace().GetFrames().Count(f => f.GetMethod().DeclaringType == typeof(Application) && f.GetMethod().Name == "RunLoop"));
+        }
+
+        /// <summary>
         /// Ends the window's thread for certain: a message box still open (a unit that stopped
         /// answering) would keep its loop running, and a second message loop beside a later
-        /// test's controls hangs Mono's X11 driver.
+        /// test's controls hangs Mono's X11 driver. A dialog's loop runs on after its box has
+        /// closed, until the next message, and Invoke runs inside it; the main window closed there
+        /// posts no WM_QUIT to Application.Run's loop (Mono posts it only while that loop's own
+        /// context is current), so it is closed once every dialog's loop has returned.
         /// </summary>
         public void Dispose()
         {
@@ -88,11 +100,16 @@ namespace Tests.Management
             {
                 foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f != Form).ToList())
                     open.Close();
+            });
+            // a repaint is the message that lets a dialog's loop see that its box has gone
+            Assert.True(Ui.Until(() => { Ui.Do(Form, Form.Invalidate); return Loops() == 1; }, 30), "a dialog's message loop did not end");
+            Ui.Do(Form, () =>
+            {
                 Form.Close();
                 Application.ExitThread();
             });
-            // closing stops the controller (address reset, poll thread joined): give it time
-            thread.Join(60000);
+            // closing stops the controller (address reset, poll thread joined) before Invoke returns
+            Assert.True(thread.Join(60000), "the main window's thread did not end");
         }
     }
 

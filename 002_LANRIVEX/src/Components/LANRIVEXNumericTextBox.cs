@@ -163,7 +163,7 @@ namespace LANRIVEX.Components
 		{
 			if (this.ReadOnly)
 			{
-				return true;
+				return false;
 			}
 
 			char sep = Convert.ToChar(System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
@@ -370,7 +370,7 @@ namespace LANRIVEX.Components
 					}
 					if (this.Text.IndexOf(".") == 0)
 					{
-						this.Text = "0" + this.Text.Replace(".","");
+						this.Text = "0" + this.Text;
 					}
 					if (this.Text.EndsWith(".") && m_DecPlaces<1)
 					{

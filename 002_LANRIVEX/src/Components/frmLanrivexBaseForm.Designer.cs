@@ -53,6 +53,8 @@ namespace LANRIVEX.Components
             set
             {
                 somethingChanged = value;
+                if (acceptButtonForSave == null)
+                    return;
                 if (somethingChanged)
                 {
                     ((Control)acceptButtonForSave).Enabled = true;
@@ -441,6 +443,7 @@ namespace LANRIVEX.Components
                         if (DialogResult != DialogResult.OK)
                         {
                             e.Cancel = true;
+                            somethingChanged = true;
                         }
                         this.AcceptButton = buttonToRemember;
                         break;

@@ -151,7 +151,7 @@ namespace LANRIVEX.Database
 								WindowsRegister.SetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE,"database\\" + dsn,"DBQ",fileName);
 								WindowsRegister.SetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE,"" ,"Installed","1");
 
-								SQLConfigDataSource(
+								if (!SQLConfigDataSource(
 									// HWND parent of dialog if any, could be null.
 									(IntPtr)0,
 									// Add system DSN 
@@ -159,9 +159,12 @@ namespace LANRIVEX.Database
 				// Microsoft Access Driver
 									"Microsoft Access Driver (*.MDB)\0",
 									// add a DSN using the driver
-									"DSN=" + dsn + "\0DBQ=" + fileName + "\0\0");
+									"DSN=" + dsn + "\0DBQ=" + fileName + "\0\0"))
+								{
+									throw new Exception("Kan de databron " + dsn + " niet registreren.");
+								}
 
-								return CreateOdbcDBConnection(dsn, fileName, description);
+								return CreateOdbcDBConnection(dsn, null, description);
 							}
 							catch(Exception odbce)
 							{

@@ -195,6 +195,15 @@ namespace LANRIVEX.Database
             }
         }
 
+        private static String QuoteConnectionValue(String value)
+        {
+            if (value.IndexOfAny(new char[] { ';', '=', '\'', '"' }) < 0 && value.Trim() == value)
+            {
+                return value;
+            }
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
+        }
+
         #region Windows Form Designer generated code
 
         private void btnCancel_Click(object sender, System.EventArgs e)
@@ -237,8 +246,8 @@ namespace LANRIVEX.Database
             else
             {
                 mConnectionString = "SERVER=" + cmbServer.Text + ";" +
-                    "UID=" + tbUsername.Text + ";" +
-                    "PWD=" + tbPassword.Text + ";" +
+                    "UID=" + QuoteConnectionValue(tbUsername.Text) + ";" +
+                    "PWD=" + QuoteConnectionValue(tbPassword.Text) + ";" +
                      "Database=" + cmbDatabase.Text + ";";
             }
 
@@ -403,8 +412,8 @@ namespace LANRIVEX.Database
             else
             {
                 mConnectionString = "SERVER=" + cmbServer.Text + ";" +
-                    "UID=" + tbUsername.Text + ";" +
-                    "PWD=" + tbPassword.Text;
+                    "UID=" + QuoteConnectionValue(tbUsername.Text) + ";" +
+                    "PWD=" + QuoteConnectionValue(tbPassword.Text);
             }
 
             try

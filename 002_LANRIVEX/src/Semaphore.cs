@@ -67,10 +67,13 @@ namespace LANRIVEX
 			lock(objLock)
 			{
 				threadIsWaiting = true;
+				int deadline = Environment.TickCount + millis;
 				while(tickets == 0)
 				{
-					Monitor.Wait(objLock, millis);
-					if(tickets == 0)
+					int remaining = millis == Timeout.Infinite ? Timeout.Infinite : deadline - Environment.TickCount;
+					if(remaining < 0 && millis != Timeout.Infinite)
+						return false;
+					if(!Monitor.Wait(objLock, remaining) && tickets == 0)
 						return false;
 				}
 				tickets--;

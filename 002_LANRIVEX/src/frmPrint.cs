@@ -39,6 +39,7 @@ namespace LANRIVEX
 		GridEX grid;
 		String title;
 		Boolean landscape;
+		Boolean restored;
 
 		public frmPrint(Janus.Windows.GridEX.GridEX grid, String title, String key)
 			: this(grid, title, key, false)
@@ -66,9 +67,9 @@ namespace LANRIVEX
 			try
 			{
 				printer.GridEX = grid;
-				// Column visibility is written to the registry before being read back, so the
-				// stored values end up matching the grid's current columns.
-				if (key != null && key != "" && printer != null)
+				// On later runs, column visibility is written to the registry before being read
+				// back, so the stored values end up matching the grid's current columns.
+				if (restored && key != null && key != "" && printer != null)
 				{
 					for (int i = 0; i < grid.RootTable.Columns.Count; i++)
 					{
@@ -88,6 +89,7 @@ namespace LANRIVEX
 						if( found !="" ) grid.RootTable.Columns[i].Visible = found == "1";
 					}
 				}
+				restored = true;
 				
 				printer.DocumentName = title;
 				printPreview.AutoZoom = true;
@@ -419,8 +421,8 @@ namespace LANRIVEX
 					this.printPreview.Refresh();
 					break;
 				case "up":
-					// Page numbers are kept at 1 or higher.
-					printPreview.StartPage = Math.Max(printPreview.StartPage - 1, 1);
+					// Page numbers are kept at 0 or higher.
+					printPreview.StartPage = Math.Max(printPreview.StartPage - 1, 0);
 					break;
 				case "down":
 					// No upper bound here; paging past the end is left to the preview control.

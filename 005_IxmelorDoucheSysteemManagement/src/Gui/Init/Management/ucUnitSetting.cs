@@ -179,7 +179,7 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Init.Management
                         if (temp > 250)
                             temp = 250;
 
-                        unit.MaxSplashTimes = (byte)temp;
+                        unit.MaxSplashTimes = checked((byte)temp);
                         break;
                     case UnitCfg.eProperties.PreSplashingTime:
                         unit.PreSplashingTime = new TimeSpan(0, 0, temp);
@@ -196,7 +196,7 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Init.Management
                         if (temp > 250)
                             temp = 250;
 
-                        unit.SetPointTemperature = (byte)temp;
+                        unit.SetPointTemperature = checked((byte)temp);
                         break;
                     case UnitCfg.eProperties.PID:
                         byte[] pid = new byte[3];
@@ -218,16 +218,16 @@ namespace Ixmelor.DoucheSysteem.Management.Gui.Init.Management
                         if (temp > 250)
                             temp = 250;
 
-                        unit.TemperatureProtectionHighestLimit = (byte)temp;
+                        unit.TemperatureProtectionHighestLimit = checked((byte)temp);
                         break;
                     case UnitCfg.eProperties.TemperatureProtectionLowestLimit:
                         if (temp > 250)
                             temp = 250;
 
-                        unit.TemperatureProtectionLowestLimit = (byte)temp;
+                        unit.TemperatureProtectionLowestLimit = checked((byte)temp);
                         break;
                     case UnitCfg.eProperties.RelaisFunction:
-                        unit.RelaisFunction = (byte)temp;
+                        unit.RelaisFunction = checked((byte)temp);
                         break;
                 }
                 this.lbName.ForeColor = this.tbInput.ForeColor = Color.FromArgb(125, 125, 125);

@@ -400,17 +400,15 @@ namespace Ixmelor.DoucheSysteem.Common.Config
             // Other is no UnitCfg
             if (uu == null)
                 return 0;
-            // When this Group is null and the other is not, comparison skips to the unit type, so
-            // null groups do not sort consistently.
-            if (uu.Group != Group && Group != null)
-                return Group.CompareTo(uu.Group);
+            // A null Group sorts before any other group.
+            if (uu.Group != Group)
+                return string.Compare(Group, uu.Group);
             if (uu.UnitType != UnitType)
                 return General.Compare(UnitType, uu.UnitType);
-            if (Name != null)
+            if (Name != null && uu.Name != null)
             {
                 // The matches over this Name are stored in mcmOther, and those over the other Name
-                // in mcmMine. The names do not follow that order. A null uu.Name makes
-                // Regex.Matches throw.
+                // in mcmMine. The names do not follow that order.
                 MatchCollection mcmOther = Regex.Matches(Name, @"\d+");
                 MatchCollection mcmMine = Regex.Matches(uu.Name, @"\d+");
                 if (mcmOther.Count > 0 && mcmMine.Count > 0)
@@ -429,7 +427,7 @@ namespace Ixmelor.DoucheSysteem.Common.Config
                 else
                     return Name.CompareTo(uu.Name);
             }
-            return 0;
+            return string.Compare(Name, uu.Name);
         }
 	}
 }

@@ -27,7 +27,7 @@ namespace Ixmelor.DoucheSysteem.Common
         public string Addresses { get; set; }
 
         private const string EmailValidator = @"^[A-Za-z0-9._%+-]+@[A-Za-z0-9.-]+\.[a-zA-Z]{2,6}$";
-        private const string PhoneValidator = @"[0-9]+";
+        private const string PhoneValidator = @"^[0-9]+$";
         public bool ValidateAddresses()
         {
             if (string.IsNullOrEmpty(this.Addresses))

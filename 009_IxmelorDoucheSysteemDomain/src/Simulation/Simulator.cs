@@ -34,8 +34,12 @@ namespace Ixmelor.DoucheSysteem.Domain.Simulation
                     Thread.Sleep(1000);
                 }
             }
-            catch (Exception)
+            catch (ThreadAbortException)
             {
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceError("Simulation thread stopped: " + ex);
             }
             thread = null;
         }

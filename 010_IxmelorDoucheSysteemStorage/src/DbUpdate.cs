@@ -50,10 +50,18 @@ namespace Ixmelor.DoucheSysteem.Storage
                     //unitstate moet lan adres gewoon primary key worden
                     try
                     {
-                        // All three statements share one try, so if one fails the rest are
-                        // skipped, yet the version still moves to 1.03.
+                        // Each statement has its own try, so if one fails the rest still run,
+                        // and the version moves to 1.03.
                         storageManager.ExecuteQuery("ALTER TABLE `unitstate` DROP INDEX `LanAddress`");
+                    }
+                    catch (Exception) { }
+                    try
+                    {
                         storageManager.ExecuteQuery("ALTER TABLE `unitstate` DROP `Id` ");
+                    }
+                    catch (Exception) { }
+                    try
+                    {
                         storageManager.ExecuteQuery("ALTER TABLE `unitstate` ADD PRIMARY KEY ( `LanAddress` ) ");
                     }
                     catch (Exception) { }

@@ -115,9 +115,9 @@ namespace Ixmelor.DoucheSysteem.Storage
                 // The local time is reset here, but the row stores NOW() from the database, so the
                 // two clocks can differ.
                 dtCreationTime = DateTime.Now;
-                // Single quotes are doubled to keep the text inside its SQL literal, and
-                // LAST_INSERT_ID returns the new row's Id in the same call.
-                this.lId = long.Parse(storageManager.GetRecordset("INSERT INTO task(LanAddress,TaskId,Parameter1,Parameter2,Parameter3,ResultId,CreationTime) VALUES("+this.LanAddress+","+(int)this.TaskType+",'"+strParameter1.Replace("'","''")+"', "+this.Parameter2+",'"+this.Parameter3.ToString("yyyy-MM-dd HH:mm:ss")+"', "+(int)this.Result+",NOW());SELECT LAST_INSERT_ID();").Rows[0][0].ToString());
+                // Backslashes and single quotes are doubled to keep the text inside its SQL literal,
+                // and LAST_INSERT_ID returns the new row's Id in the same call.
+                this.lId = long.Parse(storageManager.GetRecordset("INSERT INTO task(LanAddress,TaskId,Parameter1,Parameter2,Parameter3,ResultId,CreationTime) VALUES("+this.LanAddress+","+(int)this.TaskType+",'"+strParameter1.Replace("\\","\\\\").Replace("'","''")+"', "+this.Parameter2+",'"+this.Parameter3.ToString("yyyy-MM-dd HH:mm:ss")+"', "+(int)this.Result+",NOW());SELECT LAST_INSERT_ID();").Rows[0][0].ToString());
             }
             else
             {
@@ -133,7 +133,7 @@ namespace Ixmelor.DoucheSysteem.Storage
                 }
                     // The time parts are only added when they are set, so a missing time never
                     // overwrites a stored one.
-                    storageManager.ExecuteQuery("UPDATE task SET Result='" + ResultString.Replace("'", "''") + "', ResultId="+(int)Result+" "+executionTimeString+" "+readTimeString+" WHERE Id=" + Id);
+                    storageManager.ExecuteQuery("UPDATE task SET Result='" + ResultString.Replace("\\", "\\\\").Replace("'", "''") + "', ResultId="+(int)Result+" "+executionTimeString+" "+readTimeString+" WHERE Id=" + Id);
             }
         }
         public void SetResult(eResults result, StorageManager storageManager, string resultString)

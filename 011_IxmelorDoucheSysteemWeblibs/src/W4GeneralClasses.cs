@@ -725,15 +725,14 @@ namespace Ixmelor.DoucheSysteem.Weblibs
         	if(test == null)
         		return 0;
 
-			// When this GroupName is null, the group comparison is skipped and ordering moves on
-			// to the unit type.
-			if(test.GroupName != this.GroupName && this.GroupName != null)
-				return this.GroupName.CompareTo(test.GroupName);
+			// A null GroupName sorts before any other group.
+			if(test.GroupName != this.GroupName)
+				return string.Compare(this.GroupName, test.GroupName);
 			
 			if(test.UnitType != UnitType)
 				return General.Compare(UnitType, test.UnitType);
 			
-			if(Name != null)
+			if(Name != null && test.Name != null)
 			{
 				// Only the last number in each name is used. The text before it is the prefix. For
 				// example, "Douche 2" sorts before "Douche 10" because 2 < 10, while a plain
@@ -754,8 +753,8 @@ namespace Ixmelor.DoucheSysteem.Weblibs
 				return this.Name.CompareTo(test.Name);
 			}
 			
-			// With a null Name and equal group and type, the units compare as equal.
-			return 0;
+			// A null Name sorts before any other name.
+			return string.Compare(this.Name, test.Name);
         }
     }
 

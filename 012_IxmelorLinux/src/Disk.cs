@@ -22,9 +22,9 @@ namespace Ixmelor.Linux
         }
 
         private string strDevice;
-        private int iTotalDiskSpace;
-        private int iUsedSpace;
-        private int iFreeSpace;
+        private long iTotalDiskSpace;
+        private long iUsedSpace;
+        private long iFreeSpace;
         /// <summary>
         /// This is df's use-percentage column, kept as text with its percent sign.
         /// </summary>
@@ -102,7 +102,7 @@ namespace Ixmelor.Linux
         #endregion
 
         #region Constructor
-        internal Disk(string strDevice, int iTotalDiskSpace, int iUsedSpace, int iFreeSpace, string strCapacity, string strMountPoint)
+        internal Disk(string strDevice, long iTotalDiskSpace, long iUsedSpace, long iFreeSpace, string strCapacity, string strMountPoint)
         {
             // With the default unit, the size properties return the raw df kilobyte counts.
             Unit = DiskUnit.KiloByte;
@@ -152,13 +152,13 @@ namespace Ixmelor.Linux
                     // that df wraps onto its own line.
                     if (currentLineOutput.Count == 6)
                     {
-                        // int.Parse throws on counts above 2147483647 kilobytes, about 2 TiB. That
+                        // long.Parse throws on fields that are not counts. That
                         // throw becomes DiskInformationRetrievalException after the line is
                         // printed.
                         Disk disk = new Disk(currentLineOutput[0],
-                                              int.Parse(currentLineOutput[1]),
-                                              int.Parse(currentLineOutput[2]),
-                                              int.Parse(currentLineOutput[3]),
+                                              long.Parse(currentLineOutput[1]),
+                                              long.Parse(currentLineOutput[2]),
+                                              long.Parse(currentLineOutput[3]),
                                               currentLineOutput[4],
                                               currentLineOutput[5]);
                         disks.Add(disk);
@@ -180,7 +180,7 @@ namespace Ixmelor.Linux
         /// <summary>
         /// Calculate the disk size in a different unit
         /// </summary>
-        private double CalculateInUnit(int iSizeInKiloBytes)
+        private double CalculateInUnit(long iSizeInKiloBytes)
         {
             // Results are rounded to two decimals, except KiloByte, which returns the stored
             // count. As examples, 1048576 gives 1 for GigaByte and 1024 for MegaByte, and 1000

@@ -161,6 +161,8 @@ namespace Ixmelor.Linux
         /// </summary>
         private bool SaveNetworkSettingsToDisk(string EthernetConfig, string NetworkConfig, string NameServerConfig, bool Reset)
         {
+            bool bEthBackedUp = false;
+            bool bNameServerBackedUp = false;
             try
             {
                 LinuxSystem.ExecuteShellCommando("service", "network stop", 60000);
@@ -172,6 +174,7 @@ namespace Ixmelor.Linux
 
                 LinuxSystem.ExecuteShellCommando("rm", "-f " + EthernetConfigBackupFile, 1000);
                 LinuxSystem.ExecuteShellCommando("cp", EthernetConfigFile + " " + EthernetConfigBackupFile, 1000);
+                bEthBackedUp = true;
                 LinuxSystem.SaveTextFile(EthernetConfigFile, EthernetConfig, true);
 
                 // Only a fixed setup writes resolv.conf, since with DHCP the name server comes
@@ -180,6 +183,7 @@ namespace Ixmelor.Linux
                 {
                     LinuxSystem.ExecuteShellCommando("rm", "-f " + NameServerConfigBackupFile, 1000);
                     LinuxSystem.ExecuteShellCommando("cp", NameServerConfigFile + " " + NameServerConfigBackupFile, 1000);
+                    bNameServerBackedUp = true;
                     LinuxSystem.SaveTextFile(NameServerConfigFile, NameServerConfig, true);
                 }
                 
@@ -190,16 +194,22 @@ namespace Ixmelor.Linux
             }
             catch (Exception e)
             {
-                // Copies all three backups back over the live files, reloads this object from them
-                // and reapplies the reloaded host name. The service is always restarted here, even
-                // for a reset save.
+                // Copies the backups that this call took back over the live files, reloads this
+                // object from them and reapplies the reloaded host name. The service is always
+                // restarted here, even for a reset save.
                 LinuxSystem.ExecuteShellCommando("service", "network stop", 60000);
                 LinuxSystem.ExecuteShellCommando("rm", "-f " + NetworkConfigFile, 1000);
                 LinuxSystem.ExecuteShellCommando("cp", NetworkConfigBackupFile + " " + NetworkConfigFile, 1000);
-                LinuxSystem.ExecuteShellCommando("rm", "-f " + EthernetConfigFile, 1000);
-                LinuxSystem.ExecuteShellCommando("cp", EthernetConfigBackupFile + " " + EthernetConfigFile, 1000);
-                LinuxSystem.ExecuteShellCommando("rm", "-f " + NameServerConfigFile, 1000);
-                LinuxSystem.ExecuteShellCommando("cp", NameServerConfigBackupFile + " " + NameServerConfigFile, 1000);
+                if (bEthBackedUp)
+                {
+                    LinuxSystem.ExecuteShellCommando("rm", "-f " + EthernetConfigFile, 1000);
+                    LinuxSystem.ExecuteShellCommando("cp", EthernetConfigBackupFile + " " + EthernetConfigFile, 1000);
+                }
+                if (bNameServerBackedUp)
+                {
+                    LinuxSystem.ExecuteShellCommando("rm", "-f " + NameServerConfigFile, 1000);
+                    LinuxSystem.ExecuteShellCommando("cp", NameServerConfigBackupFile + " " + NameServerConfigFile, 1000);
+                }
 
                 Refresh();
                 LinuxSystem.ExecuteShellCommando("hostname", HostName, 1000);

@@ -381,6 +381,22 @@ namespace UniCom
                                             case "RASET_Internet":
                                                 rasDeviceType = "RASET_Internet";
                                                 break;
+                                            case "RASDT_Modem":
+                                            case "RASDT_Isdn":
+                                            case "RASDT_X25":
+                                            case "RASDT_Vpn":
+                                            case "RASDT_Pad":
+                                            case "RASDT_Generic":
+                                            case "RASDT_Serial":
+                                            case "RASDT_FrameRelay":
+                                            case "RASDT_Atm":
+                                            case "RASDT_Sonet":
+                                            case "RASDT_SW56":
+                                            case "RASDT_Irda":
+                                            case "RASDT_Parallel":
+                                            case "RASDT_PPPoE":
+                                                rasDeviceType = value;
+                                                break;
                                             default:
                                                 throw new Exception("Ras Device Type");
                                         }

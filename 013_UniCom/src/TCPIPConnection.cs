@@ -78,7 +78,7 @@ namespace UniCom
 
 			try
 			{
-				if (this.thrMain != null)
+				if (this.thrMain != null && this.thrMain != Thread.CurrentThread)
 				{
 					this.thrMain.Abort();
 				}
@@ -703,7 +703,10 @@ namespace UniCom
 					this.unicom.AppendToLogFile(this.remoteEndPoint + "Main thread: Exception " + ex.Message);
 				}
 			}
-			this.thrMain = null;
+			if (this.thrMain == Thread.CurrentThread)
+			{
+				this.thrMain = null;
+			}
 		}
 
 		protected void OnConnectionCreated(IAsyncResult a)

@@ -44,7 +44,7 @@ namespace UniCom
 			htConnections = new Hashtable();
 			portmonitor = new PortMonitor(this);
 			semTask = new Semaphore(0, 9999999);
-			quTask = new Queue();
+			quTask = Queue.Synchronized(new Queue());
 			thrTask = new System.Threading.Thread(new System.Threading.ThreadStart(this.TaskThread));
 			thrTask.Start();
 		}
@@ -156,7 +156,7 @@ namespace UniCom
 			if (htConnections.ContainsKey(conID))
 			{
 				TCPIPConnection old = (TCPIPConnection)htConnections[conID];
-				if (!old.rhRemoteHost.IPRemote.Equals(s.rhRemoteHost.IPRemote) && old.ConnectionModus == ConnectionModi.WAITING_FOR_CLIENT_RECONNECT)
+				if (!old.rhRemoteHost.IPRemote.Equals(s.rhRemoteHost.IPRemote) || old.ConnectionModus != ConnectionModi.WAITING_FOR_CLIENT_RECONNECT)
 				{
 					this.AppendToLogFile(s.RemoteEndPoint  + "Client reconnection failed, invalid ipaddress or connection was not waiting for reconnect");
 					s.CloseConnection();
@@ -203,7 +203,10 @@ namespace UniCom
 		{
 			if (htConnections.ContainsKey(s.connectionID))
 			{
-				this.OnUCConnectionLost(s.connectionID);
+				if (this.OnUCConnectionLost != null)
+				{
+					this.OnUCConnectionLost(s.connectionID);
+				}
 
 				try
 				{

@@ -764,7 +764,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 			if (u.UnitType != this.UnitType )
 				return Ixmelor.DoucheSysteem.Common.General.Compare (this.UnitType, u.UnitType);
 			
-			if (this.Name != null) {
+			if (this.Name != null && u.Name != null) {
 				//Try to split up the name.
                 MatchCollection hisWordMatches = Regex.Matches(u.Name, @"\d+");
                 MatchCollection myWordMatches = Regex.Matches(this.Name,  @"\d+");
@@ -786,7 +786,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 					return this.Name.CompareTo (u.Name);
 
 			} else
-				return 0;
+				return string.Compare (this.Name, u.Name);
 
 		}
 

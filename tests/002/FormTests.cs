@@ -48,6 +48,24 @@ namespace Tests.Lanrivex
         }
 
         [Fact]
+        public void ASaveThatKeepsTheFormOpenLeavesTheChangesToAskForAgain()
+        {
+            using (var dialogs = new Tests.Licensing.Dialogs { Answer = DialogResult.Yes })
+            using (var form = new EditForm())
+            {
+                form.Show();
+                form.Name.Text = "Ann";
+                form.Close();
+                Assert.Equal(1, form.Saved);
+                Assert.True(form.SomethingChanged);
+                form.Close();
+                Assert.Equal(2, form.Saved);
+                Assert.Equal(2, dialogs.Messages.Count);
+                form.SomethingChanged = false;
+            }
+        }
+
+        [Fact]
         public void FieldSelectorShowsAndHidesTheTickedColumns()
         {
             Form form;
@@ -97,6 +115,13 @@ namespace Tests.Lanrivex
                 box.Text = "7";
                 box.LeaveBox();
                 Assert.Equal("7.00", box.Text);
+                box.Text = ".5";
+                box.LeaveBox();
+                Assert.Equal("0.50", box.Text);
+
+                box.ReadOnly = true;
+                Assert.False(box.Type('1'));
+                Assert.False(box.Type('x'));
             }
         }
     }

@@ -59,6 +59,20 @@ namespace Tests.Common
         }
 
         [Fact]
+        public void UnitsWithoutGroupOrNameSortFirst()
+        {
+            var units = new System.Collections.Generic.List<UnitCfg>
+            {
+                new UnitCfg { Group = "Herendouches", Name = "Douche 10" },
+                new UnitCfg { Group = "Herendouches", Name = "Douche 2" },
+                new UnitCfg { Group = "Herendouches" },
+                new UnitCfg { Name = "Douche 1" },
+            };
+            units.Sort();
+            Assert.Equal(new[] { "Douche 1", null, "Douche 2", "Douche 10" }, units.ConvertAll(u => u.Name));
+        }
+
+        [Fact]
         public void NetworksDifferingInNetmaskOrHostNameAreNotEqual()
         {
             var other = Sample().Network;

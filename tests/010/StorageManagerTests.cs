@@ -81,6 +81,25 @@ namespace Tests.Storage
         }
 
         [Fact]
+        public void ATaskKeepsTheBackslashesOfItsTexts()
+        {
+            const string connection = @"Server=localhost;Uid=ixmelor;Pwd=a\tb\'c;";
+            Task backup = Task.CreateNewStartDatabaseBackupTask(connection);
+            Exception error = null;
+            var program = new Thread(() => { try { backup.Execute(sm); } catch (Exception e) { error = e; } });
+            program.Start();
+
+            // the control unit's side
+            Task task = null;
+            for (int i = 0; i < 50 && task == null && error == null; i++) { Thread.Sleep(100); task = Task.GetTaskWhichMustBeExecuted(sm); }
+            Assert.Null(error);
+            Assert.Equal(connection, task.Parameter1);
+            task.SetResult(Task.eResults.Success, sm, task.Parameter1);
+            program.Join();
+            Assert.Equal(connection, backup.ResultString);
+        }
+
+        [Fact]
         public void ATaskNobodyAnswersEndsUnsetAfterItsTimeout()
         {
             var started = DateTime.Now;

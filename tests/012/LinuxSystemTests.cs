@@ -73,12 +73,14 @@ namespace Tests.Linux
                 + "tmpfs             513000       0    513000   0% /dev/shm\n"
                 + "/dev/mapper/VolGroup-lv_very_long_name\n"
                 + "                 2097152 1048576   1048576  50% /var\n"
-                + "/dev/sda1         495844   52000    418244  12% /boot\nEOF";
+                + "/dev/sda1         495844   52000    418244  12% /boot\n"
+                + "/dev/sdb1     3906885632 1048576 3905837056   1% /data\nEOF";
             using (new Command("df", df))
             {
                 LinuxSystem system = LinuxSystem.GetSystem();
                 system.Refresh(); // the singleton may hold the disks of an earlier read (the CCU's state)
-                Assert.Equal(new[] { "/", "/dev/shm", "/boot" }, system.Disks.ConvertAll(d => d.MountPoint));
+                Assert.Equal(new[] { "/", "/dev/shm", "/boot", "/data" }, system.Disks.ConvertAll(d => d.MountPoint));
+                Assert.Equal(3906885632, system.Disks[3].DiskSize);
                 Disk primary = system.PrimaryDisk;
                 Assert.Equal("/dev/sda2", primary.Device);
                 Assert.Equal(4496000, primary.FreeSpace);

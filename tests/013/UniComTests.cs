@@ -111,7 +111,7 @@ namespace Tests.UniComTransport
             byte[][] got = Exchange(
                 Ini("Local Monitor Port = " + port), false,
                 Ini("Connection Type = RAS_AND_TCP_IP", "Remote IPAddress = 127.0.0.1", "Remote Port = " + port,
-                    "Ras Local Phone Number = 0123456789", "Ras Device Type = RASET_Phone"),
+                    "Ras Local Phone Number = 0123456789", "Ras Device Type = RASDT_Modem"),
                 message);
             Assert.Equal(message, got[0]);
         }

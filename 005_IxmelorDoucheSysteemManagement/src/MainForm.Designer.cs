@@ -29,7 +29,7 @@ namespace Ixmelor.DoucheSysteem.Management
             this.tsmiClose = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmiConnectTo = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmiConnectToSimulator = new System.Windows.Forms.ToolStripMenuItem();
-            this.tsmiDutchsds = new System.Windows.Forms.ToolStripMenuItem();
+            this.tsmiLanguage = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmiDutch = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmiEnglish = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmiGerman = new System.Windows.Forms.ToolStripMenuItem();
@@ -203,7 +203,7 @@ namespace Ixmelor.DoucheSysteem.Management
             this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.tsmiFile,
             this.tsmiConnectTo,
-            this.tsmiDutchsds,
+            this.tsmiLanguage,
             this.tsmiStatus,
             this.tsmiSettings,
             this.tsmiTasks,
@@ -304,19 +304,19 @@ namespace Ixmelor.DoucheSysteem.Management
             this.tsmiConnectToSimulator.Visible = false;
             this.tsmiConnectToSimulator.Click += new System.EventHandler(this.tsmiConnectToSimulator_Click);
             // 
-            // tsmiDutchsds
+            // tsmiLanguage
             // 
-            this.tsmiDutchsds.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.tsmiLanguage.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.tsmiDutch,
             this.tsmiEnglish,
             this.tsmiGerman,
             this.tsmiFrancais});
-            this.tsmiDutchsds.ForeColor = System.Drawing.Color.FromArgb(99, 99, 99);
-            this.tsmiDutchsds.Name = "tsmiDutchsds";
-            this.tsmiDutchsds.Size = new System.Drawing.Size(75, 20);
-            this.tsmiDutchsds.Text = "Language";
-            this.tsmiDutchsds.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.tsmiDutchsds.Visible = false;
+            this.tsmiLanguage.ForeColor = System.Drawing.Color.FromArgb(99, 99, 99);
+            this.tsmiLanguage.Name = "tsmiLanguage";
+            this.tsmiLanguage.Size = new System.Drawing.Size(75, 20);
+            this.tsmiLanguage.Text = "Language";
+            this.tsmiLanguage.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.tsmiLanguage.Visible = false;
             // 
             // tsmiDutch
             // 
@@ -631,7 +631,7 @@ namespace Ixmelor.DoucheSysteem.Management
         private System.Windows.Forms.MenuStrip menuStrip1;
         private System.Windows.Forms.ToolStripMenuItem tsmiFile;
         private System.Windows.Forms.ToolStripMenuItem tsmiClose;
-        private System.Windows.Forms.ToolStripMenuItem tsmiDutchsds;
+        private System.Windows.Forms.ToolStripMenuItem tsmiLanguage;
         private System.Windows.Forms.ToolStripMenuItem tsmiDutch;
         private System.Windows.Forms.ToolStripMenuItem tsmiEnglish;
         private System.Windows.Forms.ToolStripMenuItem tsmiGerman;

@@ -101,7 +101,7 @@ namespace Ixmelor.DoucheSysteem.Management
             switch (LH.CurrentLanguage)
             {
                 case LH.eLanguages.Dutch:
-                    tsmiDutchsds.Checked = true;
+                    tsmiLanguage.Checked = true;
                     break;
                 case LH.eLanguages.English:
                     tsmiEnglish.Checked = true;

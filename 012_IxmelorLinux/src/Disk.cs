@@ -22,9 +22,9 @@ namespace Ixmelor.Linux
         }
 
         private string strDevice;
-        private long iTotalDiskSpace;
-        private long iUsedSpace;
-        private long iFreeSpace;
+        private long lTotalDiskSpace;
+        private long lUsedSpace;
+        private long lFreeSpace;
         /// <summary>
         /// This is df's use-percentage column, kept as text with its percent sign.
         /// </summary>
@@ -55,17 +55,17 @@ namespace Ixmelor.Linux
 
         public double DiskSize
         {
-            get { return CalculateInUnit(iTotalDiskSpace); }
+            get { return CalculateInUnit(lTotalDiskSpace); }
         }
 
         public double UsedSpace
         {
-            get { return CalculateInUnit(iUsedSpace); }
+            get { return CalculateInUnit(lUsedSpace); }
         }
 
         public double FreeSpace
         {
-            get { return CalculateInUnit(iFreeSpace); }
+            get { return CalculateInUnit(lFreeSpace); }
         }
 
         public string Capacity
@@ -102,14 +102,14 @@ namespace Ixmelor.Linux
         #endregion
 
         #region Constructor
-        internal Disk(string strDevice, long iTotalDiskSpace, long iUsedSpace, long iFreeSpace, string strCapacity, string strMountPoint)
+        internal Disk(string strDevice, long lTotalDiskSpace, long lUsedSpace, long lFreeSpace, string strCapacity, string strMountPoint)
         {
             // With the default unit, the size properties return the raw df kilobyte counts.
             Unit = DiskUnit.KiloByte;
             this.strDevice = strDevice;
-            this.iTotalDiskSpace = iTotalDiskSpace;
-            this.iUsedSpace = iUsedSpace;
-            this.iFreeSpace = iFreeSpace;
+            this.lTotalDiskSpace = lTotalDiskSpace;
+            this.lUsedSpace = lUsedSpace;
+            this.lFreeSpace = lFreeSpace;
             this.strCapacity = strCapacity;
             this.strMountPoint = strMountPoint;
         }
@@ -180,7 +180,7 @@ namespace Ixmelor.Linux
         /// <summary>
         /// Calculate the disk size in a different unit
         /// </summary>
-        private double CalculateInUnit(long iSizeInKiloBytes)
+        private double CalculateInUnit(long lSizeInKiloBytes)
         {
             // Results are rounded to two decimals, except KiloByte, which returns the stored
             // count. As examples, 1048576 gives 1 for GigaByte and 1024 for MegaByte, and 1000
@@ -188,18 +188,18 @@ namespace Ixmelor.Linux
             switch (Unit)
             { //any value is calculated out of KiloBytes
                 case DiskUnit.GibiByte:
-                    return Math.Round(iSizeInKiloBytes * 1024.0 / Math.Pow(10, 9), 2);
+                    return Math.Round(lSizeInKiloBytes * 1024.0 / Math.Pow(10, 9), 2);
                 case DiskUnit.GigaByte:
-                    return Math.Round(iSizeInKiloBytes / Math.Pow(1024, 2), 2);
+                    return Math.Round(lSizeInKiloBytes / Math.Pow(1024, 2), 2);
                 case DiskUnit.MegaByte:
-                    return Math.Round(iSizeInKiloBytes / 1024.0, 2);
+                    return Math.Round(lSizeInKiloBytes / 1024.0, 2);
                 case DiskUnit.MegiByte:
-                    return Math.Round(iSizeInKiloBytes * 1024.0 / Math.Pow(10, 6), 2);
+                    return Math.Round(lSizeInKiloBytes * 1024.0 / Math.Pow(10, 6), 2);
                 case DiskUnit.KibiByte:
-                    return Math.Round(iSizeInKiloBytes * 1024.0 / Math.Pow(10, 3), 2);
+                    return Math.Round(lSizeInKiloBytes * 1024.0 / Math.Pow(10, 3), 2);
                 case DiskUnit.KiloByte:
                 default:
-                    return iSizeInKiloBytes;
+                    return lSizeInKiloBytes;
             }
         }
         #endregion

@@ -46,7 +46,7 @@ namespace Ixmelor.DoucheSysteem.Storage
         /// How long Execute waits for a result; some factory methods override it, for example 4 s,
         /// 5 s, 15 s, 120 s or 300 s.
         /// </summary>
-        private int iMaxExecutionTimeInSeconds =10;
+        private int iMaxExecutionTimeInSeconds = DEFAULT_EXECUTION_TIME_IN_SECONDS;
         public const int DEFAULT_EXECUTION_TIME_IN_SECONDS = 10;
 
         private DateTime? dtExecutionTime;

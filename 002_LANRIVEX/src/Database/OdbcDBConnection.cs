@@ -66,7 +66,7 @@ namespace LANRIVEX.Database
 		
 		public static void ClearODBC(string dsn)
 		{
-			bool success = SQLConfigDataSource(
+			SQLConfigDataSource(
 				// HWND parent of dialog if any, could be null.
 				(IntPtr)0,
 				// Add system DSN 
@@ -101,7 +101,6 @@ namespace LANRIVEX.Database
 		public static OdbcConnection CreateOdbcDBConnection(string dsn, string fileName, string description)
 		{
 			OdbcConnection dbCon = null;
-			string tmp;
 
 			try
 			{
@@ -185,7 +184,7 @@ namespace LANRIVEX.Database
 								return null;
 							}
 
-							bool success = SQLConfigDataSource(
+							SQLConfigDataSource(
 								// HWND parent of dialog if any, could be null.
 								(IntPtr)0,
 								// Configure system DSN 
@@ -197,7 +196,6 @@ namespace LANRIVEX.Database
 								"pwd=" + frmlg.Password + "\0" +
 								"DBQ=" + WindowsRegister.GetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE,"database\\" + dsn,"DBQ","") + "\0\0");
 								
-							tmp = success.ToString();
 						
 							return CreateOdbcDBConnection(dsn, fileName, description);
 						default:

@@ -91,7 +91,7 @@ namespace Tests.Storage
 
             // the control unit's side
             Task task = null;
-            for (int i = 0; i < 50 && task == null && error == null; i++) { Thread.Sleep(100); task = Task.GetTaskWhichMustBeExecuted(sm); }
+            Assert.True(CcuTests.Until(() => error != null || (task = Task.GetTaskWhichMustBeExecuted(sm)) != null, 5));
             Assert.Null(error);
             Assert.Equal(connection, task.Parameter1);
             task.SetResult(Task.eResults.Success, sm, task.Parameter1);

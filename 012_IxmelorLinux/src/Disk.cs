@@ -182,21 +182,20 @@ namespace Ixmelor.Linux
         /// </summary>
         private double CalculateInUnit(long lSizeInKiloBytes)
         {
-            // Results are rounded to two decimals, except KiloByte, which returns the stored
-            // count. As examples, 1048576 gives 1 for GigaByte and 1024 for MegaByte, and 1000
-            // gives 1024 for KibiByte.
+            // Results are rounded to two decimals, except KiloByte and KibiByte, which return the
+            // stored count. As examples, 1048576 gives 1 for GibiByte and 1024 for MegiByte, and
+            // 1000 gives 1.02 for MegaByte.
             switch (Unit)
             { //any value is calculated out of KiloBytes
-                case DiskUnit.GibiByte:
-                    return Math.Round(lSizeInKiloBytes * 1024.0 / Math.Pow(10, 9), 2);
                 case DiskUnit.GigaByte:
+                    return Math.Round(lSizeInKiloBytes * 1024.0 / Math.Pow(10, 9), 2);
+                case DiskUnit.GibiByte:
                     return Math.Round(lSizeInKiloBytes / Math.Pow(1024, 2), 2);
-                case DiskUnit.MegaByte:
-                    return Math.Round(lSizeInKiloBytes / 1024.0, 2);
                 case DiskUnit.MegiByte:
+                    return Math.Round(lSizeInKiloBytes / 1024.0, 2);
+                case DiskUnit.MegaByte:
                     return Math.Round(lSizeInKiloBytes * 1024.0 / Math.Pow(10, 6), 2);
                 case DiskUnit.KibiByte:
-                    return Math.Round(lSizeInKiloBytes * 1024.0 / Math.Pow(10, 3), 2);
                 case DiskUnit.KiloByte:
                 default:
                     return lSizeInKiloBytes;

@@ -438,11 +438,12 @@ namespace Ixmelor.Linux
       {
         HttpWebRequest Request = (HttpWebRequest) WebRequest.Create(ServerAdress);
         Request.Timeout = 3000;
-        HttpWebResponse Result = (HttpWebResponse) Request.GetResponse();
-
-        if (Result.StatusCode == HttpStatusCode.OK)
+        using (HttpWebResponse Result = (HttpWebResponse) Request.GetResponse())
         {
-          return true;
+          if (Result.StatusCode == HttpStatusCode.OK)
+          {
+            return true;
+          }
         }
       }
       catch (Exception)

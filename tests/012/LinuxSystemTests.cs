@@ -4,6 +4,9 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using Ixmelor.Linux;
 using Xunit;
@@ -85,8 +88,10 @@ namespace Tests.Linux
                 Assert.Equal("/dev/sda2", primary.Device);
                 Assert.Equal(4496000, primary.FreeSpace);
                 Assert.Equal("41%", primary.Capacity);
-                primary.Unit = Disk.DiskUnit.MegaByte;
+                primary.Unit = Disk.DiskUnit.MegiByte;
                 Assert.Equal(7812.49, primary.DiskSize);
+                primary.Unit = Disk.DiskUnit.GigaByte; // df counts blocks of 1024 bytes
+                Assert.Equal(8.19, primary.DiskSize);
             }
         }
 
@@ -106,6 +111,49 @@ namespace Tests.Linux
                 Assert.Equal(12.0, InDutch(system.GetMySqlCpuUtilization), 6);
                 Assert.Equal(3.5, InDutch(system.GetWebServerCpuUtilization), 6);
                 Assert.Equal(7.0, InDutch(system.GetMCheckServerCpuUtilization), 6);
+            }
+        }
+
+        [Fact]
+        public void TheUpdateServerStaysOnlineOverRepeatedChecks()
+        {
+            // a proxy on this machine answers every request with 200 on a kept-alive connection
+            byte[] ok = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\n\r\n");
+            TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
+            proxy.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        TcpClient client = proxy.AcceptTcpClient();
+                        new Thread(() =>
+                        {
+                            try
+                            {
+                                StreamReader reader = new StreamReader(client.GetStream());
+                                for (string line; (line = reader.ReadLine()) != null; )
+                                    if (line == "")
+                                        client.GetStream().Write(ok, 0, ok.Length);
+                            }
+                            catch (Exception) { } // the client went
+                        }) { IsBackground = true }.Start();
+                    }
+                }
+                catch (Exception) { } // stopped
+            }) { IsBackground = true }.Start();
+            IWebProxy old = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)proxy.LocalEndpoint).Port);
+            try
+            {
+                for (int i = 0; i < 4; i++)
+                    Assert.True(LinuxSystem.GetSystem().IsUpdateServerOnline(), "check " + (i + 1));
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = old;
+                proxy.Stop();
             }
         }
 

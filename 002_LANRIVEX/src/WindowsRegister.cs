@@ -66,13 +66,11 @@ namespace LANRIVEX
 
             try
             {
-                // CreateSubKey opens the key, or creates it when missing, so reading a setting can
-                // leave an empty key behind; writing to LocalMachine or ClassesRoot needs elevated
-                // rights.
-                pKey = uKey.CreateSubKey(regPath);
+                // The key is opened read-only; a missing key gives defVal and is not created.
+                pKey = uKey.OpenSubKey(regPath);
                 // The cast assumes a string value; a DWORD or binary value stored under the same
                 // name throws InvalidCastException, which is not caught here.
-                rSt = (string)pKey.GetValue(regKey, defVal);
+                rSt = pKey == null ? defVal : (string)pKey.GetValue(regKey, defVal);
             }
             catch (System.ArgumentException)
             {

@@ -25,6 +25,9 @@ namespace Tests.Lanrivex
             WindowsRegister.SetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE, path, "server", "db1");
             Assert.Equal("db1", WindowsRegister.GetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE, path, "server", ""));
             Assert.Equal("none", WindowsRegister.GetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE, path, "database", "none"));
+            // reading under a key that is not there leaves it out
+            Assert.Equal("none", WindowsRegister.GetRegistryValue(enHKeys.HKEY_LOCAL_MACHINE, path + "\\missing", "database", "none"));
+            Assert.Null(Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Example Vendor\" + WindowsRegister.ApplicationName + @"\" + path + "\\missing"));
         }
 
         [Fact]

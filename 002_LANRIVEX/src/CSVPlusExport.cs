@@ -1,6 +1,7 @@
 namespace LANRIVEX
 {
     using System;
+    using System.Collections.Generic;
     using System.IO;
     using Janus.Windows.GridEX;
 
@@ -53,6 +54,12 @@ namespace LANRIVEX
                 else
                     rows = grid.GetRows();
 
+                // A grouped grid gives its group rows; their records follow each of them.
+                var expanded = new List<GridEXRow>(rows);
+                for (int g = 0; g < expanded.Count; g++)
+                    if (expanded[g].RowType == RowType.GroupHeader)
+                        expanded.InsertRange(g + 1, expanded[g].GetChildRows());
+                rows = expanded.ToArray();
 
                 //data
                 string strNumeric = "";

@@ -30,7 +30,9 @@ namespace Ixmelor.DoucheSysteem.Weblibs
         private bool bValidContext = false;
         private bool bIsSealed = false;
 
-        private static WContext context = null;
+        // Each request thread has its own current context.
+        [ThreadStatic]
+        private static WContext context;
 
         public LH.eLanguages Language
         {

@@ -64,6 +64,11 @@ namespace Tests.Weblibs
             Assert.Equal(connectionString, next.ConnectionString);
             Assert.Equal(LH.eLanguages.German, next.Language);
             Assert.Throws<InvalidOperationException>(() => next.UserLevel = eUserLevels.MaintenanceEngineer);
+            // a request on another thread has a context of its own
+            System.Threading.Thread other = new System.Threading.Thread(() => WContext.GetContextFromXml(context.GetContextXml()));
+            other.Start();
+            other.Join();
+            Assert.Same(next, WContext.Context);
 
             List<LogItem> log = WCCU.GetLogItems(eLogMessageTypesCategories.Security, 0, 10);
             Assert.Equal(3, log.Count); // two log-ins and the refused one

@@ -127,6 +127,29 @@ namespace Tests.Domain
         }
 
         [Fact]
+        public void AStoredUnitOffTheBusKeepsAllItsSettings()
+        {
+            UnitCfg stored = new UnitCfg(UnitCfg.eUnitTypes.Shower)
+            {
+                LanAddress = 30, Name = "Douche 30", Group = "Heren", SerialNumber = new byte[] { 1, 2, 3, 30 },
+                MaxSplashTimes = 3, RelaisFunction = 2, PID = new byte[] { 4, 5, 6 },
+                AutoSplashCalendar = new AutoSplashCalendar { Days = AutoSplashCalendar.DaysOfWeek.Monday }
+            };
+            Configuration config = new Configuration();
+            config.Units.Add(stored);
+            using (CcuTaskFixture own = new CcuTaskFixture(s => s.SaveRunningConfig(config)))
+            {
+                Ixmelor.DoucheSysteem.Domain.Units.Unit unit = own.Units.Ccu.GetUnitByLanAddress(30);
+                Assert.Equal(new TimeSpan(24, 0, 0), unit.SplashReportInterval);
+                UnitCfg saved = own.Sm.GetRunningConfigFromDb().GetUnitByLanAddress(30);
+                Assert.Equal(3, saved.MaxSplashTimes);
+                Assert.Equal(2, saved.RelaisFunction);
+                Assert.Equal(new byte[] { 4, 5, 6 }, saved.PID);
+                Assert.Equal(AutoSplashCalendar.DaysOfWeek.Monday, saved.AutoSplashCalendar.Days);
+            }
+        }
+
+        [Fact]
         public void RefusedNetworkSettingsLeaveTheRunningNetwork()
         {
             Configuration config = units.Ccu.GetRunningConfig();

@@ -119,6 +119,8 @@ namespace Tests.Domain
             Assert.Equal("Douche 12", shower1.Unit.Name);
             Assert.Equal(new TimeSpan(0, 0, 45), shower1.Unit.SplashTime);
             Assert.Equal(42, shower1.Unit.TemperatureProtectionHighestLimit);
+            douche.TemperatureProtectionHighestLimit = 60; // a shower's highest limit is at most 50
+            Assert.Equal(50, douche.TemperatureProtectionHighestLimit);
 
             douche.SetTemperatureOffset(-1.5M);
             Assert.Equal(-1.5M, douche.GetTemperatureOffset());

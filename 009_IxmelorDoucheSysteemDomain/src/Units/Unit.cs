@@ -139,10 +139,8 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
                 if (bTemperatureProtectionHighestLimit != value)
                 {
 
-                    // The check uses the currently stored limit, not the new value. When the
-                    // stored limit is above 50 on an EU17, any new value is replaced by 50 before
-                    // it is sent.
-                    if (bTemperatureProtectionHighestLimit > 50 && this.UnitType == UnitCfg.eUnitTypes.Shower)
+                    // On an EU17 a new value above 50 is replaced by 50 before it is sent.
+                    if (value > 50 && this.UnitType == UnitCfg.eUnitTypes.Shower)
                     {
                         // Indien instelling HREU hoger is dan 50 graden is instelling van EU17 timeFactor niet beschikbaar vor boiler firmware.
 
@@ -1283,9 +1281,7 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
 		internal static Unit GenerateUnitFromConfig(UnitCfg unitConfig,Group group,UnitCommunicationModule communicator)
 		{
             // The fields are filled directly so that building a unit from stored config sends no
-            // property writes. Only AutoSplashCalendar and IntervalAvailable go through their
-            // setters, and those write to the unit only when generation is above 1. Generation is
-            // always 1 here, because only a download sets it.
+            // property writes.
             Unit newUnit = new Unit(unitConfig.UnitType, communicator);
             newUnit.bIsDeleted = unitConfig.IsDeleted;
             newUnit.bNoThermalDisinfection = unitConfig.NoThermalDisinfection;
@@ -1307,8 +1303,11 @@ namespace Ixmelor.DoucheSysteem.Domain.Units
             // The group must be non-null here; unlike SetNewConfig, this method reads group.Name
             // without a check.
             newUnit.strGroupName = group.Name;
-			newUnit.AutoSplashCalendar = unitConfig.AutoSplashCalendar;
-            newUnit.IntervalAvailable= unitConfig.IntervalAvailable;
+			newUnit.autoSplashCalendar = unitConfig.AutoSplashCalendar;
+            newUnit.intervalAvailable= unitConfig.IntervalAvailable;
+            newUnit.bMaxSplashTimes = unitConfig.MaxSplashTimes;
+            newUnit.bRelaisFunction = unitConfig.RelaisFunction;
+            newUnit.bPID = unitConfig.PID;
             
             return newUnit;
 		}

@@ -510,13 +510,14 @@ namespace Ixmelor.DoucheSysteem.Domain
                                     }
                                     break;
                                 case DisinfectionCfg.eDisinfectionUnitOrders.Simultaneously:
-                                    // All showers are added only once, when nothing is running and
-                                    // nothing is ready yet.
-                                    if (lsUnitsCurrentlyDisinfecting.Count == 0 && lsUnitsReady.Count == 0)
+                                    // All showers still to do are added at once, when nothing is
+                                    // running: at the start, and the reset failures at the retry.
+                                    if (lsUnitsCurrentlyDisinfecting.Count == 0 && this.NextShowerToBeDisinfected != null)
                                     {
                                         foreach (DisinfectionProcessUnit u in lsUnits)
                                         {
-                                            lsUnitsCurrentlyDisinfecting.Add(u);
+                                            if (!lsUnitsReady.Contains(u))
+                                                lsUnitsCurrentlyDisinfecting.Add(u);
                                         }
                                     }
                                     break;
@@ -741,10 +742,11 @@ namespace Ixmelor.DoucheSysteem.Domain
                 }
                 catch(CannotOpenThreeWayValveException ex)
                 {
-                    CurrentMode = eDisinfectionProcessModes.Finished;
+                    // The valves that did open are closed again and the showers get their run
+                    // mode back, as after any other abort.
+                    CurrentMode = eDisinfectionProcessModes.Abort;
                     report.MainErrorMessage = eLogMessageTypes.CannotOpenThreeWayValve;
                     report.MainErrorMessageString = ex.Bcus;
-                    throw;
                 }
                 catch(CannotCloseThreeWayValveException ex)
                 {

@@ -14,6 +14,7 @@ namespace UniCom
         private Thread thrMain;
         private Semaphore semMain;
         ReceivedDatagramPacket rdpReceivedDatagram=null;
+        System.Collections.Queue quReceivedDatagrams=System.Collections.Queue.Synchronized(new System.Collections.Queue());
  
         //==================================================================
         // Serial Port  client connection
@@ -217,7 +218,7 @@ namespace UniCom
                                 if(modusTime>2)
                                 {
                                     // Resends the current datagram every few ticks until
-                                    // SendRetries is used up, then closes the connection.
+                                    // SendRetries is used up for it, then closes the connection.
                                     if(sendretries>=stSettings.SendRetries) //maximum retries is reached 
                                     {
                                         unicom.AppendToLogFile(remoteEndPoint+"No send retries more to go");
@@ -244,6 +245,8 @@ namespace UniCom
                     }
 
                     //Datagram received;
+                    if(quReceivedDatagrams.Count>0)
+                        rdpReceivedDatagram=(ReceivedDatagramPacket)quReceivedDatagrams.Dequeue();
 
                     if(rdpReceivedDatagram!=null)
                     {
@@ -358,8 +361,7 @@ namespace UniCom
                                 break;
                   
                         }
-                        // Only one received datagram is held; a second arrival before this point
-                        // overwrites the first.
+                        // One received datagram is handled per wake-up; the next waits in the queue.
                         rdpReceivedDatagram=null;
                     }	//Datagram received
 
@@ -372,6 +374,7 @@ namespace UniCom
                         if(sdpSendDatagramPacket!=null && sdpSendDatagramPacket.DatagramID==receivedACKDatagramID)	//ACK received
                         {
                             ChangeModus(ConnectionModi.IDLE);
+                            sendretries=0;
                             if((sdpSendDatagramPacket=sdmSendMessageManager.GetNextDatagram())==null)	//message successfully sent
                             {
                                 ttl=0;
@@ -434,7 +437,11 @@ namespace UniCom
                 }//while//
       
             }   //try
-            catch(Exception ) {}
+            catch(ThreadAbortException ) {}
+            catch(Exception )
+            {
+                CloseConnection();
+            }
         
         }	//Main-Thread
 
@@ -444,8 +451,8 @@ namespace UniCom
         //==================================================================
         internal void OnDatagramReceived(ReceivedDatagramPacket rdp)
         {
-            // Only a reference is kept; MainThread handles it after the semaphore wakes it.
-            rdpReceivedDatagram= rdp;
+            // Queued; MainThread handles it after the semaphore wakes it.
+            quReceivedDatagrams.Enqueue(rdp);
             semMain.Release();
 
         }

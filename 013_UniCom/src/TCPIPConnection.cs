@@ -614,6 +614,7 @@ namespace UniCom
 						if (sendDatagram != null 
 							&& sendDatagram.DatagramID == this.receivedACKDatagramID)
 						{
+							retries = 0;
 							if ((sendDatagram = this.sdmSendMessageManager.GetNextDatagram()) == null)
 							{
 								this.ttl = 0;

@@ -17,6 +17,8 @@ namespace Tests.UniComTransport
         public readonly UC.UniCom Com;
         public readonly ManualResetEvent Established = new ManualResetEvent(false);
         public readonly ManualResetEvent Failed = new ManualResetEvent(false);
+        public readonly ManualResetEvent Lost = new ManualResetEvent(false);
+        public int Delay; // milliseconds the application takes over each message it receives
         public readonly BlockingCollection<byte[]> Received = new BlockingCollection<byte[]>();
         public readonly BlockingCollection<UC.UniComError> Errors = new BlockingCollection<UC.UniComError>();
         public int ConnectionID = -1;
@@ -26,11 +28,11 @@ namespace Tests.UniComTransport
 
         public void OnUCConnectionEstablished(int connectionID) { ConnectionID = connectionID; Established.Set(); }
         public void OnUCConnectionEstablishedFailed() { Failed.Set(); }
-        public void OnUCClientConnected(int connectionID) { }
-        public void OnUCMessageReceived(int connectionID, UC.UniComMessage message) { Received.Add(message.Data); }
+        public void OnUCClientConnected(int connectionID) { ConnectionID = connectionID; Established.Set(); }
+        public void OnUCMessageReceived(int connectionID, UC.UniComMessage message) { Thread.Sleep(Delay); Received.Add(message.Data); }
         public void OnUCMessageSent(int connectionID, int messageID) { }
         public void OnUCMessageSentFailed(int connectionID, int messageID) { }
-        public void OnUCConnectionLost(int connectionID) { }
+        public void OnUCConnectionLost(int connectionID) { Lost.Set(); }
         public void OnUCError(UC.UniComError ue) { Errors.Add(ue); }
     }
 
@@ -136,6 +138,49 @@ namespace Tests.UniComTransport
                 finally
                 {
                     socat.Kill();
+                }
+            }
+        }
+
+        [Fact]
+        public void SerialMessagesCrossingEachOtherArriveAtOnceAndALostLineIsReported()
+        {
+            string a = Path.Combine(Dir, "ttyA" + Guid.NewGuid().ToString("N")), b = Path.Combine(Dir, "ttyB" + Guid.NewGuid().ToString("N"));
+            using (Process socat = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={a} pty,raw,echo=0,link={b}") { UseShellExecute = false }))
+            using (var server = new Peer { Delay = 500 })
+            using (var client = new Peer())
+            {
+                try
+                {
+                    for (int i = 0; i < 50 && !(File.Exists(a) && File.Exists(b)); i++) Thread.Sleep(100);
+                    server.Com.SetSettings(Ini("Connection Type = SERIAL", "Serial Com Port = " + a, "Serial Baudrate = 38400"));
+                    server.Com.StartSerialPortMonitor();
+                    client.Com.SetSettings(Ini("Connection Type = SERIAL", "Serial Com Port = " + b, "Serial Baudrate = 38400"));
+                    client.Com.CreateConnection();
+                    if (WaitHandle.WaitAny(new WaitHandle[] { client.Established, client.Failed }, Timeout) == 1)
+                    {
+                        Thread.Sleep(500); // the monitor had not started yet
+                        client.Com.CreateConnection();
+                    }
+                    Assert.True(client.Established.WaitOne(Timeout) && server.Established.WaitOne(Timeout));
+
+                    // the server's messages cross the client's, whose handling takes the server half a second
+                    Stopwatch watch = Stopwatch.StartNew();
+                    for (int i = 0; i < 100; i++) server.Com.SendMessage(server.ConnectionID, Pattern(10));
+                    for (int i = 0; i < 2; i++) client.Com.SendMessage(client.ConnectionID, Pattern(10));
+                    byte[] got;
+                    for (int i = 0; i < 2; i++) Assert.True(server.Received.TryTake(out got, Timeout));
+                    for (int i = 0; i < 100; i++) Assert.True(client.Received.TryTake(out got, Timeout));
+                    Assert.True(watch.Elapsed < TimeSpan.FromSeconds(3), "took " + watch.Elapsed);
+
+                    socat.Kill();
+                    socat.WaitForExit();
+                    client.Com.SendMessage(client.ConnectionID, Pattern(10));
+                    Assert.True(client.Lost.WaitOne(Timeout), "the failed send was not reported");
+                }
+                finally
+                {
+                    if (!socat.HasExited) socat.Kill();
                 }
             }
         }

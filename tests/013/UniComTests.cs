@@ -63,23 +63,39 @@ namespace Tests.UniComTransport
             return Enumerable.Range(0, length).Select(i => (byte)(i * 7 + i / 251)).ToArray();
         }
 
-        /// <summary>Starts a server from serverIni, connects a client from clientIni, sends the messages; returns what the server received.</summary>
+        /// <summary>Starts a server from serverIni and connects a client from clientIni to it.</summary>
+        static void Connect(Peer server, string serverIni, bool serial, Peer client, string clientIni)
+        {
+            server.Com.SetSettings(serverIni);
+            if (serial) server.Com.StartSerialPortMonitor(); else server.Com.StartPortMonitor();
+            client.Com.SetSettings(clientIni);
+            client.Com.CreateConnection();
+            if (WaitHandle.WaitAny(new WaitHandle[] { client.Established, client.Failed }, Timeout) == 1)
+            {
+                // the server's monitor starts on its own task thread: a client that came first is refused
+                Thread.Sleep(500);
+                client.Com.CreateConnection();
+            }
+            Assert.True(client.Established.WaitOne(Timeout), "no connection; server errors: " + string.Join("; ", server.Errors));
+        }
+
+        /// <summary>Two joined pseudo-terminals (socat) at a and b; Mono opens them through the pty shim (scripts/test.sh preloads it).</summary>
+        static Process SerialPair(out string a, out string b)
+        {
+            a = Path.Combine(Dir, "ttyA" + Guid.NewGuid().ToString("N"));
+            b = Path.Combine(Dir, "ttyB" + Guid.NewGuid().ToString("N"));
+            Process socat = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={a} pty,raw,echo=0,link={b}") { UseShellExecute = false });
+            for (int i = 0; i < 50 && !(File.Exists(a) && File.Exists(b)); i++) Thread.Sleep(100);
+            return socat;
+        }
+
+        /// <summary>Connects as Connect does, sends the messages; returns what the server received.</summary>
         static byte[][] Exchange(string serverIni, bool serial, string clientIni, params byte[][] messages)
         {
             using (var server = new Peer())
             using (var client = new Peer())
             {
-                server.Com.SetSettings(serverIni);
-                if (serial) server.Com.StartSerialPortMonitor(); else server.Com.StartPortMonitor();
-                client.Com.SetSettings(clientIni);
-                client.Com.CreateConnection();
-                if (WaitHandle.WaitAny(new WaitHandle[] { client.Established, client.Failed }, Timeout) == 1)
-                {
-                    // the server's monitor starts on its own task thread: a client that came first is refused
-                    Thread.Sleep(500);
-                    client.Com.CreateConnection();
-                }
-                Assert.True(client.Established.WaitOne(Timeout), "no connection; server errors: " + string.Join("; ", server.Errors));
+                Connect(server, serverIni, serial, client, clientIni);
                 foreach (byte[] m in messages)
                 {
                     Assert.True(client.Com.SendMessage(client.ConnectionID, m) >= 0);
@@ -118,16 +134,13 @@ namespace Tests.UniComTransport
             Assert.Equal(message, got[0]);
         }
 
-        /// <summary>Two joined pseudo-terminals (socat); Mono opens them through the pty shim (scripts/test.sh preloads it).</summary>
         [Fact]
         public void SerialPairCarriesAMessage()
         {
-            string a = Path.Combine(Dir, "ttyA" + Guid.NewGuid().ToString("N")), b = Path.Combine(Dir, "ttyB" + Guid.NewGuid().ToString("N"));
-            using (Process socat = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={a} pty,raw,echo=0,link={b}") { UseShellExecute = false }))
+            using (Process socat = SerialPair(out string a, out string b))
             {
                 try
                 {
-                    for (int i = 0; i < 50 && !(File.Exists(a) && File.Exists(b)); i++) Thread.Sleep(100);
                     byte[] message = Pattern(120); // three datagrams of at most 50 bytes
                     byte[][] got = Exchange(
                         Ini("Connection Type = SERIAL", "Serial Com Port = " + a, "Serial Baudrate = 38400"), true,
@@ -145,24 +158,15 @@ namespace Tests.UniComTransport
         [Fact]
         public void SerialMessagesCrossingEachOtherArriveAtOnceAndALostLineIsReported()
         {
-            string a = Path.Combine(Dir, "ttyA" + Guid.NewGuid().ToString("N")), b = Path.Combine(Dir, "ttyB" + Guid.NewGuid().ToString("N"));
-            using (Process socat = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={a} pty,raw,echo=0,link={b}") { UseShellExecute = false }))
+            using (Process socat = SerialPair(out string a, out string b))
             using (var server = new Peer { Delay = 500 })
             using (var client = new Peer())
             {
                 try
                 {
-                    for (int i = 0; i < 50 && !(File.Exists(a) && File.Exists(b)); i++) Thread.Sleep(100);
-                    server.Com.SetSettings(Ini("Connection Type = SERIAL", "Serial Com Port = " + a, "Serial Baudrate = 38400"));
-                    server.Com.StartSerialPortMonitor();
-                    client.Com.SetSettings(Ini("Connection Type = SERIAL", "Serial Com Port = " + b, "Serial Baudrate = 38400"));
-                    client.Com.CreateConnection();
-                    if (WaitHandle.WaitAny(new WaitHandle[] { client.Established, client.Failed }, Timeout) == 1)
-                    {
-                        Thread.Sleep(500); // the monitor had not started yet
-                        client.Com.CreateConnection();
-                    }
-                    Assert.True(client.Established.WaitOne(Timeout) && server.Established.WaitOne(Timeout));
+                    Connect(server, Ini("Connection Type = SERIAL", "Serial Com Port = " + a, "Serial Baudrate = 38400"), true,
+                        client, Ini("Connection Type = SERIAL", "Serial Com Port = " + b, "Serial Baudrate = 38400"));
+                    Assert.True(server.Established.WaitOne(Timeout));
 
                     // the server's messages cross the client's, whose handling takes the server half a second
                     Stopwatch watch = Stopwatch.StartNew();
